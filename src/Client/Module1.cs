@@ -1,0 +1,874 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Runtime.InteropServices;
+using System.Threading;
+using System.Windows;
+using System.Windows.Threading;
+using WalkoverMan;
+
+namespace Client
+{
+    internal unsafe partial class Module1
+    {
+        /// <summary>
+        /// The handle starts with a null target and is kept in the first 4 bytes of the root. That
+        /// only fits a 32-bit handle value.
+        /// </summary>
+        internal static MainMenuRoot* bsd(MainMenuRoot* a)
+        {
+            IntPtr handle = (IntPtr)GCHandle.Alloc(null);
+            *(int*)a = handle.ToInt32();
+            return a;
+        }
+
+        /// <summary>
+        /// Each handle must be freed exactly once. The stored int is zeroed so the root no longer
+        /// refers to the freed handle.
+        /// </summary>
+        internal static void bse(MainMenuRoot* a)
+        {
+            GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
+            gCHandle.Free();
+            *(int*)a = 0;
+        }
+
+        /// <summary>
+        /// The handle keeps the window alive until bse frees it.
+        /// </summary>
+        internal static MainMenuRoot* bsf(MainMenuRoot* a, WindowMainMenu t)
+        {
+            GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
+            gCHandle.Target = t;
+            return a;
+        }
+
+        /// <summary>
+        /// Returns null until bsf has set a target.
+        /// </summary>
+        internal static WindowMainMenu bsg(MainMenuRoot* a)
+        {
+            GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
+            return (WindowMainMenu)gCHandle.Target;
+        }
+
+        internal static WindowMainMenu bsh(MainMenuRoot* a)
+        {
+            GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
+            return (WindowMainMenu)gCHandle.Target;
+        }
+
+        internal static WindowsLogoRoot* bsi(WindowsLogoRoot* a)
+        {
+            IntPtr handle = (IntPtr)GCHandle.Alloc(null);
+            *(int*)a = handle.ToInt32();
+            return a;
+        }
+
+        internal static void bsj(WindowsLogoRoot* a)
+        {
+            GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
+            gCHandle.Free();
+            *(int*)a = 0;
+        }
+
+        internal static LogoRoot* bso(LogoRoot* a)
+        {
+            IntPtr handle = (IntPtr)GCHandle.Alloc(null);
+            *(int*)a = handle.ToInt32();
+            return a;
+        }
+
+        internal static void bsp(LogoRoot* a)
+        {
+            GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
+            gCHandle.Free();
+            *(int*)a = 0;
+        }
+
+        internal static LevelNumberRoot* bsq(LevelNumberRoot* a)
+        {
+            IntPtr handle = (IntPtr)GCHandle.Alloc(null);
+            *(int*)a = handle.ToInt32();
+            return a;
+        }
+
+        internal static void bsr(LevelNumberRoot* a)
+        {
+            GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
+            gCHandle.Free();
+            *(int*)a = 0;
+        }
+
+        internal static MenuRoot* bss(MenuRoot* a)
+        {
+            IntPtr handle = (IntPtr)GCHandle.Alloc(null);
+            *(int*)a = handle.ToInt32();
+            return a;
+        }
+
+        internal static void bst(MenuRoot* a)
+        {
+            GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
+            gCHandle.Free();
+            *(int*)a = 0;
+        }
+
+        internal static TitleLogoRoot* bsu(TitleLogoRoot* a)
+        {
+            IntPtr handle = (IntPtr)GCHandle.Alloc(null);
+            *(int*)a = handle.ToInt32();
+            return a;
+        }
+
+        internal static void bsv(TitleLogoRoot* a)
+        {
+            GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
+            gCHandle.Free();
+            *(int*)a = 0;
+        }
+
+        internal static StartLogoRoot* bsw(StartLogoRoot* a)
+        {
+            IntPtr handle = (IntPtr)GCHandle.Alloc(null);
+            *(int*)a = handle.ToInt32();
+            return a;
+        }
+
+        internal static void bsx(StartLogoRoot* a)
+        {
+            GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
+            gCHandle.Free();
+            *(int*)a = 0;
+        }
+
+        internal static SystemLogoRoot* bsy(SystemLogoRoot* a)
+        {
+            IntPtr handle = (IntPtr)GCHandle.Alloc(null);
+            *(int*)a = handle.ToInt32();
+            return a;
+        }
+
+        internal static void bsz(SystemLogoRoot* a)
+        {
+            GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
+            gCHandle.Free();
+            *(int*)a = 0;
+        }
+
+        internal static LevelListMenuRoot* bta(LevelListMenuRoot* a)
+        {
+            IntPtr handle = (IntPtr)GCHandle.Alloc(null);
+            *(int*)a = handle.ToInt32();
+            return a;
+        }
+
+        internal static void btb(LevelListMenuRoot* a)
+        {
+            GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
+            gCHandle.Free();
+            *(int*)a = 0;
+        }
+
+        /// <summary>
+        /// True only when both the key state and its count are zero.
+        /// </summary>
+        internal static bool bth(MInput* a, uint k)
+        {
+            return a->key[k] == 0 && a->keycount[k] == 0;
+        }
+
+        internal static void bti(Message* a)
+        {
+            // When count reaches the capacity, the store is resized to double, e.g. 8 to 16,
+            // before count is raised.
+            var size = (uint)a->sizex;
+            if ((uint)a->count >= size)
+            {
+                beb(a, size << 1);
+                a->last = 0;
+            }
+            ++a->count;
+
+            // The half is re-read after any resize, so it reflects the capacity now in effect.
+            var sizeOver2 = (uint)a->sizex >> 1;
+            if (sizeOver2 > 0)
+            {
+                // Each time last reaches the step value, the resize routine is called with half
+                // the capacity and last starts over. Last only advances while count is below half
+                // the capacity.
+                if (a->last == a->syncx)
+                {
+                    beb(a, sizeOver2);
+                    a->last = 0;
+                }
+                if ((uint)a->count < (uint)a->sizex >> 1)
+                    ++a->last;
+            }
+        }
+
+        internal static long btj(long* _Time)
+        {
+            return _time64(_Time);
+        }
+
+        internal static int btk(tm* _Tm, long* _Time)
+        {
+            return _localtime64_s(_Tm, _Time);
+        }
+
+        /// <summary>
+        /// Only matrix[1..9] are written, as a 3x3 block; any other entries of m keep their values.
+        /// The result is a pure rotation only for a unit quaternion.
+        /// </summary>
+        internal static void MQuaternionToRotationMatrix(MQuaternion* quat, MMatrix* m)
+        {
+            float _t;
+            float _s;
+            float _r;
+            float _xq;
+            float _yq;
+            float _xs;
+            float _ys;
+            float _zs;
+            float _yr;
+            float _zr;
+            float _wq;
+            var num = quat->vector[1] * 2f;
+            _yq = quat->vector[2] * 2f;
+            _xq = quat->vector[3] * 2f;
+            _s = num * quat->scalar;
+            _r = _yq * quat->scalar;
+            _t = _xq * quat->scalar;
+            _xs = num * quat->vector[1];
+            _ys = _yq * quat->vector[1];
+            _zs = _xq * quat->vector[1];
+            _yr = _yq * quat->vector[2];
+            _zr = _xq * quat->vector[2];
+            _wq = _xq * quat->vector[3];
+            m->matrix[1] = 1f - (_wq + _yr);
+            m->matrix[2] = _ys - _t;
+            m->matrix[3] = _zs + _r;
+            m->matrix[4] = _ys + _t;
+            m->matrix[5] = 1f - (_wq + _xs);
+            m->matrix[6] = _zr - _s;
+            m->matrix[7] = _zs - _r;
+            m->matrix[8] = _zr + _s;
+            m->matrix[9] = 1f - (_yr + _xs);
+        }
+
+        internal static bool btu(CUZBall* pthis, float ap)
+        {
+            return false;
+        }
+
+        internal static void PhysicsApplyForceAndTorque_ZBall(NewtonBody* body, float timestep, int threadIndex)
+        {
+            var ball = (CUZBall*)NewtonBodyGetUserData(body);
+            NewtonBodyAddForce(body, (float*)((byte*)ball + 104));
+        }
+
+        internal static void btw(CUZBall* ball)
+        {
+            NewtonDestroyBody(*(int*)((byte*)windowregionwalkover + 128), *(int*)((byte*)ball + 120));
+        }
+
+        internal static void bua(CUZBall* ball)
+        {
+            bfe(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)ball + 144));
+            bfe(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)ball + 136));
+        }
+
+        internal static void buc(Tree* a)
+        {
+            var cap = (uint)a->cap;
+            if ((uint)a->size >= cap)
+            {
+                bud(a, cap << 1);
+                a->last = 0;
+            }
+            ++a->size;
+
+            var half = (uint)a->cap >> 1;
+            if (half > 0)
+            {
+                if (a->last == a->growStep)
+                {
+                    bud(a, half);
+                    a->last = 0;
+                }
+                if ((uint)a->size < (uint)a->cap >> 1)
+                    ++a->last;
+            }
+        }
+
+        internal static Vector3* bug(Vector3* a, float* v0, float* v1, float* v2)
+        {
+            a->x = *v0;
+            a->y = *v1;
+            a->z = *v2;
+            return a;
+        }
+
+        internal static void bui(BitArray* a)
+        {
+            var capacity = (uint)a->capacity;
+            if ((uint)a->count >= capacity)
+            {
+                buh(a, capacity << 1);
+                a->last = 0;
+            }
+            ++a->count;
+
+            var half = (uint)a->capacity >> 1;
+            if (half > 0)
+            {
+                if (a->last == a->syncunit)
+                {
+                    buh(a, half);
+                    a->last = 0;
+                }
+                if ((uint)a->count < (uint)a->capacity >> 1)
+                    ++a->last;
+            }
+        }
+
+        /// <summary>
+        /// The force written to floats 17..19 (byte 68) is the vector
+        /// PhysicsApplyForceAndTorque_ZBox passes to NewtonBodyAddForce, so this sets the box's
+        /// gravity along -z.
+        /// </summary>
+        internal static void bux(CUZBox* a)
+        {
+            // Any position coordinate outside (-100, 100) raises the flag at byte 12. A NaN
+            // coordinate fails both comparisons and raises it too.
+            if (!(-100.0 < *((float*)a + 5) && *((float*)a + 5) < 100.0)
+                || !(-100.0 < *((float*)a + 6) && *((float*)a + 6) < 100.0)
+                || !(-100.0 < *((float*)a + 7) && *((float*)a + 7) < 100.0))
+            {
+                *((sbyte*)a + 12) = 1;
+            }
+            *((float*)a + 17) = 0f;
+            *((float*)a + 18) = 0f;
+            *((float*)a + 19) = -9.8173f;
+        }
+
+        internal static bool buy(CUZBox* a, float ap)
+        {
+            return false;
+        }
+
+        internal static void PhysicsApplyForceAndTorque_ZBox(NewtonBody* body, float timestep, int threadIndex)
+        {
+            var box = (CUZBox*)NewtonBodyGetUserData(body);
+            NewtonBodyAddForce(body, (float*)((byte*)box + 68));
+        }
+
+        internal static void bva(CUZBox* vizModel)
+        {
+            NewtonDestroyBody(*(int*)((byte*)windowregionwalkover + 128), *(int*)((byte*)vizModel + 84));
+        }
+
+        internal static void bve(CUZBox* a)
+        {
+            bfe(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)a + 96));
+        }
+
+        internal static void bvf(CUZBox* a)
+        {
+            // The position comes from the same floats 5..7 checked in bux. The angle at byte 80 is
+            // turned back a quarter turn (pi/2 as a float) before it is handed to the visual.
+            bff(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)a + 96),
+                *(float*)((byte*)a + 20), *(float*)((byte*)a + 24), *(float*)((byte*)a + 28),
+                0f, 0f, (float)(*(float*)((byte*)a + 80) - 1.5707963705062866));
+        }
+
+        internal static Vector3* bvh(Vector3* a, Vector3* v)
+        {
+            a->x += v->x;
+            a->y += v->y;
+            a->z += v->z;
+            return a;
+        }
+
+        internal static void bvk(ObjectBucket* a)
+        {
+            var capacity = (uint)a->capacity;
+            if ((uint)a->count >= capacity)
+            {
+                bvl(a, capacity << 1);
+                a->last = 0;
+            }
+            ++a->count;
+
+            var half = (uint)a->capacity >> 1;
+            if (half > 0)
+            {
+                if (a->last == a->syncunit)
+                {
+                    bvl(a, half);
+                    a->last = 0;
+                }
+                if ((uint)a->count < (uint)a->capacity >> 1)
+                    ++a->last;
+            }
+        }
+
+        internal static void bvm(ObjectArray.MHashNode* a)
+        {
+        }
+
+        internal static ObjectArray.MHashNode* bvn(ObjectArray.MHashNode* a)
+        {
+            return a;
+        }
+
+        internal static float bvo(MRand* a, float valuemin, float valuemax)
+        {
+            // The product is taken in 64 bits so that state times 16807 cannot overflow before the
+            // modulo by 2147483647. The result is below 2^31, so it fits back into the uint state.
+            // A state of 0 stays 0 on every call.
+            var num = (uint)(*(uint*)a * 16807UL % 2147483647UL);
+            *(uint*)a = num;
+            // Only the low 16 bits are used, and 1.52587890625E-05 is 1/65536, so the fraction
+            // lies in [0, 1). For example, with min 2, max 10 and low bits 32768, the result is 2
+            // + 8 * 0.5 = 6.
+            return (float)((float)((valuemax - valuemin) * (double)(num & 65535U) * 1.52587890625E-05) + (double)valuemin);
+        }
+
+        internal static float bvo(MRand* a, float valuemax)
+        {
+            var num = (uint)(*(uint*)a * 16807UL % 2147483647UL);
+            *(uint*)a = num;
+            return (float)((double)(num & 65535U) * valuemax * 1.52587890625E-05);
+        }
+
+        internal static Vector3* bvp(Vector3* a, Vector3* v)
+        {
+            a->x = v->x;
+            a->y = v->y;
+            a->z = v->z;
+            return a;
+        }
+
+        internal static void bvx(CUZShot* a)
+        {
+        }
+
+        internal static void bvy(CUZShot* a)
+        {
+        }
+
+        internal static void bvz(CUZShot* a)
+        {
+        }
+
+        internal static void bwa(CUZShot* a)
+        {
+        }
+
+        internal static void bwc(CUZShot* a)
+        {
+            bfe(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)a + 112));
+        }
+
+        internal static void bwd(CUZShot* a)
+        {
+            bff(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)a + 112),
+                *(float*)((byte*)a + 20), *(float*)((byte*)a + 24), *(float*)((byte*)a + 28),
+                0f, 0f, 0f);
+        }
+
+        internal static void bwf(Model2* a, MSerializeBuffer* b)
+        {
+            azs(b, a->iCmdCnt);
+            azs(b, a->iCmdCnt2);
+            azs(b, a->iCmdCnt3);
+        }
+
+        /// <summary>
+        /// The shared rayhit and rayhitmindist are only ever lowered here, so they must be reset
+        /// before each cast. Otherwise hits farther than the previous cast's nearest are ignored.
+        /// </summary>
+        internal static float NRayCallbackQueryRay(NewtonBody* body, float* hitNormal, int collisionID, void* userData, float intersetParam)
+        {
+            if (intersetParam < (double)rayhitmindist)
+            {
+                var p = NewtonBodyGetUserData(body);
+                if (p != null)
+                {
+                    rayhit = (CUZObject*)p;
+                    rayhitmindist = intersetParam;
+                    return intersetParam;
+                }
+                // A nearer body without user data still takes the distance but clears rayhit. This
+                // way an unowned body in front hides objects behind it.
+                rayhit = null;
+                rayhitmindist = intersetParam;
+            }
+            return rayhitmindist;
+        }
+
+        /// <summary>
+        /// Clamps x and y only; z is left as is. This expects bb0 to be no greater than bb1 on each
+        /// axis.
+        /// </summary>
+        internal static void ClipPointToRectangle(Vector3* point, Vector3* bb0, Vector3* bb1)
+        {
+            if (point->x < (double)bb0->x)
+            {
+                point->x = bb0->x;
+            }
+            else if (point->x > (double)bb1->x)
+            {
+                point->x = bb1->x;
+            }
+
+            if (point->y < (double)bb0->y)
+            {
+                point->y = bb0->y;
+            }
+            else if (point->y > (double)bb1->y)
+            {
+                point->y = bb1->y;
+            }
+        }
+
+        internal static void PhysicsApplyForceAndTorque_ZUnit(NewtonBody* body, float timestep, int threadIndex)
+        {
+            var unit = (CUZUnit*)NewtonBodyGetUserData(body);
+            NewtonBodyAddForce(body, (float*)((byte*)unit + 104));
+        }
+
+        internal static void bwv(CUZUnit* a)
+        {
+            NewtonDestroyBody(*(int*)((byte*)windowregionwalkover + 128), *(int*)((byte*)a + 128));
+        }
+
+        internal static void bwz(CUZUnit* a)
+        {
+            bfe(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)a + 280));
+            bfe(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)a + 264));
+            // The third visual is optional and is released only when its id is nonzero; the other
+            // two are always released.
+            var viz3 = (ulong)*(long*)((byte*)a + 272);
+            if (viz3 != 0)
+                bfe(*(int*)((byte*)windowregionwalkover + 152), viz3);
+        }
+
+        internal static Vector3* bxc(Vector3* a)
+        {
+            double y = a->y;
+            double x = a->x;
+            double z = a->z;
+            // A zero vector gives an infinite reciprocal, which turns the components into NaN.
+            var length = (float)(1.0 / (float)Math.Sqrt((float)(x * x + y * y + z * z)));
+            a->x *= length;
+            a->y = length * a->y;
+            a->z *= length;
+            return a;
+        }
+
+        internal static float bxd(Vector3* a)
+        {
+            var z = a->z;
+            double x = a->x;
+            var y = a->y;
+            return (float)(x * (double)x + y * (double)y + z * (double)z);
+        }
+
+        internal static float bxe(Vector3* a)
+        {
+            var z = a->z;
+            double x = a->x;
+            var y = a->y;
+            return (float)Math.Sqrt((float)(x * (double)x + y * (double)y + z * (double)z));
+        }
+
+        /// <summary>
+        /// Squared length of the xy part only; z is ignored.
+        /// </summary>
+        internal static float bxf(Vector3* a)
+        {
+            var y = a->y;
+            var x = (double)a->x;
+            return (float)(x * x + y * (double)y);
+        }
+
+        /// <summary>
+        /// Rotates in the xy plane by r radians, leaving z unchanged; for example, (1, 0) at pi/2
+        /// becomes (0, 1).
+        /// </summary>
+        internal static void bxg(Vector3* a, float r)
+        {
+            var c = (float)Math.Cos(r);
+            var s = (float)Math.Sin(r);
+            // The new y is computed first because x is overwritten on the next line.
+            var y = (float)(a->y * (double)c + a->x * (double)s);
+            a->x = (float)(a->x * (double)c - a->y * (double)s);
+            a->y = y;
+        }
+
+        internal static Vector2* bxh(Vector2* a, float v)
+        {
+            a->x = v * a->x;
+            a->y = a->y * v;
+            return a;
+        }
+
+        /// <summary>
+        /// A zero vector gives NaN components here as well.
+        /// </summary>
+        internal static Vector2* bxi(Vector2* a)
+        {
+            double y = a->y;
+            var x = (double)a->x;
+            var length = (float)(1.0 / (float)Math.Sqrt((float)(x * x + y * y)));
+            a->x *= length;
+            a->y = length * a->y;
+            return a;
+        }
+
+        internal static void bxj(Vector2* a, float r)
+        {
+            var c = (float)Math.Cos(r);
+            var s = (float)Math.Sin(r);
+            var y = (float)(a->y * (double)c + a->x * (double)s);
+            a->x = (float)(a->x * (double)c - a->y * (double)s);
+            a->y = y;
+        }
+
+        internal static void bxl(ObjectArray* a, ObjectArray.Iterator* i)
+        {
+            bxw(a, i);
+        }
+
+        /// <summary>
+        /// If the iterator's bucket or slot index is out of range, it is advanced with bxw and
+        /// checked once more. Failing again returns the end slot at byte 20 of the array.
+        /// </summary>
+        internal static CUZObject** bvi(ObjectArray* a, ObjectArray.Iterator* i)
+        {
+            var first = *(uint*)i;
+            if (first < *(uint*)((byte*)a + 8))
+            {
+                // Buckets are 24 bytes apart and entries 8 bytes, with the object pointer at
+                // offset 4 of each entry.
+                var ptr = (ObjectBucket*)((byte*)*(int*)((byte*)a + 4) + first * 24);
+                var second = *(uint*)((byte*)i + 4);
+                if (second < *(uint*)((byte*)ptr + 8))
+                    return (CUZObject**)((byte*)*(int*)((byte*)ptr + 4) + second * 8 + 4);
+            }
+            bxw(a, i);
+            first = *(uint*)i;
+            if (first < *(uint*)((byte*)a + 8))
+            {
+                var i2 = (ObjectBucket*)((byte*)*(int*)((byte*)a + 4) + first * 24);
+                var second2 = *(uint*)((byte*)i + 4);
+                if (second2 < *(uint*)((byte*)i2 + 8))
+                    return (CUZObject**)((byte*)*(int*)((byte*)i2 + 4) + second2 * 8 + 4);
+            }
+            return (CUZObject**)((byte*)a + 20);
+        }
+
+        internal static void bxr(HashArray* a, HashArray.Iterator* i)
+        {
+            bxx(a, i);
+        }
+
+        /// <summary>
+        /// Same walk as bvi, but the object pointer sits at offset 0 of each entry and the end slot
+        /// is at byte 24.
+        /// </summary>
+        internal static CUZObject** bxt(HashArray* a, HashArray.Iterator* i)
+        {
+            var first = *(uint*)i;
+            if (first < *(uint*)((byte*)a + 8))
+            {
+                var ptr = (HashBucket*)((byte*)*(int*)((byte*)a + 4) + first * 24);
+                var second = *(uint*)((byte*)i + 4);
+                if (second < *(uint*)((byte*)ptr + 8))
+                    return (CUZObject**)((byte*)*(int*)((byte*)ptr + 4) + second * 8);
+            }
+            bxx(a, i);
+            first = *(uint*)i;
+            if (first < *(uint*)((byte*)a + 8))
+            {
+                var i2 = (HashBucket*)((byte*)*(int*)((byte*)a + 4) + first * 24);
+                var second2 = *(uint*)((byte*)i + 4);
+                if (second2 < *(uint*)((byte*)i2 + 8))
+                    return (CUZObject**)((byte*)*(int*)((byte*)i2 + 4) + second2 * 8);
+            }
+            return (CUZObject**)((byte*)a + 24);
+        }
+
+        internal static void bya(HashArray.MHashNode* a)
+        {
+        }
+
+        internal static HashArray.MHashNode* byd(HashArray.MHashNode* a)
+        {
+            return a;
+        }
+
+        internal static MVisCamera* bye(MVisManager* p)
+        {
+            return (MVisCamera*)*(int*)((byte*)p + 56);
+        }
+
+        /// <summary>
+        /// True only when the key state is nonzero and its count is zero.
+        /// </summary>
+        internal static bool byh(MInput* a, uint k)
+        {
+            return a->key[k] != 0 && a->keycount[k] == 0;
+        }
+
+        /// <summary>
+        /// All three words are zeroed after freeing, so a second call finds a null buffer and frees
+        /// nothing.
+        /// </summary>
+        internal static void byn(std.ValueStack* a)
+        {
+            if (*(int*)a != 0)
+            {
+                cic((std._Container_base0*)a);
+                delete((void*)*(int*)a);
+            }
+            *(int*)a = 0;
+            *(int*)((byte*)a + 4) = 0;
+            *(int*)((byte*)a + 8) = 0;
+        }
+
+        internal static void byq(std.ValueStack* a)
+        {
+            if (*(int*)a != 0)
+            {
+                cic((std._Container_base0*)a);
+                delete((void*)*(int*)a);
+            }
+            *(int*)a = 0;
+            *(int*)((byte*)a + 4) = 0;
+            *(int*)((byte*)a + 8) = 0;
+        }
+
+        internal static void byr(std.ValueNode* a)
+        {
+        }
+
+        internal static void byv(std.ListQueue* a)
+        {
+            if (*(int*)a != 0)
+            {
+                cic((std._Container_base0*)a);
+                delete((void*)*(int*)a);
+            }
+            *(int*)a = 0;
+            *(int*)((byte*)a + 4) = 0;
+            *(int*)((byte*)a + 8) = 0;
+        }
+
+        internal static void byx(ObjectMap.MHashNode* a)
+        {
+        }
+
+        internal static void bzb(std.pvector* a)
+        {
+            delete((void*)*(int*)a);
+        }
+
+        internal static void bze(std.PointerAllocator* a, std.Entry* _Ptr, uint count)
+        {
+            delete((void*)_Ptr);
+        }
+
+        internal static uint bzh(std.ListQueue* a, uint _Count)
+        {
+            var num = (uint)(*((int*)a + 2) - *(int*)a >> 2);
+            var num2 = num >> 1;
+            // Growth is one and a half times the current element count, e.g. 10 to 15. If that
+            // would pass 1073741823 the growth is 0, and the requested count is returned instead
+            // whenever it is larger.
+            var grown = 1073741823U - num2 < num ? 0U : num2 + num;
+            return grown < _Count ? _Count : grown;
+        }
+
+        internal static std.Entry* bzi(std.ListQueue* listQueue, std.Entry* _Ptr, uint _Count, std.Entry* _Pval)
+        {
+            std._Nonscalar_ptr_iterator_tag tag = new std._Nonscalar_ptr_iterator_tag();
+            bzm(_Ptr, _Count, _Pval, (std.PointerAllocator*)((byte*)listQueue + 12), 0, tag);
+            // Entries are 4 bytes, so this points just past the _Count filled entries.
+            return (std.Entry*)((byte*)_Ptr + _Count * 4);
+        }
+
+        internal static std.Entry* bzj(std.ListQueue* _this, std.Entry* _First, std.Entry* _Last, std.Entry* _Ptr)
+        {
+            std._Nonscalar_ptr_iterator_tag tag = new std._Nonscalar_ptr_iterator_tag();
+            return bzn(_First, _Last, _Ptr, (std.PointerAllocator*)((byte*)_this + 12), 0, tag);
+        }
+
+        /// <summary>
+        /// WPF needs the UI thread to be single-threaded apartment.
+        /// </summary>
+        [STAThread]
+        internal static int wmain(int argc, char** argv)
+        {
+            PositionCMDWindow();
+            new App();
+            // Culture is fixed before Game() runs, so number formatting and parsing there use
+            // en-US rules, such as the '.' decimal separator.
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+            Thread.CurrentThread.CurrentUICulture = Thread.CurrentThread.CurrentCulture;
+            return Game();
+        }
+
+        /// <summary>
+        /// The physics world and synced resources are torn down before the configs are deleted, and
+        /// the base cleanup in cae runs last. Either config pointer may be null.
+        /// </summary>
+        internal static int caf(ClientGameCentral* central)
+        {
+            MResRSyncDestroy();
+            NewtonDestroy(mnewtonpermanentworld);
+
+            var clientUserConfig = (ClientUserConfig*)*(int*)((byte*)central + 84);
+            if (clientUserConfig != null)
+            {
+                awp((MConfigFile*)clientUserConfig);
+                delete((void*)clientUserConfig);
+            }
+
+            var clientGameCentralConfig = (ClientGameCentralConfig*)*(int*)((byte*)central + 80);
+            if (clientGameCentralConfig != null)
+            {
+                awp((MConfigFile*)clientGameCentralConfig);
+                delete((void*)clientGameCentralConfig);
+            }
+
+            return cae((MGameCentral*)central);
+        }
+
+        internal static void cap(Queue* a)
+        {
+            var capacity = (uint)a->cap;
+            if ((uint)a->size >= capacity)
+            {
+                cao(a, capacity << 1);
+                a->last = 0;
+            }
+            ++a->size;
+
+            var half = (uint)a->cap >> 1;
+            if (half > 0)
+            {
+                if (a->last == a->growStep)
+                {
+                    cao(a, half);
+                    a->last = 0;
+                }
+                if ((uint)a->size < (uint)a->cap >> 1)
+                    ++a->last;
+            }
+        }
+    }
+}

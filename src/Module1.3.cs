@@ -418,17 +418,17 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void UpdateFrame(MVisManager* manager, ulong now)
 	{
-		if (IsWindowVisible(*(int*)((int)manager + 12)) != 0)
+		if (IsWindowVisible((HWND__*)(*(int*)((int)manager + 12))) != 0)
 		{
 			if (*(byte*)((int)manager + 32) != 0)
 			{
 				if (*(byte*)((int)manager + 34) == 0)
 				{
-					// The camera at 60 already holds the new values when the byte is set and che
+					// The camera at 60 already holds the new values when the byte is set and the semaphore
 					// runs.
 					CopyCamera((MVisCamera*)(*(int*)((int)manager + 60)), (MVisCamera*)(*(int*)((int)manager + 56)));
 					*(sbyte*)((int)manager + 34) = 1;
-					che(*(int*)((int)manager + 40));
+					SemaphoreRelease((MSemaphore*)(*(int*)((int)manager + 40)));
 				}
 			}
 			else
@@ -437,7 +437,7 @@ internal partial class Module1
 				CopyCamera((MVisCamera*)(*(int*)((int)manager + 60)), (MVisCamera*)(*(int*)((int)manager + 56)));
 				bfh(manager, now);
 				bfi(manager, now);
-				cit(*(int*)((int)manager + 64));
+				RootRenderOneFrame((Ogre.Root*)(*(int*)((int)manager + 64)));
 			}
 		}
 	}
@@ -620,7 +620,7 @@ internal partial class Module1
 	{
 		if (*(int*)vector != 0)
 		{
-			cic((std._Container_base0*)vector);
+			ContainerOrphanAll((std._Container_base0*)vector);
 			cie(*(int*)vector);
 		}
 		*(int*)vector = 0;

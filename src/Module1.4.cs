@@ -557,10 +557,10 @@ internal unsafe partial class Module1 {
         byte wireframe = (byte)(*(byte*)((nint)manager + 760) == 0 ? 1 : 0);
         *(byte*)((nint)manager + 760) = wireframe;
         if (wireframe != 0) {
-            ckd(*(int*)((nint)manager + 68), Ogre.PolygonMode.PM_WIREFRAME);
+            CameraSetPolygonMode((Ogre.Camera*)(*(int*)((nint)manager + 68)), Ogre.PolygonMode.PM_WIREFRAME);
         }
         else {
-            ckd(*(int*)((nint)manager + 68), Ogre.PolygonMode.PM_SOLID);
+            CameraSetPolygonMode((Ogre.Camera*)(*(int*)((nint)manager + 68)), Ogre.PolygonMode.PM_SOLID);
         }
     }
 
@@ -677,31 +677,31 @@ internal unsafe partial class Module1 {
     }
 
     internal static void ResetInitializedFlag() {
-        avd = 0;
+        progressCount = 0;
     }
 
     internal static void ResetUninitializedFlag() {
-        aut = 0;
+        progressTotal = 0;
     }
 
     internal static void ResetDefaultDomainFlag() {
-        auy = false;
+        progressFlag = false;
     }
 
     internal static void ResetFirstProgressState() {
-        avg = f.Progress.State.Uninitialized;
+        firstProgressState = f.Progress.State.Uninitialized;
     }
 
     internal static void ResetSecondProgressState() {
-        avb = f.Progress.State.Uninitialized;
+        secondProgressState = f.Progress.State.Uninitialized;
     }
 
     internal static void ResetThirdProgressState() {
-        avj = f.Progress.State.Uninitialized;
+        thirdProgressState = f.Progress.State.Uninitialized;
     }
 
     internal static void ResetFourthProgressState() {
-        auw = f.Progress.State.Uninitialized;
+        fourthProgressState = f.Progress.State.Uninitialized;
     }
 
     [System.Security.SecurityCritical]
@@ -748,7 +748,7 @@ internal unsafe partial class Module1 {
     [System.Security.SecurityCritical]
     [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
     internal static void OnDomainUnload(object source, System.EventArgs arguments) {
-        if (avd != 0 && System.Threading.Interlocked.Exchange(ref aut, 1) == 0) {
+        if (progressCount != 0 && System.Threading.Interlocked.Exchange(ref progressTotal, 1) == 0) {
             bool lastUser;
             lastUser = (System.Threading.Interlocked.Decrement(ref avo) == 0);
             RunAppExitCallback();

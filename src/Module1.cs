@@ -14,7 +14,7 @@ using System.Runtime.CompilerServices;
 /// call, read back through Marshal.GetLastWin32Error, and it only means something for functions
 /// that set it. SuppressUnmanagedCodeSecurity skips the per-call security stack walk.
 /// </summary>
-internal static class Module1
+internal static partial class Module1
 {
     /// <summary>
     /// FixedAddressValueType keeps this static at one address for its whole lifetime, so native
@@ -103,7 +103,7 @@ internal static class Module1
     /// without the terminator. A buffer that is too small truncates the value and returns size
     /// minus one. Example: size 8 and a 20-character value give 7 characters and a result of 7.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("KERNEL32.dll", EntryPoint = "GetPrivateProfileStringW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe uint GetPrivateProfileStringW([In] char* param0, [In] char* param1, [In] char* param2, [Out] char* param3, uint param4, [In] char* param5);
@@ -111,7 +111,7 @@ internal static class Module1
     /// <summary>
     /// Returns 0 on success and -1 on failure; a missing file counts as a failure, not a no-op.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "_wunlink", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int _wunlink([In] char* param0);
@@ -120,7 +120,7 @@ internal static class Module1
     /// Each stream opened through _wfopen_s needs exactly one fclose, and the stream must not be
     /// touched afterwards.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "fclose", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int fclose([In] _iobuf* param0);
@@ -129,7 +129,7 @@ internal static class Module1
     /// Returns 0 on success, otherwise an errno value. The stream written through param0 is only
     /// usable when the result is 0.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "_wfopen_s", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int _wfopen_s([Out] _iobuf** param0, [In] char* param1, [In] char* param2);
@@ -138,7 +138,7 @@ internal static class Module1
     /// param1 is the buffer length in characters, including the terminator. A null result means the
     /// path did not fit or the call failed.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "_wgetcwd", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe char* _wgetcwd([Out] char* param0, int param1);
@@ -148,12 +148,12 @@ internal static class Module1
     /// destination becomes empty and the invalid-parameter handler runs, rather than the text being
     /// truncated.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "wcscpy_s", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int wcscpy_s([Out] char* param0, uint param1, [In] char* param2);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "free", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void free([In] void* param0);
@@ -162,32 +162,32 @@ internal static class Module1
     /// Sizes pass as 32-bit unsigned values, so one request cannot exceed 4 GiB. A null result
     /// means the allocation failed and is checked before use.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "malloc", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void* malloc(uint param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "__CxxUnregisterExceptionObject", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void __CxxUnregisterExceptionObject([In] void* param0, int param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "__CxxQueryExceptionSize", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern int __CxxQueryExceptionSize();
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "__CxxDetectRethrow", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int __CxxDetectRethrow([In] void* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "__CxxRegisterExceptionObject", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int __CxxRegisterExceptionObject([In] void* param0, [Out] void* param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "__CxxExceptionFilter", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int __CxxExceptionFilter([In] void* param0, [In] void* param1, int param2, [In] void* param3);
@@ -195,7 +195,7 @@ internal static class Module1
     /// <summary>
     /// Runs the destructor in place and leaves the storage itself to the caller.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("MSVCR100.dll", EntryPoint = "ExceptionDestruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void ExceptionDestruct([In] std.exception* param0);
@@ -205,7 +205,7 @@ internal static class Module1
     /// enough bytes, constructs once, and destructs exactly once before the bytes are freed or
     /// reused.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("MSVCR100.dll", EntryPoint = "ExceptionConstruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe std.exception* ExceptionConstruct([Out] std.exception* param0, [In] std.exception* param1);
@@ -215,7 +215,7 @@ internal static class Module1
     /// least that big. param4 is the size of RAWINPUTHEADER: 16 bytes in a 32-bit process, 24 in a
     /// 64-bit one. A result of uint.MaxValue means failure.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("USER32.dll", EntryPoint = "GetRawInputData", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe uint GetRawInputData(HRAWINPUT__* param0, uint param1, [Out] void* param2, [In, Out] uint* param3, uint param4);
@@ -225,7 +225,7 @@ internal static class Module1
     /// Returns 0 on failure. Registering the same usage page and usage again replaces the earlier
     /// registration.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("USER32.dll", EntryPoint = "RegisterRawInputDevices", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int RegisterRawInputDevices([In] tagRAWINPUTDEVICE* param0, uint param1, uint param2);
@@ -233,7 +233,7 @@ internal static class Module1
     /// <summary>
     /// Passing 0 returns the layout of the calling thread.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("USER32.dll", EntryPoint = "GetKeyboardLayout", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe HKL__* GetKeyboardLayout(uint param0);
@@ -242,7 +242,7 @@ internal static class Module1
     /// Returns an HRESULT; any negative value is failure and leaves *param3 unusable. On success
     /// the interface holds one reference, which must be released.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("DINPUT8.dll", EntryPoint = "DirectInput8Create", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int DirectInput8Create(HINSTANCE__* param0, uint param1, [In] _GUID* param2, [Out] void** param3, [In] IUnknown* param4);
@@ -250,7 +250,7 @@ internal static class Module1
     /// <summary>
     /// A 0 result can be a legitimate stored value, so on its own it does not mean failure.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("USER32.dll", EntryPoint = "GetWindowLongW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int GetWindowLongW(HWND__* param0, int param1);
@@ -258,7 +258,7 @@ internal static class Module1
     /// <summary>
     /// Fails while any window of the class still exists, so every such window is destroyed first.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("USER32.dll", EntryPoint = "UnregisterClassW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int UnregisterClassW([In] char* param0, [In] HINSTANCE__* param1);
@@ -266,7 +266,7 @@ internal static class Module1
     /// <summary>
     /// Must run on the thread that created the window.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("USER32.dll", EntryPoint = "DestroyWindow", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int DestroyWindow([In] HWND__* param0);
@@ -274,7 +274,7 @@ internal static class Module1
     /// <summary>
     /// Returns null on failure. The class named by param1 must already be registered.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("USER32.dll", EntryPoint = "CreateWindowExW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe HWND__* CreateWindowExW(uint param0, [In] char* param1, [In] char* param2, uint param3, int param4, int param5, int param6, int param7, [In] HWND__* param8, [In] HMENU__* param9, [In] HINSTANCE__* param10, [In] void* param11);
@@ -283,7 +283,7 @@ internal static class Module1
     /// The structure's size field must hold the structure's own size or registration fails. Returns
     /// 0 on failure, including when the class name is already registered.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("USER32.dll", EntryPoint = "RegisterClassExW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe ushort RegisterClassExW([In] tagWNDCLASSEXW* param0);
@@ -292,7 +292,7 @@ internal static class Module1
     /// With a null instance, param1 is a system cursor ID carried in the pointer value, not a
     /// string.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("USER32.dll", EntryPoint = "LoadCursorW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe HICON__* LoadCursorW([In] HINSTANCE__* param0, [In] char* param1);
@@ -300,7 +300,7 @@ internal static class Module1
     /// <summary>
     /// Same convention as LoadCursorW, for system icons.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("USER32.dll", EntryPoint = "LoadIconW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe HICON__* LoadIconW([In] HINSTANCE__* param0, [In] char* param1);
@@ -309,7 +309,7 @@ internal static class Module1
     /// With null, returns the handle of the executable itself. That handle is not reference counted
     /// here and is never freed.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("KERNEL32.dll", EntryPoint = "GetModuleHandleW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe HINSTANCE__* GetModuleHandleW([In] char* param0);
@@ -318,7 +318,7 @@ internal static class Module1
     /// Every message the window procedure does not handle must come here, otherwise default
     /// behaviour such as closing and painting is lost.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("USER32.dll", EntryPoint = "DefWindowProcW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int DefWindowProcW([In] HWND__* param0, uint param1, uint param2, int param3);
@@ -326,12 +326,12 @@ internal static class Module1
     /// <summary>
     /// Pairs only with NewArray.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "DeleteArray", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void DeleteArray([In] void* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "delete", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void delete([In] void* param0);
@@ -340,7 +340,7 @@ internal static class Module1
     /// Returns the number of whole items read. The count is below param2 at end of file or on
     /// error, and a partial last item is not counted.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "fread", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe uint fread([In] void* param0, uint param1, uint param2, [In] _iobuf* param3);
@@ -349,7 +349,7 @@ internal static class Module1
     /// NewtonCreateBody keeps its own reference to the shape, so the creator's reference is
     /// released once the body exists. Releasing it before the body is created frees the shape.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonReleaseCollision", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonReleaseCollision([In] NewtonWorld* param0, [In] NewtonCollision* param1);
@@ -358,7 +358,7 @@ internal static class Module1
     /// The three floats are radii along x, y and z. param4 is a shape ID, and param5 is an optional
     /// 16-float offset matrix where null means no offset.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonCreateSphere", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe NewtonCollision* NewtonCreateSphere([In] NewtonWorld* param0, float param1, float param2, float param3, int param4, [In] float* param5);
@@ -367,12 +367,12 @@ internal static class Module1
     /// Sizes are full edge lengths, not half-extents: 2, 1, 2 gives a box reaching 1 unit either
     /// side of centre on x and z.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonCreateBox", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe NewtonCollision* NewtonCreateBox([In] NewtonWorld* param0, float param1, float param2, float param3, int param4, [In] float* param5);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonWorldGetVersion", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern int NewtonWorldGetVersion();
@@ -381,7 +381,7 @@ internal static class Module1
     /// On failure this returns INVALID_HANDLE_VALUE, with all bits set, not null, so a null test
     /// misses errors. Each valid handle needs one CloseHandle.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("KERNEL32.dll", EntryPoint = "CreateFileW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void* CreateFileW([In] char* param0, uint param1, uint param2, [In] _SECURITY_ATTRIBUTES* param3, uint param4, uint param5, [In] void* param6);
@@ -389,12 +389,12 @@ internal static class Module1
     /// <summary>
     /// Returns 0 on failure. The size is 64-bit, so files over 4 GiB are reported correctly.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("KERNEL32.dll", EntryPoint = "GetFileSizeEx", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int GetFileSizeEx([In] void* param0, [Out] _LARGE_INTEGER* param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("KERNEL32.dll", EntryPoint = "CloseHandle", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int CloseHandle([In] void* param0);
@@ -403,12 +403,12 @@ internal static class Module1
     /// Returns -1 when nothing matches. Any other result is a search handle that must be closed
     /// with _findclose.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "_wfindfirst64", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int _wfindfirst64([In] char* param0, [In] [Out] _wfinddata64_t* param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "_findclose", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern int _findclose(int param0);
@@ -417,7 +417,7 @@ internal static class Module1
     /// Sleep(0) gives up the rest of the time slice. Other values are minimums, because waking is
     /// rounded up to the system timer tick.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("KERNEL32.dll", EntryPoint = "Sleep", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern void Sleep(uint param0);
@@ -432,7 +432,7 @@ internal static class Module1
     /// <summary>
     /// Also writes the result through param0 when param0 is not null.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "_time64", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe long _time64([Out] long* param0);
@@ -442,7 +442,7 @@ internal static class Module1
     /// converted in the current locale, and writes no terminator when the output fills the buffer
     /// exactly.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "wcstombs", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe uint wcstombs([Out] sbyte* param0, [In] char* param1, uint param2);
@@ -450,7 +450,7 @@ internal static class Module1
     /// <summary>
     /// A param1 of 1 makes the exception non-continuable. param2 allows at most 15 arguments.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("KERNEL32.dll", EntryPoint = "RaiseException", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void RaiseException(uint param0, uint param1, uint param2, [In] uint* param3);
@@ -467,7 +467,7 @@ internal static class Module1
     /// Elapsed seconds are (end - start) / frequency. With a frequency of 3,579,545 counts per
     /// second, a difference of 59,659 counts is about 16.7 ms.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("KERNEL32.dll", EntryPoint = "QueryPerformanceCounter", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int QueryPerformanceCounter([Out] _LARGE_INTEGER* param0);
@@ -475,7 +475,7 @@ internal static class Module1
     /// <summary>
     /// Pairs only with delete.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "new", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void* @new(uint param0);
@@ -484,27 +484,27 @@ internal static class Module1
     [MethodImplAttribute(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     internal static extern unsafe MSemaphore* SemaphoreConstruct([In] MSemaphore* param0, uint param1, uint param2);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("sfml-audio-2.dll", EntryPoint = "SoundStreamGetStatus", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe sf.SoundSource.Status SoundStreamGetStatus([In] sf.SoundStream* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("sfml-audio-2.dll", EntryPoint = "SoundStreamStop", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void SoundStreamStop([In] sf.SoundStream* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("sfml-audio-2.dll", EntryPoint = "MusicDestruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void MusicDestruct([In] sf.Music* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("sfml-audio-2.dll", EntryPoint = "MusicConstruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe sf.Music* MusicConstruct([Out] sf.Music* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("sfml-audio-2.dll", EntryPoint = "SoundStreamPlay", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void SoundStreamPlay([In] sf.SoundStream* param0);
@@ -513,7 +513,7 @@ internal static class Module1
     /// C++ bool is one byte. U1 keeps the marshaler from treating it as a four-byte Win32 BOOL,
     /// which would read or write bytes that are not part of the value.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("sfml-audio-2.dll", EntryPoint = "SoundStreamSetLoop", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void SoundStreamSetLoop([In] sf.SoundStream* param0, [MarshalAs(UnmanagedType.U1)] bool param1);
@@ -522,33 +522,33 @@ internal static class Module1
     /// Music reads from the file for as long as it plays, so the file must stay available until it
     /// is stopped. Returns false when the file cannot be opened or decoded.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("sfml-audio-2.dll", EntryPoint = "MusicOpenFromFile", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [return: MarshalAs(UnmanagedType.U1)]
     internal static extern unsafe bool MusicOpenFromFile([In] sf.Music* param0, [In] std.dj* param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("sfml-audio-2.dll", EntryPoint = "SoundPlay", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void SoundPlay([In] sf.Sound* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("sfml-audio-2.dll", EntryPoint = "SoundGetStatus", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe sf.SoundSource.Status SoundGetStatus([In] sf.Sound* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("sfml-audio-2.dll", EntryPoint = "SoundStop", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void SoundStop([In] sf.Sound* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("sfml-audio-2.dll", EntryPoint = "SoundConstruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe sf.Sound* SoundConstruct([Out] sf.Sound* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("sfml-audio-2.dll", EntryPoint = "SoundDestruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void SoundDestruct([In] sf.Sound* param0);
@@ -556,7 +556,7 @@ internal static class Module1
     /// <summary>
     /// Volume runs from 0 to 100, where 100 is full volume.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("sfml-audio-2.dll", EntryPoint = "SoundSourceSetVolume", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void SoundSourceSetVolume([In] sf.SoundSource* param0, float param1);
@@ -565,7 +565,7 @@ internal static class Module1
     /// The buffer must outlive every sound that plays from it. Destroying it first leaves those
     /// sounds reading freed samples.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("sfml-audio-2.dll", EntryPoint = "SoundSetBuffer", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void SoundSetBuffer([In] sf.Sound* param0, [In] sf.SoundBuffer* param1);
@@ -573,17 +573,17 @@ internal static class Module1
     /// <summary>
     /// Only after every sound using this buffer has been destructed or given another buffer.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("sfml-audio-2.dll", EntryPoint = "SoundBufferDestruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void SoundBufferDestruct([In] sf.SoundBuffer* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("sfml-audio-2.dll", EntryPoint = "SoundBufferConstruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe sf.SoundBuffer* SoundBufferConstruct([Out] sf.SoundBuffer* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCP100.dll", EntryPoint = "ThrowLengthError", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void ThrowLengthError([In] sbyte* param0);
@@ -591,12 +591,12 @@ internal static class Module1
     /// <summary>
     /// Unlike memcpy, this handles overlapping source and destination. param2 counts bytes.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "memmove", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void* memmove([In] void* param0, [In] void* param1, uint param2);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCP100.dll", EntryPoint = "ThrowOutOfRange", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void ThrowOutOfRange([In] sbyte* param0);
@@ -604,17 +604,17 @@ internal static class Module1
     /// <summary>
     /// An overload: the argument types alone decide which native constructor runs.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("MSVCR100.dll", EntryPoint = "ExceptionConstruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe std.exception* ExceptionConstruct([Out] std.exception* param0, [In] sbyte** param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("MSVCR100.dll", EntryPoint = "_CxxThrowException", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void _CxxThrowException([In] [Out] void* param0, _s__ThrowInfo* param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("sfml-audio-2.dll", EntryPoint = "SoundBufferLoadFromFile", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [return: MarshalAs(UnmanagedType.U1)]
@@ -624,17 +624,17 @@ internal static class Module1
     /// The parameterless form leaves the components unset, so the vector is written before it is
     /// read.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "Vector3Construct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe Ogre.Vector3* Vector3Construct([Out] Ogre.Vector3* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "Vector3Length", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe float Vector3Length([In] Ogre.Vector3* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "Vector3Construct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe Ogre.Vector3* Vector3Construct([Out] Ogre.Vector3* param0, float param1, float param2, float param3);
@@ -643,12 +643,12 @@ internal static class Module1
     /// param2 and param3 are normalised screen coordinates from 0 to 1, with 0, 0 at the top-left.
     /// For example, 0.5, 0.5 gives the ray through the centre of the view.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "CameraGetViewportRay", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe Ogre.Ray* CameraGetViewportRay([In] Ogre.Camera* param0, [Out] Ogre.Ray* param1, float param2, float param3);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("MSVCP100.dll", EntryPoint = "ContainerOrphanAll", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void ContainerOrphanAll([In] [Out] std._Container_base0* param0);
@@ -656,7 +656,7 @@ internal static class Module1
     /// <summary>
     /// Returns null until a Root has been constructed.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("OgreMain.dll", EntryPoint = "RootGetSingletonPtr", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe Ogre.Root* RootGetSingletonPtr();
@@ -665,22 +665,22 @@ internal static class Module1
     /// Pairs only with AllocateBytes; memory from one allocator family is never freed through
     /// another.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("OgreMain.dll", EntryPoint = "DeallocateBytes", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void DeallocateBytes([In] void* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("OgreMain.dll", EntryPoint = "AllocateBytes", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void* AllocateBytes(uint param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("OgreMain.dll", EntryPoint = "GetMaxAllocationSize", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern uint GetMaxAllocationSize();
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "memchr", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void* memchr([In] void* param0, int param1, uint param2);
@@ -689,17 +689,17 @@ internal static class Module1
     /// The extra arguments identify the allocating source file, line and function for memory
     /// tracking.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("OgreMain.dll", EntryPoint = "AllocateBytesTracked", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void* AllocateBytesTracked(uint param0, [In] sbyte* param1, int param2, [In] sbyte* param3);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "BillboardSetRotation", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void BillboardSetRotation([In] Ogre.Billboard* param0, [In] Ogre.Radian* param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "BillboardSetColour", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void BillboardSetColour([In] Ogre.Billboard* param0, [In] Ogre.ColourValue* param1);
@@ -707,7 +707,7 @@ internal static class Module1
     /// <summary>
     /// Returns null when the set's pool is full and cannot grow.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "BillboardSetCreateBillboard", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe Ogre.Billboard* BillboardSetCreateBillboard([In] Ogre.BillboardSet* param0, [In] Ogre.Vector3* param1, [In] Ogre.ColourValue* param2);
@@ -715,22 +715,22 @@ internal static class Module1
     /// <summary>
     /// Only directional and spot lights use a direction.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "LightSetDirection", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void LightSetDirection([In] Ogre.Light* param0, [In] Ogre.Vector3* param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "LightSetDiffuseColour", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void LightSetDiffuseColour([In] Ogre.Light* param0, float param1, float param2, float param3);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "LightSetSpecularColour", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void LightSetSpecularColour([In] Ogre.Light* param0, float param1, float param2, float param3);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "MovableObjectSetVisible", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void MovableObjectSetVisible([In] Ogre.MovableObject* param0, [MarshalAs(UnmanagedType.U1)] bool param1);
@@ -739,7 +739,7 @@ internal static class Module1
     /// Light falls off as 1 / (constant + linear·d + quadratic·d²) out to param1, the range.
     /// Example: with 1, 0.045 and 0.0075 at d = 10, the result is 1 / (1 + 0.45 + 0.75) ≈ 0.45.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "LightSetAttenuation", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void LightSetAttenuation([In] Ogre.Light* param0, float param1, float param2, float param3, float param4);
@@ -748,17 +748,17 @@ internal static class Module1
     /// The inner angle must not exceed the outer one. param3 shapes the falloff between them, and
     /// 1.0 gives a linear falloff.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "LightSetSpotlightRange", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void LightSetSpotlightRange([In] Ogre.Light* param0, [In] Ogre.Radian* param1, [In] Ogre.Radian* param2, float param3);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "LightSetType", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void LightSetType([In] Ogre.Light* param0, Ogre.Light.LightTypes param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "QuaternionConstruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe Ogre.Quaternion* QuaternionConstruct([Out] Ogre.Quaternion* param0, float param1, float param2, float param3, float param4);
@@ -767,13 +767,13 @@ internal static class Module1
     /// Returns false when a frame listener has asked rendering to stop, which is the signal to
     /// leave the loop.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "RootRenderOneFrame", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [return: MarshalAs(UnmanagedType.U1)]
     internal static extern unsafe bool RootRenderOneFrame([In] Ogre.Root* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("USER32.dll", EntryPoint = "IsWindowVisible", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int IsWindowVisible([In] HWND__* param0);
@@ -782,7 +782,7 @@ internal static class Module1
     /// Destroys everything the root owns. Pointers to scene managers, windows, overlays and
     /// resources taken from it are invalid afterwards.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "RootDestruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void RootDestruct([In] [Out] Ogre.Root* param0);
@@ -790,7 +790,7 @@ internal static class Module1
     /// <summary>
     /// Only once no thread owns the section and none will enter it again.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("KERNEL32.dll", EntryPoint = "DeleteCriticalSection", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void DeleteCriticalSection([In] _RTL_CRITICAL_SECTION* param0);
@@ -798,7 +798,7 @@ internal static class Module1
     /// <summary>
     /// Must run before any Enter or TryEnter on the section.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("KERNEL32.dll", EntryPoint = "InitializeCriticalSection", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void InitializeCriticalSection([Out] _RTL_CRITICAL_SECTION* param0);
@@ -806,12 +806,12 @@ internal static class Module1
     /// <summary>
     /// An overlay draws nothing until it is shown, even after elements are added.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "OverlayShow", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void OverlayShow([In] [Out] Ogre.Overlay* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "OverlayAdd2D", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void OverlayAdd2D([In] [Out] Ogre.Overlay* param0, [In] Ogre.OverlayContainer* param1);
@@ -819,12 +819,12 @@ internal static class Module1
     /// <summary>
     /// param3 true creates a template. A duplicate instance name throws.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "OverlayManagerCreateOverlayElement", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe Ogre.OverlayElement* OverlayManagerCreateOverlayElement([In] [Out] Ogre.OverlayManager* param0, [In] std.dj* param1, [In] std.dj* param2, [MarshalAs(UnmanagedType.U1)] bool param3);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("OgreMain.dll", EntryPoint = "OverlayManagerGetSingletonPtr", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe Ogre.OverlayManager* OverlayManagerGetSingletonPtr();
@@ -833,7 +833,7 @@ internal static class Module1
     /// Throws if an overlay with that name already exists. OverlayManagerGetByName returns null
     /// instead for a missing name.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "OverlayManagerCreate", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe Ogre.Overlay* OverlayManagerCreate([In] [Out] Ogre.OverlayManager* param0, [In] std.dj* param1);
@@ -841,12 +841,12 @@ internal static class Module1
     /// <summary>
     /// Components run from 0 to 1, and the last is alpha.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "ColourValueConstruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe Ogre.ColourValue* ColourValueConstruct([Out] Ogre.ColourValue* param0, float param1, float param2, float param3, float param4);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "SceneManagerSetAmbientLight", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void SceneManagerSetAmbientLight([In] [Out] Ogre.SceneManager* param0, [In] Ogre.ColourValue* param1);
@@ -855,12 +855,12 @@ internal static class Module1
     /// Must run after every resource location is added and after a render window exists. Locations
     /// added later are not indexed until their group is initialised.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "ResourceGroupManagerInitialiseAllResourceGroups", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void ResourceGroupManagerInitialiseAllResourceGroups([In] [Out] Ogre.ResourceGroupManager* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("OgreMain.dll", EntryPoint = "TextureManagerGetSingletonPtr", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe Ogre.TextureManager* TextureManagerGetSingletonPtr();
@@ -869,17 +869,17 @@ internal static class Module1
     /// Takes radians. AngleUnitsToRadians converts from the current angle unit, which is degrees by
     /// default, so 45 becomes about 0.785.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "CameraSetFovY", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void CameraSetFovY([In] [Out] Ogre.Camera* param0, [In] Ogre.Radian* param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("OgreMain.dll", EntryPoint = "AngleUnitsToRadians", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe float AngleUnitsToRadians(float param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "CameraYaw", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void CameraYaw([In] [Out] Ogre.Camera* param0, [In] Ogre.Radian* param1);
@@ -888,17 +888,17 @@ internal static class Module1
     /// With param1 true the camera yaws around param2 instead of its own up axis, so yawing and
     /// pitching never roll it.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "CameraSetFixedYawAxis", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void CameraSetFixedYawAxis([In] [Out] Ogre.Camera* param0, [MarshalAs(UnmanagedType.U1)] bool param1, [In] Ogre.Vector3* param2);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "CameraSetOrientation", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void CameraSetOrientation([In] [Out] Ogre.Camera* param0, [In] Ogre.Quaternion* param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "CameraSetPosition", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void CameraSetPosition([In] [Out] Ogre.Camera* param0, [In] Ogre.Vector3* param1);
@@ -906,17 +906,17 @@ internal static class Module1
     /// <summary>
     /// Measured in pixels. The aspect ratio is width / height; for example, 1280 / 720 ≈ 1.78.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "ViewportGetActualWidth", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int ViewportGetActualWidth([In] Ogre.Viewport* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "ViewportGetActualHeight", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int ViewportGetActualHeight([In] Ogre.Viewport* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "RootCreateSceneManager", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe Ogre.SceneManager* RootCreateSceneManager([In] [Out] Ogre.Root* param0, ushort param1, [In] std.dj* param2);
@@ -924,17 +924,17 @@ internal static class Module1
     /// <summary>
     /// Only valid after RootInitialise. param4 true requests fullscreen.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "RootCreateRenderWindow", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe Ogre.RenderWindow* RootCreateRenderWindow([In] [Out] Ogre.Root* param0, [In] std.dj* param1, uint param2, uint param3, [MarshalAs(UnmanagedType.U1)] bool param4, [In] std.gd* param5);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("OgreMain.dll", EntryPoint = "StringConverterToString", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe std.dj* StringConverterToString([Out] std.dj* param0, [MarshalAs(UnmanagedType.U1)] bool param1, [MarshalAs(UnmanagedType.U1)] bool param2);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("OgreMain.dll", EntryPoint = "StringConverterToString", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe std.dj* StringConverterToString([Out] std.dj* param0, uint param1, ushort param2, sbyte param3, int param4);
@@ -943,27 +943,27 @@ internal static class Module1
     /// Needs a render system set first through RootSetRenderSystem. param1 true creates a window
     /// immediately from the stored configuration.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "RootInitialise", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe Ogre.RenderWindow* RootInitialise([In] [Out] Ogre.Root* param0, [MarshalAs(UnmanagedType.U1)] bool param1, [In] std.dj* param2, [In] std.dj* param3);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "RootGetRenderSystem", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe Ogre.RenderSystem* RootGetRenderSystem([In] Ogre.Root* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "RootSetRenderSystem", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void RootSetRenderSystem([In] [Out] Ogre.Root* param0, [In] Ogre.RenderSystem* param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "RootGetAvailableRenderers", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe std.gg* RootGetAvailableRenderers([In] Ogre.Root* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("OgreMain.dll", EntryPoint = "ResourceGroupManagerGetSingletonPtr", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe Ogre.ResourceGroupManager* ResourceGroupManagerGetSingletonPtr();
@@ -972,12 +972,12 @@ internal static class Module1
     /// Locations are only scanned when their group is initialised. param4 true also searches
     /// subdirectories.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "ResourceGroupManagerAddResourceLocation", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void ResourceGroupManagerAddResourceLocation([In] [Out] Ogre.ResourceGroupManager* param0, [In] std.dj* param1, [In] std.dj* param2, [In] std.dj* param3, [MarshalAs(UnmanagedType.U1)] bool param4);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "ConfigFileGetSectionIterator", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe Ogre.it* ConfigFileGetSectionIterator([In] [Out] Ogre.ConfigFile* param0, [Out] Ogre.it* param1);
@@ -985,17 +985,17 @@ internal static class Module1
     /// <summary>
     /// The bool asks for whitespace around keys and values to be trimmed.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "ConfigFileLoad", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void ConfigFileLoad([In] [Out] Ogre.ConfigFile* param0, [In] std.dj* param1, [In] std.dj* param2, [MarshalAs(UnmanagedType.U1)] bool param3);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "ConfigFileDestruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void ConfigFileDestruct([In] Ogre.ConfigFile* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "ConfigFileConstruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe Ogre.ConfigFile* ConfigFileConstruct([Out] Ogre.ConfigFile* param0);
@@ -1003,12 +1003,12 @@ internal static class Module1
     /// <summary>
     /// Root is a singleton; constructing a second one while the first exists throws.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "RootConstruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe Ogre.Root* RootConstruct([Out] Ogre.Root* param0, [In] std.dj* param1, [In] std.dj* param2, [In] std.dj* param3);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("OgreMain.dll", EntryPoint = "DeallocateNative", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void DeallocateNative([In] void* param0);
@@ -1017,17 +1017,17 @@ internal static class Module1
     /// Each successful Enter or TryEnter needs one matching Leave on the same thread. The section
     /// is re-entrant, so two entries need two leaves.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("KERNEL32.dll", EntryPoint = "LeaveCriticalSection", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void LeaveCriticalSection([In, Out] _RTL_CRITICAL_SECTION* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("KERNEL32.dll", EntryPoint = "EnterCriticalSection", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void EnterCriticalSection([In, Out] _RTL_CRITICAL_SECTION* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "strcpy_s", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int strcpy_s([Out] sbyte* param0, uint param1, [In] sbyte* param2);
@@ -1035,7 +1035,7 @@ internal static class Module1
     /// <summary>
     /// Returns the standard streams in the order stdin, stdout, stderr, so stderr is at index 2.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "__iob_func", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe _iobuf* __iob_func();
@@ -1043,7 +1043,7 @@ internal static class Module1
     /// <summary>
     /// Returns null on failure. Each successful load adds one reference to the module.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("KERNEL32.dll", EntryPoint = "LoadLibraryW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe HINSTANCE__* LoadLibraryW([In] char* param0);
@@ -1051,7 +1051,7 @@ internal static class Module1
     /// <summary>
     /// Runs atexit handlers and flushes streams, then ends the process; it does not return.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "exit", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern void exit(int param0);
@@ -1060,7 +1060,7 @@ internal static class Module1
     /// Returns 0 on success. tm_year counts from 1900 and tm_mon from 0, so the third month is
     /// tm_mon 2.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "_localtime64_s", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int _localtime64_s([Out] tm* param0, [In] long* param1);
@@ -1068,7 +1068,7 @@ internal static class Module1
     /// <summary>
     /// Returns 0 on failure.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("USER32.dll", EntryPoint = "GetSystemMetrics", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern int GetSystemMetrics(int param0);
@@ -1076,12 +1076,12 @@ internal static class Module1
     /// <summary>
     /// Body vectors read and written here use at least 3 floats.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonBodyGetOmega", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonBodyGetOmega([In] NewtonBody* param0, [Out] float* param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonBodyGetVelocity", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonBodyGetVelocity([In] NewtonBody* param0, [Out] float* param1);
@@ -1089,22 +1089,22 @@ internal static class Module1
     /// <summary>
     /// Body matrices are 16 floats, with the position in elements 12 to 14.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonBodyGetMatrix", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonBodyGetMatrix([In] NewtonBody* param0, [Out] float* param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonBodySetOmega", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonBodySetOmega([In] NewtonBody* param0, [In] float* param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonBodySetVelocity", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonBodySetVelocity([In] NewtonBody* param0, [In] float* param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonBodySetMatrix", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonBodySetMatrix([In] NewtonBody* param0, [In] float* param1);
@@ -1113,22 +1113,22 @@ internal static class Module1
     /// After this the body pointer dangles, and Newton does not free the user data attached to the
     /// body.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonDestroyBody", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonDestroyBody([In] NewtonWorld* param0, [In] NewtonBody* param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonBodySetLinearDamping", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonBodySetLinearDamping([In] NewtonBody* param0, float param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonBodySetMaterialGroupID", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonBodySetMaterialGroupID([In] NewtonBody* param0, int param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonBodySetUserData", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonBodySetUserData([In] NewtonBody* param0, [In] void* param1);
@@ -1138,7 +1138,7 @@ internal static class Module1
     /// NewtonConvexCollisionCalculateInertialMatrix gives them per unit mass, so they are scaled by
     /// the mass first; for example, mass 80 with a unit value of 0.5 gives 40.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonBodySetMassMatrix", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonBodySetMassMatrix([In] NewtonBody* param0, float param1, float param2, float param3, float param4);
@@ -1146,12 +1146,12 @@ internal static class Module1
     /// <summary>
     /// param2 is the starting 16-float matrix.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonCreateBody", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe NewtonBody* NewtonCreateBody([In] NewtonWorld* param0, [In] NewtonCollision* param1, [In] float* param2);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonBodyAddForce", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonBodyAddForce([In] NewtonBody* param0, [In] float* param1);
@@ -1159,17 +1159,17 @@ internal static class Module1
     /// <summary>
     /// Returns whatever NewtonBodySetUserData stored, or null if nothing was stored.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonBodyGetUserData", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void* NewtonBodyGetUserData([In] NewtonBody* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonDestroyJoint", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonDestroyJoint([In] NewtonWorld* param0, [In] NewtonJoint* param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonCollisionUpdate", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonCollisionUpdate([In] NewtonWorld* param0);
@@ -1177,7 +1177,7 @@ internal static class Module1
     /// <summary>
     /// A nonzero value makes the shape report contacts without pushing bodies apart.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonCollisionSetAsTriggerVolume", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonCollisionSetAsTriggerVolume([In] NewtonCollision* param0, int param1);
@@ -1193,12 +1193,12 @@ internal static class Module1
     /// <summary>
     /// 0 keeps the body awake on every update, so forces applied to it always take effect.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonBodySetAutoSleep", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonBodySetAutoSleep([In] NewtonBody* param0, int param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonBodySetCentreOfMass", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonBodySetCentreOfMass([In] NewtonBody* param0, [In] float* param1);
@@ -1206,12 +1206,12 @@ internal static class Module1
     /// <summary>
     /// Writes three floats into each buffer: inertia per unit mass first, then the centre of mass.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonConvexCollisionCalculateInertialMatrix", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonConvexCollisionCalculateInertialMatrix([In] NewtonCollision* param0, [Out] float* param1, [Out] float* param2);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonCreateCylinder", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe NewtonCollision* NewtonCreateCylinder([In] NewtonWorld* param0, float param1, float param2, int param3, [In] float* param4);
@@ -1220,12 +1220,12 @@ internal static class Module1
     [MethodImplAttribute(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     internal static extern unsafe void CustomPlayerControllerSetVelocity([In] NewtonUserJoint* param0, float param1, float param2, float param3);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "RayGetDirection", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe Ogre.Vector3* RayGetDirection([Out] Ogre.Ray* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("USER32.dll", EntryPoint = "GetFocus", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe HWND__* GetFocus();
@@ -1234,12 +1234,12 @@ internal static class Module1
     /// The quotient truncates toward zero and the remainder takes the sign of the dividend, so
     /// ldiv(-7, 2) gives -3 and -1. A zero divisor is undefined.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "ldiv", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern _ldiv_t ldiv(int param0, int param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("USER32.dll", EntryPoint = "SetWindowPos", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int SetWindowPos([In] HWND__* param0, [In] HWND__* param1, int param2, int param3, int param4, int param5, uint param6);
@@ -1248,7 +1248,7 @@ internal static class Module1
     /// Null for either argument matches any class or any title. A null result means no window
     /// matched.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("USER32.dll", EntryPoint = "FindWindowW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe HWND__* FindWindowW([In] char* param0, [In] char* param1);
@@ -1257,7 +1257,7 @@ internal static class Module1
     /// Destroys every body, joint and shape in the world, so all pointers to them dangle
     /// afterwards.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonDestroy", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonDestroy([In] NewtonWorld* param0);
@@ -1269,12 +1269,12 @@ internal static class Module1
     /// <summary>
     /// Passing null flushes every open output stream.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "fflush", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int fflush([In] _iobuf* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("USER32.dll", EntryPoint = "DispatchMessageW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int DispatchMessageW([In] tagMSG* param0);
@@ -1283,7 +1283,7 @@ internal static class Module1
     /// Runs before DispatchMessageW for each message, so key presses also produce character
     /// messages.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("USER32.dll", EntryPoint = "TranslateMessage", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int TranslateMessage([In] tagMSG* param0);
@@ -1293,7 +1293,7 @@ internal static class Module1
     /// comes back next time. A null window takes messages for every window of the thread. A nonzero
     /// result means a message was returned.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("USER32.dll", EntryPoint = "PeekMessageW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int PeekMessageW([Out] tagMSG* param0, [In] HWND__* param1, uint param2, uint param3, uint param4);
@@ -1301,7 +1301,7 @@ internal static class Module1
     /// <summary>
     /// The frequency is fixed at boot, so one query serves the whole run.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("KERNEL32.dll", EntryPoint = "QueryPerformanceFrequency", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int QueryPerformanceFrequency([Out] _LARGE_INTEGER* param0);
@@ -1310,12 +1310,12 @@ internal static class Module1
     [MethodImplAttribute(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     internal static extern unsafe void MLogInitDo([MarshalAs(UnmanagedType.U1)] bool param0, [MarshalAs(UnmanagedType.U1)] bool param1, [In] char* param2);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonCreate", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe NewtonWorld* NewtonCreate();
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonSetThreadsCount", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonSetThreadsCount([In] [Out] NewtonWorld* param0, int param1);
@@ -1323,12 +1323,12 @@ internal static class Module1
     /// <summary>
     /// 0 selects the most compatible floating-point mode.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonSetPlatformArchitecture", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonSetPlatformArchitecture([In] [Out] NewtonWorld* param0, int param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonSetMultiThreadSolverOnSingleIsland", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonSetMultiThreadSolverOnSingleIsland([In] [Out] NewtonWorld* param0, int param1);
@@ -1337,7 +1337,7 @@ internal static class Module1
     /// 0 selects the exact solver. Higher values choose a linear solver with that many passes,
     /// which is faster but less accurate.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonSetSolverModel", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonSetSolverModel([In] [Out] NewtonWorld* param0, int param1);
@@ -1345,7 +1345,7 @@ internal static class Module1
     /// <summary>
     /// 0 selects exact friction and 1 selects adaptive friction.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonSetFrictionModel", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonSetFrictionModel([In] [Out] NewtonWorld* param0, int param1);
@@ -1356,7 +1356,7 @@ internal static class Module1
     /// so a result of param2 or more means retry with a bigger buffer. A result of 0 means the
     /// variable is absent.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("KERNEL32.dll", EntryPoint = "GetEnvironmentVariableW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe uint GetEnvironmentVariableW([In] char* param0, [Out] char* param1, uint param2);
@@ -1365,27 +1365,27 @@ internal static class Module1
     /// A null value deletes the variable. The change affects only this process and children started
     /// afterwards.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("KERNEL32.dll", EntryPoint = "SetEnvironmentVariableW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int SetEnvironmentVariableW([In] char* param0, [In] char* param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonBodyGetMaterialGroupID", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int NewtonBodyGetMaterialGroupID([In] NewtonBody* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonBodyGetWorld", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe NewtonWorld* NewtonBodyGetWorld([In] NewtonBody* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonWorldGetUserData", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void* NewtonWorldGetUserData([In] NewtonWorld* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonWorldSetUserData", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonWorldSetUserData([In] NewtonWorld* param0, [In] void* param1);
@@ -1394,7 +1394,7 @@ internal static class Module1
     /// Clears cached contacts and solver state, so bodies moved abruptly with NewtonBodySetMatrix,
     /// or a reset scene, do not reuse stale contacts.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonInvalidateCache", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonInvalidateCache([In] NewtonWorld* param0);
@@ -1403,7 +1403,7 @@ internal static class Module1
     /// Only windows attached to the calling thread's queue can take focus. Returns the window that
     /// had focus, or null.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("USER32.dll", EntryPoint = "SetFocus", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe HWND__* SetFocus([In] HWND__* param0);
@@ -1411,7 +1411,7 @@ internal static class Module1
     /// <summary>
     /// Coordinates are in screen space and include the border and title bar.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("USER32.dll", EntryPoint = "GetWindowRect", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int GetWindowRect([In] HWND__* param0, [Out] tagRECT* param1);
@@ -1420,7 +1420,7 @@ internal static class Module1
     /// Null releases the confinement. The clip is system-wide and lasts until released, so every
     /// path that stops needing it passes null.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("USER32.dll", EntryPoint = "ClipCursor", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int ClipCursor([In] tagRECT* param0);
@@ -1429,7 +1429,7 @@ internal static class Module1
     /// Adjusts a display counter rather than setting visibility: the cursor shows while the counter
     /// is 0 or more. Two hides need two shows. Returns the new counter.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("USER32.dll", EntryPoint = "ShowCursor", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern int ShowCursor(int param0);
@@ -1437,12 +1437,12 @@ internal static class Module1
     /// <summary>
     /// param1 is the step in seconds; 1/60 is about 0.0167.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonUpdate", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonUpdate([In] NewtonWorld* param0, float param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "CameraSetPolygonMode", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void CameraSetPolygonMode([In] [Out] Ogre.Camera* param0, Ogre.PolygonMode param1);
@@ -1451,7 +1451,7 @@ internal static class Module1
     /// Returns nonzero when ownership was taken, and never blocks. A zero result must not be
     /// followed by Leave.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("KERNEL32.dll", EntryPoint = "TryEnterCriticalSection", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int TryEnterCriticalSection([In, Out] _RTL_CRITICAL_SECTION* param0);
@@ -1459,7 +1459,7 @@ internal static class Module1
     /// <summary>
     /// Material defaults apply to a pair of group IDs. param3 is elasticity, usually from 0 to 1.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonMaterialSetDefaultElasticity", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonMaterialSetDefaultElasticity([In] [Out] NewtonWorld* param0, int param1, int param2, float param3);
@@ -1468,7 +1468,7 @@ internal static class Module1
     /// param3 is the static friction coefficient and param4 the kinetic one. Static is normally at
     /// least as large as kinetic.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonMaterialSetDefaultFriction", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonMaterialSetDefaultFriction([In] [Out] NewtonWorld* param0, int param1, int param2, float param3, float param4);
@@ -1476,7 +1476,7 @@ internal static class Module1
     /// <summary>
     /// 0 lets bodies of these two groups pass through each other.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonMaterialSetDefaultCollidable", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonMaterialSetDefaultCollidable([In] [Out] NewtonWorld* param0, int param1, int param2, int param3);
@@ -1484,7 +1484,7 @@ internal static class Module1
     /// <summary>
     /// Each call creates another group ID, so a group is created once and its ID reused.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonMaterialCreateGroupID", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int NewtonMaterialCreateGroupID([In] [Out] NewtonWorld* param0);
@@ -1492,7 +1492,7 @@ internal static class Module1
     /// <summary>
     /// Takes two 3-float corners, minimum then maximum, that bound where bodies are simulated.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonSetWorldSize", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonSetWorldSize([In] NewtonWorld* param0, [In] float* param1, [In] float* param2);
@@ -1500,12 +1500,12 @@ internal static class Module1
     /// <summary>
     /// Directional lights ignore position.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "LightSetPosition", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void LightSetPosition([In] Ogre.Light* param0, float param1, float param2, float param3);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "ViewportSetBackgroundColour", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void ViewportSetBackgroundColour([In] Ogre.Viewport* param0, [In] Ogre.ColourValue* param1);
@@ -1514,7 +1514,7 @@ internal static class Module1
     /// Density only affects the exponential modes, and start and end only affect linear fog. With
     /// exponential fog at density 0.001, visibility at 1000 units is 1/e ≈ 0.37.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "SceneManagerSetFog", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void SceneManagerSetFog([In] [Out] Ogre.SceneManager* param0, Ogre.FogMode param1, [In] Ogre.ColourValue* param2, float param3, float param4, float param5);
@@ -1522,12 +1522,12 @@ internal static class Module1
     /// <summary>
     /// Returns null when no overlay has that name.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
+    [DllImport("OgreMain.dll", EntryPoint = "OverlayManagerGetByName", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe Ogre.Overlay* OverlayManagerGetByName([In] Ogre.OverlayManager* param0, [In] std.dj* param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("USER32.dll", EntryPoint = "ShowWindow", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int ShowWindow([In] HWND__* param0, int param1);
@@ -1535,12 +1535,12 @@ internal static class Module1
     /// <summary>
     /// Writes the contact point and the normal into the two buffers, at least 3 floats each.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonMaterialGetContactPositionAndNormal", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void NewtonMaterialGetContactPositionAndNormal([In] NewtonMaterial* param0, [In] float* param1, [In] float* param2);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonContactGetMaterial", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe NewtonMaterial* NewtonContactGetMaterial([In] void* param0);
@@ -1548,22 +1548,22 @@ internal static class Module1
     /// <summary>
     /// Contacts are walked from the first one until this returns null.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonContactJointGetNextContact", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void* NewtonContactJointGetNextContact([In] NewtonJoint* param0, [In] void* param1);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonContactJointGetFirstContact", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void* NewtonContactJointGetFirstContact([In] NewtonJoint* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonJointGetBody1", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe NewtonBody* NewtonJointGetBody1([In] NewtonJoint* param0);
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("newton.dll", EntryPoint = "NewtonJointGetBody0", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe NewtonBody* NewtonJointGetBody0([In] NewtonJoint* param0);
@@ -1571,7 +1571,7 @@ internal static class Module1
     /// <summary>
     /// Returns the ID of the pressed button, or 0 on failure. It blocks until the box closes.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("USER32.dll", EntryPoint = "MessageBoxW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int MessageBoxW([In] HWND__* param0, [In] char* param1, [In] char* param2, uint param3);
@@ -1579,7 +1579,7 @@ internal static class Module1
     /// <summary>
     /// Stock objects belong to the system and are never deleted.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
+    [DllImport("GDI32.dll", EntryPoint = "GetStockObject", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void* GetStockObject(int param0);
@@ -1588,7 +1588,7 @@ internal static class Module1
     [MethodImplAttribute(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     internal static extern unsafe void* _getFiberPtrId();
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "_amsg_exit", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern void _amsg_exit(int param0);
@@ -1604,12 +1604,12 @@ internal static class Module1
     /// <summary>
     /// Runs exit-time cleanup without ending the process, unlike exit.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "_cexit", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern void _cexit();
 
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "__FrameUnwindFilter", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe int __FrameUnwindFilter([In] _EXCEPTION_POINTERS* param0);
@@ -1617,7 +1617,7 @@ internal static class Module1
     /// <summary>
     /// Ends the process without unwinding, so no destructors or cleanup handlers run.
     /// </summary>
-    [DllImport("", EntryPoint = "", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
+    [DllImport("MSVCR100.dll", EntryPoint = "terminate", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern void terminate();

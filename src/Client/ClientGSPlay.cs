@@ -1,11 +1,12 @@
 using System.Windows;
+using static Module1;
 
 namespace Client
 {
     unsafe class ClientGSPlay : GSPlayShared
     {
-        GSPlayState state;
-        WalkoverMan.WindowGameBackground windowgamebackground;
+        internal GSPlayState state;
+        internal WalkoverMan.WindowGameBackground windowgamebackground;
         WindowGameBackgroundImplementation windowgamebackgroundimplementation;
 
         WalkoverMan.WindowMainMenu windowmainmenu;
@@ -95,7 +96,7 @@ namespace Client
             nextmenu = JukeboxCreateMainMenu(jukeboxpointer);
 	    }
 
-	    void Update_MainMenu()
+	    internal void Update_MainMenu()
 	    {
             // The flag is set only by the menu's closing handler, so the menu is closed and its
             // choice handed to the jukebox on the update after that, not inside the handler.

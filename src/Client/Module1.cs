@@ -6,6 +6,7 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
 using WalkoverMan;
+using static Module1;
 
 namespace Client
 {
@@ -270,7 +271,7 @@ namespace Client
 
         internal static void btw(CUZBall* ball)
         {
-            NewtonDestroyBody(*(int*)((byte*)windowregionwalkover + 128), *(int*)((byte*)ball + 120));
+            NewtonDestroyBody((NewtonWorld*)*(int*)((byte*)windowregionwalkover + 128), (NewtonBody*)*(int*)((byte*)ball + 120));
         }
 
         internal static void bua(CUZBall* ball)
@@ -366,7 +367,7 @@ namespace Client
 
         internal static void bva(CUZBox* vizModel)
         {
-            NewtonDestroyBody(*(int*)((byte*)windowregionwalkover + 128), *(int*)((byte*)vizModel + 84));
+            NewtonDestroyBody((NewtonWorld*)*(int*)((byte*)windowregionwalkover + 128), (NewtonBody*)*(int*)((byte*)vizModel + 84));
         }
 
         internal static void bve(CUZBox* a)
@@ -542,7 +543,7 @@ namespace Client
 
         internal static void bwv(CUZUnit* a)
         {
-            NewtonDestroyBody(*(int*)((byte*)windowregionwalkover + 128), *(int*)((byte*)a + 128));
+            NewtonDestroyBody((NewtonWorld*)*(int*)((byte*)windowregionwalkover + 128), (NewtonBody*)*(int*)((byte*)a + 128));
         }
 
         internal static void bwz(CUZUnit* a)
@@ -732,7 +733,7 @@ namespace Client
         {
             if (*(int*)a != 0)
             {
-                cic((std._Container_base0*)a);
+                ContainerOrphanAll((std._Container_base0*)a);
                 delete((void*)*(int*)a);
             }
             *(int*)a = 0;
@@ -744,7 +745,7 @@ namespace Client
         {
             if (*(int*)a != 0)
             {
-                cic((std._Container_base0*)a);
+                ContainerOrphanAll((std._Container_base0*)a);
                 delete((void*)*(int*)a);
             }
             *(int*)a = 0;
@@ -760,7 +761,7 @@ namespace Client
         {
             if (*(int*)a != 0)
             {
-                cic((std._Container_base0*)a);
+                ContainerOrphanAll((std._Container_base0*)a);
                 delete((void*)*(int*)a);
             }
             *(int*)a = 0;
@@ -834,14 +835,14 @@ namespace Client
             var clientUserConfig = (ClientUserConfig*)*(int*)((byte*)central + 84);
             if (clientUserConfig != null)
             {
-                awp((MConfigFile*)clientUserConfig);
+                DestroyConfigFile((MConfigFile*)clientUserConfig);
                 delete((void*)clientUserConfig);
             }
 
             var clientGameCentralConfig = (ClientGameCentralConfig*)*(int*)((byte*)central + 80);
             if (clientGameCentralConfig != null)
             {
-                awp((MConfigFile*)clientGameCentralConfig);
+                DestroyConfigFile((MConfigFile*)clientGameCentralConfig);
                 delete((void*)clientGameCentralConfig);
             }
 

@@ -1,0 +1,138 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Windows.Threading;
+using static Module1;
+
+namespace Client
+{
+    internal unsafe partial class Module1
+    {
+        /// <summary>
+        /// The program's start: the module's initializer runs once, then wmain gets the arguments
+        /// as C gets them, the program's name first.
+        /// </summary>
+        [STAThread]
+        static int Main(string[] args)
+        {
+            f.LanguageSupport support;
+            LanguageSupportConstruct(&support);
+            LanguageSupportInitialize(&support);
+            LanguageSupportDestruct(&support);
+            var argv = new IntPtr[args.Length + 1];
+            argv[0] = Marshal.StringToHGlobalUni(Environment.GetCommandLineArgs()[0]);
+            for (int i = 0; i < args.Length; i++)
+                argv[i + 1] = Marshal.StringToHGlobalUni(args[i]);
+            fixed (IntPtr* p = argv)
+                return wmain(argv.Length, (char**)p);
+        }
+
+        /// <summary>
+        /// Moves the console window to the lower half of the screen, out of the game's way.
+        /// </summary>
+        internal static void PositionCMDWindow()
+        {
+            fixed (char* consoleClass = "ConsoleWindowClass")
+            {
+                var console = FindWindowW(consoleClass, null);
+                // 5 is SWP_NOSIZE | SWP_NOZORDER; 1 is SM_CYSCREEN.
+                if (console != null)
+                    SetWindowPos(console, null, 0, GetSystemMetrics(1) / 2, 0, 0, 5);
+            }
+        }
+
+        /// <summary>
+        /// Makes a config for the INI file of that name in the working folder.
+        /// </summary>
+        internal static MConfigFile* ConfigCreate(string name)
+        {
+            var config = (MConfigFile*)@new((uint)sizeof(MConfigFile));
+            fixed (char* path = Environment.CurrentDirectory + "\\" + name)
+                wcscpy_s((char*)config, 1024, path);
+            return ConstructConfigFile(config);
+        }
+
+        /// <summary>
+        /// The game central with its two configs (+80, +84), the resource sync and the permanent
+        /// physics world; caf tears it down.
+        /// </summary>
+        internal static ClientGameCentral* ClientGameCentralCreate()
+        {
+            var central = (ClientGameCentral*)@new((uint)sizeof(ClientGameCentral));
+            *central = default;
+            *(int*)((byte*)central + 80) = (int)ConfigCreate("gamecentral.ini");
+            *(int*)((byte*)central + 84) = (int)ConfigCreate("user.ini");
+            mresrsync = (ei*)@new((uint)sizeof(ei));
+            *mresrsync = default;
+            mnewtonpermanentworld = NewtonCreate();
+            return central;
+        }
+
+        /// <summary>
+        /// An audio manager and its first jukebox, for the game state's jukeboxpointer.
+        /// </summary>
+        internal static Jukebox* JukeboxCreate()
+        {
+            var manager = (MSFMLAudioManager*)@new((uint)sizeof(MSFMLAudioManager));
+            *manager = default;
+            InitializeAudioManager(manager);
+            var jukebox = (Jukebox*)@new((uint)sizeof(Jukebox));
+            *(MSFMLAudioManager**)jukebox = manager;
+            *(uint*)((byte*)jukebox + 4) = CreateJukebox(manager);
+            return jukebox;
+        }
+
+        /// <summary>
+        /// Puts a 1 x 1 x 1 box of mass 1 at x, y, z in the region's world (+128): its body (+84)
+        /// carries the box as user data and gets its force from PhysicsApplyForceAndTorque_ZBox,
+        /// which bux sets to gravity.
+        /// </summary>
+        internal static CUZBox* CreateBox(CUZBox* box, float x, float y, float z)
+        {
+            *box = default;
+            *((float*)box + 5) = x;
+            *((float*)box + 6) = y;
+            *((float*)box + 7) = z;
+            var world = *(NewtonWorld**)((byte*)windowregionwalkover + 128);
+            var matrix = stackalloc float[16];
+            matrix[0] = matrix[5] = matrix[10] = matrix[15] = 1f;
+            matrix[12] = x;
+            matrix[13] = y;
+            matrix[14] = z;
+            var shape = NewtonCreateBox(world, 1f, 1f, 1f, 0, null);
+            var body = NewtonCreateBody(world, shape, matrix);
+            NewtonReleaseCollision(world, shape);
+            NewtonBodySetMassMatrix(body, 1f, 1f, 1f, 1f);
+            NewtonBodySetUserData(body, box);
+            NewtonBodySetForceAndTorqueCallback(body, (int)Marshal.GetFunctionPointerForDelegate(forceAndTorqueZBox));
+            *(NewtonBody**)((byte*)box + 84) = body;
+            bux(box);
+            return box;
+        }
+
+        /// <summary>
+        /// Creates the settings, the audio and the game state, then updates the state and lets WPF
+        /// process its messages until the background window closes.
+        /// </summary>
+        internal static int Game()
+        {
+            var central = ClientGameCentralCreate();
+            var clientgsplay = new ClientGSPlay();
+            clientgsplay.jukeboxpointer = JukeboxCreate();
+            clientgsplay.Create_Implementation();
+            bool running = true;
+            clientgsplay.windowgamebackground.Closed += delegate { running = false; };
+            while (running)
+            {
+                if (clientgsplay.state == GSPlayState.MainMenu)
+                    clientgsplay.Update_MainMenu();
+                else
+                    clientgsplay.Update_EmptyState();
+                Dispatcher.CurrentDispatcher.Invoke(DispatcherPriority.Background, new Action(delegate { }));
+            }
+            clientgsplay.Destructor();
+            caf(central);
+            delete(central);
+            return 0;
+        }
+    }
+}

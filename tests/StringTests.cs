@@ -1,4 +1,5 @@
 using System.Text;
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 using Xunit;
 
 public unsafe class StringTests

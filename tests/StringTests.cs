@@ -1,6 +1,6 @@
-using System.Text;
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public unsafe class StringTests
 {

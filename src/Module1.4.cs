@@ -94,9 +94,15 @@ internal unsafe partial class Module1 {
             return DefWindowProcW(hwnd, msg, wParam, lParam);
         }
         if (*(byte*)((nint)windowregionwalkover + 92) != 0) {
-            ((System.Windows.Window)PauseRootMember((jk*)((nint)windowregionwalkover + 88))).Activate();
+            ActivatePause(windowregionwalkover);
         }
         return 0;
+    }
+
+    // Kept apart so that WndProc compiles where WPF is absent.
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    static void ActivatePause(WindowRegionWalkover* window) {
+        ((System.Windows.Window)PauseRootMember((jk*)((nint)window + 88))).Activate();
     }
 
     /// <summary>

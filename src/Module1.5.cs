@@ -789,8 +789,8 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void _app_exit_callback()
     {
-        delegate*<void>* begin = __onexitbegin_app_domain;
-        delegate*<void>* end = __onexitend_app_domain;
+        void** begin = __onexitbegin_app_domain;
+        void** end = __onexitend_app_domain;
         __onexitbegin_app_domain = null;
         __onexitend_app_domain = null;
         __exit_list_size_app_domain = 0;
@@ -798,7 +798,7 @@ internal unsafe partial class Module1
         {
             if (*end != null)
             {
-                (*end)();
+                ((delegate*<void>)*end)();
             }
         }
     }

@@ -46,10 +46,10 @@ internal static partial class Module1
     internal static uint __exit_list_size_app_domain;
 
     [FixedAddressValueType]
-    internal static unsafe delegate*<void>* __onexitbegin_app_domain;
+    internal static unsafe void** __onexitbegin_app_domain;
 
     [FixedAddressValueType]
-    internal static unsafe delegate*<void>* __onexitend_app_domain;
+    internal static unsafe void** __onexitend_app_domain;
 
     [FixedAddressValueType]
     internal static unsafe void* nativeContext;
@@ -455,10 +455,12 @@ internal static partial class Module1
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void RaiseException(uint param0, uint param1, uint param2, [In] uint* param3);
 
+    [DllImport("KERNEL32.dll", EntryPoint = "SemaphoreWait", CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     internal static extern unsafe uint SemaphoreWait([In] MSemaphore* param0, uint param1);
 
+    [DllImport("KERNEL32.dll", EntryPoint = "SemaphoreRelease", CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     internal static extern unsafe uint SemaphoreRelease([In] MSemaphore* param0);
@@ -480,6 +482,7 @@ internal static partial class Module1
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     internal static extern unsafe void* @new(uint param0);
 
+    [DllImport("KERNEL32.dll", EntryPoint = "SemaphoreConstruct", CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
     internal static extern unsafe MSemaphore* SemaphoreConstruct([In] MSemaphore* param0, uint param1, uint param2);

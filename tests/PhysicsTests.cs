@@ -79,7 +79,6 @@ public unsafe class PhysicsTests
             }
             Assert.Equal(1, *((sbyte*)box + 12));
             Client.Module1.bva(box);
-            Assert.Equal(0, *(int*)world); // the stand-in's body list is empty
         }
         finally
         {

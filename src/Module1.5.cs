@@ -38,6 +38,8 @@ internal unsafe partial class Module1
     static readonly NewtonContactsProcess contactsProcessTerrainUnits = NewtonContactsProcessCallbackTerrainUnits;
     static readonly NewtonOnAABBOverlap aabbOverlapTerrainUnits = NewtonOnAABBOverlapCallbackTerrainUnits;
     internal static readonly NewtonApplyForceAndTorque forceAndTorqueZBox = Client.Module1.PhysicsApplyForceAndTorque_ZBox;
+    internal static readonly NewtonApplyForceAndTorque forceAndTorqueZBall = Client.Module1.PhysicsApplyForceAndTorque_ZBall;
+    internal static readonly NewtonApplyForceAndTorque forceAndTorqueZUnit = Client.Module1.PhysicsApplyForceAndTorque_ZUnit;
     internal static int aur = (int)Marshal.GetFunctionPointerForDelegate(contactsProcessTerrainUnits);
     internal static int auk = (int)Marshal.GetFunctionPointerForDelegate(aabbOverlapTerrainUnits);
     #endregion

@@ -84,6 +84,11 @@ EXPORT collision *NewtonCreateBox(world *w, float x, float y, float z, int id, c
     (void)w; (void)id; (void)offset;
     return shape(x, y, z);
 }
+EXPORT collision *NewtonCreateSphere(world *w, float rx, float ry, float rz, int id, const float *offset)
+{
+    (void)w; (void)id; (void)offset;
+    return shape(2 * rx, 2 * ry, 2 * rz);
+}
 EXPORT void NewtonReleaseCollision(world *w, collision *c) { (void)w; release(c); }
 
 EXPORT body *NewtonCreateBody(world *w, collision *c, const float *matrix)

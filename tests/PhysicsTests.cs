@@ -122,20 +122,20 @@ public unsafe class PhysicsTests
         var bounds = stackalloc float[] { -100f, -100f, -100f, 100f, 100f, 100f };
         var physics = World(bounds);
         var world = WorldOf(physics);
-        int first = *(int*)((byte*)physics + 28), second = *(int*)((byte*)physics + 32);
+        int first = *(int*)((byte*)physics + 28);
+        var region = Zeroed(160);
+        *(NewtonWorld**)(region + 128) = world;
+        Module1.windowregionwalkover = (WindowRegionWalkover*)region;
         byte* unitA = Zeroed(288), terrain = Zeroed(288), unitB = Zeroed(288);
         // Created A, terrain, B: the stand-in pairs (B, terrain) and (terrain, A).
-        *(NewtonBody**)(unitA + 128) = Body(world, second, unitA, -0.5f);
+        Client.Module1.CreateUnit((CUZUnit*)unitA, -0.5f, 0f, 0f);
         Body(world, first, terrain, 0f);
-        *(NewtonBody**)(unitB + 128) = Body(world, second, unitB, 0.5f);
+        Client.Module1.CreateUnit((CUZUnit*)unitB, 0.5f, 0f, 0f);
         Module1.NewtonUpdate(world, 0.01f);
         Assert.Equal(1, unitA[132]);
         Assert.Equal(1, unitB[132]);
         Assert.Equal(0, terrain[132]);
 
-        var region = Zeroed(160);
-        *(NewtonWorld**)(region + 128) = world;
-        Module1.windowregionwalkover = (WindowRegionWalkover*)region;
         Client.Module1.bwv((CUZUnit*)unitA);
         Client.Module1.bwv((CUZUnit*)unitB);
         unitB[132] = 0;

@@ -81,32 +81,63 @@ namespace Client
             return jukebox;
         }
 
+        static NewtonWorld* RegionWorld => *(NewtonWorld**)((byte*)windowregionwalkover + 128);
+
         /// <summary>
-        /// Puts a 1 x 1 x 1 box of mass 1 at x, y, z in the region's world (+128): its body (+84)
-        /// carries the box as user data and gets its force from PhysicsApplyForceAndTorque_ZBox,
-        /// which bux sets to gravity.
+        /// Makes the body of a game object at x, y, z in the region's world (+128): the shape, mass 1,
+        /// the object as user data and its force callback. The object's position is floats 5..7.
         /// </summary>
-        internal static CUZBox* CreateBox(CUZBox* box, float x, float y, float z)
+        static NewtonBody* CreateObjectBody(void* obj, NewtonCollision* shape, float x, float y, float z, NewtonApplyForceAndTorque force)
         {
-            *box = default;
-            *((float*)box + 5) = x;
-            *((float*)box + 6) = y;
-            *((float*)box + 7) = z;
-            var world = *(NewtonWorld**)((byte*)windowregionwalkover + 128);
+            var world = RegionWorld;
+            *((float*)obj + 5) = x;
+            *((float*)obj + 6) = y;
+            *((float*)obj + 7) = z;
             var matrix = stackalloc float[16];
             matrix[0] = matrix[5] = matrix[10] = matrix[15] = 1f;
             matrix[12] = x;
             matrix[13] = y;
             matrix[14] = z;
-            var shape = NewtonCreateBox(world, 1f, 1f, 1f, 0, null);
             var body = NewtonCreateBody(world, shape, matrix);
             NewtonReleaseCollision(world, shape);
             NewtonBodySetMassMatrix(body, 1f, 1f, 1f, 1f);
-            NewtonBodySetUserData(body, box);
-            NewtonBodySetForceAndTorqueCallback(body, (int)Marshal.GetFunctionPointerForDelegate(forceAndTorqueZBox));
-            *(NewtonBody**)((byte*)box + 84) = body;
+            NewtonBodySetUserData(body, obj);
+            NewtonBodySetForceAndTorqueCallback(body, (int)Marshal.GetFunctionPointerForDelegate(force));
+            return body;
+        }
+
+        /// <summary>
+        /// A 1 x 1 x 1 box whose force bux sets to gravity; its body is at +84.
+        /// </summary>
+        internal static CUZBox* CreateBox(CUZBox* box, float x, float y, float z)
+        {
+            *box = default;
+            *(NewtonBody**)((byte*)box + 84) = CreateObjectBody(box, NewtonCreateBox(RegionWorld, 1f, 1f, 1f, 0, null), x, y, z, forceAndTorqueZBox);
             bux(box);
             return box;
+        }
+
+        /// <summary>
+        /// A ball of radius 0.5 pushed by its force at +104; its body is at +120.
+        /// </summary>
+        internal static CUZBall* CreateBall(CUZBall* ball, float x, float y, float z)
+        {
+            *ball = default;
+            *(NewtonBody**)((byte*)ball + 120) = CreateObjectBody(ball, NewtonCreateSphere(RegionWorld, 0.5f, 0.5f, 0.5f, 0, null), x, y, z, forceAndTorqueZBall);
+            return ball;
+        }
+
+        /// <summary>
+        /// A 1 x 1 x 2 unit pushed by its force at +104, in the units' material group (the second
+        /// group of the world's physics, +32); its body is at +128.
+        /// </summary>
+        internal static CUZUnit* CreateUnit(CUZUnit* unit, float x, float y, float z)
+        {
+            *unit = default;
+            var body = CreateObjectBody(unit, NewtonCreateBox(RegionWorld, 1f, 1f, 2f, 0, null), x, y, z, forceAndTorqueZUnit);
+            NewtonBodySetMaterialGroupID(body, *(int*)((byte*)NewtonWorldGetUserData(RegionWorld) + 32));
+            *(NewtonBody**)((byte*)unit + 128) = body;
+            return unit;
         }
 
         /// <summary>

@@ -128,18 +128,25 @@ internal unsafe partial class Module1
     const uint HashBuckets = 8, BucketCapacity = 4, BucketShrinkLimit = 8;
 
     /// <summary>
+    /// The bucket that an integer key picks: the key itself modulo the bucket count.
+    /// </summary>
+    static byte* BucketOf(void* table, int bucketsAt, ulong key)
+    {
+        return *(byte**)((byte*)table + bucketsAt) + (uint)(key % *(uint*)((byte*)table + bucketsAt + 4)) * 24;
+    }
+
+    /// <summary>
     /// Finds an integer key (keySize bytes, 4 or 8) in the hash array whose buckets sit at
     /// table + bucketsAt, the key itself picking the bucket. Returns the entry's value slot, right
     /// after the key, or null when the key is absent.
     /// </summary>
     internal static byte* HashFind(void* table, int bucketsAt, ulong key, uint keySize, uint entrySize)
     {
-        uint count = *(uint*)((byte*)table + bucketsAt + 4);
-        if (count == 0)
+        if (*(uint*)((byte*)table + bucketsAt + 4) == 0)
         {
             return null;
         }
-        byte* bucket = *(byte**)((byte*)table + bucketsAt) + (uint)(key % count) * 24;
+        byte* bucket = BucketOf(table, bucketsAt, key);
         byte* entry = *(byte**)(bucket + 4);
         for (uint i = 0; i < *(uint*)(bucket + 8); i++, entry += entrySize)
         {
@@ -176,7 +183,7 @@ internal unsafe partial class Module1
             *(byte**)((byte*)table + bucketsAt) = buckets;
             *(uint*)((byte*)table + bucketsAt + 4) = HashBuckets;
         }
-        byte* bucket = *(byte**)((byte*)table + bucketsAt) + (uint)(key % HashBuckets) * 24;
+        byte* bucket = BucketOf(table, bucketsAt, key);
         noteInsert(bucket);
         byte* entry = *(byte**)(bucket + 4) + (*(uint*)(bucket + 8) - 1) * entrySize;
         if (keySize == 8)
@@ -202,7 +209,7 @@ internal unsafe partial class Module1
         byte* value = HashFind(table, bucketsAt, key, keySize, entrySize);
         if (value != null)
         {
-            byte* bucket = *(byte**)((byte*)table + bucketsAt) + (uint)(key % *(uint*)((byte*)table + bucketsAt + 4)) * 24;
+            byte* bucket = BucketOf(table, bucketsAt, key);
             byte* end = *(byte**)(bucket + 4) + *(uint*)(bucket + 8) * entrySize;
             byte* entry = value - keySize;
             memmove(entry, entry + entrySize, (uint)(end - entry) - entrySize);

@@ -424,7 +424,7 @@ internal partial class Module1
 			{
 				if (*(byte*)((int)manager + 34) == 0)
 				{
-					// The camera at 60 already holds the new values when the byte is set and the semaphore
+					// The camera at 60 already holds the new values when the byte is set and che
 					// runs.
 					CopyCamera((MVisCamera*)(*(int*)((int)manager + 60)), (MVisCamera*)(*(int*)((int)manager + 56)));
 					*(sbyte*)((int)manager + 34) = 1;

@@ -99,7 +99,9 @@ internal unsafe partial class Module1 {
         return 0;
     }
 
-    // Kept apart so that WndProc compiles where WPF is absent.
+    /// <summary>
+    /// Kept apart from WndProc, so that WndProc compiles where WPF is absent.
+    /// </summary>
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     static void ActivatePause(WindowRegionWalkover* window) {
         ((System.Windows.Window)PauseRootMember((jk*)((nint)window + 88))).Activate();

@@ -33,7 +33,6 @@ EXPORT void WINAPI InitializeCriticalSection(void **cs)
 EXPORT void WINAPI EnterCriticalSection(void **cs) { pthread_mutex_lock(*cs); }
 EXPORT int WINAPI TryEnterCriticalSection(void **cs) { return pthread_mutex_trylock(*cs) == 0; }
 EXPORT void WINAPI LeaveCriticalSection(void **cs) { pthread_mutex_unlock(*cs); }
-EXPORT void WINAPI DeleteCriticalSection(void **cs) { pthread_mutex_destroy(*cs); free(*cs); *cs = NULL; }
 
 /* The engine's semaphore: its storage holds a POSIX semaphore. Wait gives 0 when it was taken and
    258 (WAIT_TIMEOUT) when the time ran out. */
@@ -163,14 +162,6 @@ EXPORT uintptr_t WINAPI CreateWindowExW(uint32_t exStyle, const wchar16 *cls, co
     return 0;
 }
 
-EXPORT int WINAPI DestroyWindow(uintptr_t h)
-{
-    window *w = get(h);
-    if (!w) return 0;
-    w->used = 0;
-    return 1;
-}
-
 /* Returns whether the window was visible before; 0 (SW_HIDE) hides it, any other command shows it. */
 EXPORT int WINAPI ShowWindow(uintptr_t h, int cmd)
 {
@@ -210,7 +201,8 @@ EXPORT int WINAPI SetWindowPos(uintptr_t h, uintptr_t after, int x, int y, int c
 EXPORT int WINAPI DefWindowProcW(uintptr_t h, uint32_t msg, uint32_t wParam, int lParam)
 {
     (void)wParam; (void)lParam;
-    if (msg == 16) DestroyWindow(h);
+    window *w = get(h);
+    if (msg == 16 && w) w->used = 0;
     return 0;
 }
 

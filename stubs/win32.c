@@ -56,7 +56,7 @@ EXPORT uint32_t THISCALL SemaphoreWait(void **s, uint32_t ms)
 }
 EXPORT uint32_t THISCALL SemaphoreRelease(void **s) { return sem_post(*s) == 0 ? 0 : 1; }
 
-/* UTF-16 and UTF-8, for file names and INI text (characters of the basic plane). */
+/* UTF-16 and UTF-8, for file names (a backslash becomes a slash) and INI text (characters of the basic plane). */
 static void to_utf8(const wchar16 *w, char *out, size_t size)
 {
     size_t n = 0;

@@ -15,8 +15,8 @@ public unsafe class GameTests
             // As Game() starts.
             var central = Client.Module1.ClientGameCentralCreate();
             var jukebox = Client.Module1.JukeboxCreate();
-            fixed (char* section = "GameCentral", key = "Title", def = "")
-                Assert.Equal("Walkover", new string(Module1.ReadConfigString(*(MConfigFile**)((byte*)central + 80), section, key, def)));
+            fixed (char* section = "GameCentral", key = "Build", def = "")
+                Assert.Equal("Jun 15 2012 16:39:59", new string(Module1.ReadConfigString(*(MConfigFile**)((byte*)central + 80), section, key, def)));
 
             // ChangeToMainMenu, then Update_MainMenu once the menu has closed.
             uint track = Module1.JukeboxCreateMainMenu(jukebox);

@@ -47,7 +47,7 @@ namespace WalkoverMan
     class WindowGameBackground : Window
     {
         internal Client.WindowGameBackgroundImplementation oi;
-        internal Label LabelTitle = new Label { Content = "Walkover" };
+        internal Label LabelTitle = new Label();
 
         public WindowGameBackground()
         {

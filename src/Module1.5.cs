@@ -530,7 +530,7 @@ internal unsafe partial class Module1
 
     /// <summary>
     /// Makes the main-menu track: a looping music in the manager's music table at +608 under the
-    /// next music id (+596), which is returned.
+    /// next music id (+636), which is returned.
     /// </summary>
     internal static uint JukeboxCreateMainMenu(Jukebox* jukebox)
     {
@@ -544,8 +544,8 @@ internal unsafe partial class Module1
         MusicOpenFromFile(music, &file);
         TidyString(&file);
         SoundStreamSetLoop((sf.SoundStream*)music, true);
-        uint thing = *(uint*)((byte*)manager + 596);
-        *(uint*)((byte*)manager + 596) = thing + 1;
+        uint thing = *(uint*)((byte*)manager + 636);
+        *(uint*)((byte*)manager + 636) = thing + 1;
         *(int*)HashFindOrAdd((byte*)manager + 608, 4, thing, 4, 8, (delegate*<void*, void>)(delegate*<fh*, void>)&OnElementAdded) = (int)music;
         return thing;
     }
@@ -554,7 +554,8 @@ internal unsafe partial class Module1
 
     /// <summary>
     /// Makes thing the jukebox's track (+36), fading over fadeTime microseconds (+56, elapsed at
-    /// +48): the track it played before stops and the new one plays at the jukebox's volume (+68).
+    /// +48): the track it played before stops and the new one plays at volume 0, or at the
+    /// jukebox's volume (+68) when there is no fade; JukeboxUpdate fades it in.
     /// </summary>
     internal static void JukeboxSelectThing(Jukebox* jukebox, uint thing, long fadeTime)
     {
@@ -568,8 +569,27 @@ internal unsafe partial class Module1
         *(long*)((byte*)box + 48) = 0;
         *(long*)((byte*)box + 56) = fadeTime;
         sf.SoundStream* music = JukeboxThing(jukebox, thing);
-        SoundSourceSetVolume((sf.SoundSource*)music, *(float*)((byte*)box + 68) * 100);
+        SoundSourceSetVolume((sf.SoundSource*)music, fadeTime > 0 ? 0 : *(float*)((byte*)box + 68) * 100);
         SoundStreamPlay(music);
+    }
+
+    /// <summary>
+    /// Carries the jukebox's fade on by elapsed microseconds: the elapsed fade time (+48) grows up to
+    /// the fade time (+56) and the track plays at that share of the jukebox's volume (+68).
+    /// </summary>
+    internal static void JukeboxUpdate(Jukebox* jukebox, long elapsed)
+    {
+        MSFMLAudioManagerJukebox* box = JukeboxOf(jukebox);
+        int thing = *(int*)((byte*)box + 36);
+        if (thing == -1)
+        {
+            return;
+        }
+        long fadeTime = *(long*)((byte*)box + 56);
+        long faded = Math.Min(*(long*)((byte*)box + 48) + elapsed, fadeTime);
+        *(long*)((byte*)box + 48) = faded;
+        float share = fadeTime > 0 ? (float)faded / fadeTime : 1;
+        SoundSourceSetVolume((sf.SoundSource*)JukeboxThing(jukebox, (uint)thing), *(float*)((byte*)box + 68) * 100 * share);
     }
 
     /// <summary>

@@ -47,6 +47,30 @@ public unsafe class AudioTests
     }
 
     [Fact]
+    public void SelectedTrackFadesInToJukeboxVolume()
+    {
+        var jukebox = Client.Module1.JukeboxCreate();
+        var box = *(byte**)Module1.bbv((fe*)(*(byte**)jukebox + 640), (uint*)((byte*)jukebox + 4));
+        *(float*)(box + 68) = 0.5f;
+        uint track = Module1.JukeboxCreateMainMenu(jukebox);
+        Module1.JukeboxSelectThing(jukebox, track, 1000000);
+        fd.Iterator it = default;
+        var music = (byte*)*Module1.GetMusic((fd*)(*(byte**)jukebox + 608), &it);
+        float Volume() => *(float*)(music + 8);
+        Assert.Equal(0f, Volume());
+        Module1.JukeboxUpdate(jukebox, 100000);
+        Module1.JukeboxUpdate(jukebox, 150000);
+        Assert.Equal(12.5f, Volume());
+        Module1.JukeboxUpdate(jukebox, 800000);
+        Assert.Equal(50f, Volume());
+        Module1.JukeboxUpdate(jukebox, 1000000);
+        Assert.Equal(50f, Volume());
+        Module1.JukeboxShutdown(jukebox);
+        Module1.JukeboxSFXDestroyInterfaceManager(jukebox);
+        Module1.delete(jukebox);
+    }
+
+    [Fact]
     public void IdsRestartAfterNewInitialize()
     {
         var m = NewManager();

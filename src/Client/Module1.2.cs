@@ -141,8 +141,9 @@ namespace Client
         }
 
         /// <summary>
-        /// Creates the settings, the audio and the game state, then updates the state and lets WPF
-        /// process its messages until the background window closes.
+        /// Creates the settings, the audio and the game state, then, until the background window
+        /// closes, updates the state, gives the rest of each pass back, carries the jukebox's fade on
+        /// by the microseconds since the last pass and lets WPF process its messages.
         /// </summary>
         internal static int Game()
         {
@@ -152,12 +153,14 @@ namespace Client
             clientgsplay.Create_Implementation();
             bool running = true;
             clientgsplay.windowgamebackground.Closed += delegate { running = false; };
+            var clock = System.Diagnostics.Stopwatch.StartNew();
             while (running)
             {
                 if (clientgsplay.state == GSPlayState.MainMenu)
                     clientgsplay.Update_MainMenu();
-                else
-                    clientgsplay.Update_EmptyState();
+                clientgsplay.Update_EmptyState();
+                JukeboxUpdate(clientgsplay.jukeboxpointer, clock.Elapsed.Ticks / 10);
+                clock.Restart();
                 Dispatcher.CurrentDispatcher.Invoke(DispatcherPriority.Background, new Action(delegate { }));
             }
             clientgsplay.Destructor();

@@ -483,8 +483,8 @@ internal partial class Module1{
         Module1.bak(buffer, (char*)((byte*)key + 4));
     }
     /// <summary>
-    /// The time is cut to 32 bits, and the first field never ends up 0 because a remainder of 0
-    /// stores 1. This also resets the jukebox id counter at 668 to 0.
+    /// The seed is the time cut to 32 bits, modulo 2^31 - 1, and the first field never ends up 0
+    /// because a remainder of 0 stores 1. This also resets the jukebox id counter at 668 to 0.
     /// </summary>
     internal static unsafe int InitializeAudioManager (MSFMLAudioManager *manager){
         uint time = (uint)Module1._time64((long*)0);
@@ -493,7 +493,7 @@ internal partial class Module1{
         if (seed == 0){
             *((int*)manager) = 1;
         }else{
-            *((int*)manager) = (int)time;
+            *((int*)manager) = (int)seed;
         }
         *((long*)((byte*)manager + 8)) = 60000000;
         *((int*)((byte*)manager + 596)) = 0;

@@ -36,7 +36,7 @@ internal partial class Module1{
     /// <summary>
     /// Index 2 gives byte 8, the z component; there is no range check.
     /// </summary>
-    internal static unsafe float *GetVectorComponent (dc *vector, int index){
+    internal static unsafe float *GetVectorComponent (dVector *vector, int index){
         return (float*)((byte*)vector + index * 4);
     }
     /// <summary>
@@ -44,7 +44,7 @@ internal partial class Module1{
     /// must not overlap either input, because result.x is written before the x values are read for
     /// y and z.
     /// </summary>
-    internal static unsafe dc *CrossProduct (dc *vector, dc *result, dc *other){
+    internal static unsafe dVector *CrossProduct (dVector *vector, dVector *result, dVector *other){
         float w = *((float*)((byte*)vector + 12));
         *((float*)result) = (float)(*((float*)((byte*)other + 8)) * *((float*)((byte*)vector + 4)) - *((float*)((byte*)other + 4)) * *((float*)((byte*)vector + 8)));
         *((float*)((byte*)result + 4)) = (float)(*((float*)other) * *((float*)((byte*)vector + 8)) - *((float*)((byte*)other + 8)) * *((float*)vector));
@@ -247,25 +247,25 @@ internal partial class Module1{
         return 0;
     }
     /// <summary>
-    /// The iterator is (block index, node index). A valid position is read directly. Otherwise ayq
-    /// updates the iterator and the lookup is tried once more. Nodes are 80 bytes, with the value
-    /// pointer at 72.
+    /// The iterator is (block index, node index). A valid position is read directly. Otherwise
+    /// IteratorNext updates the iterator and the lookup is tried once more. Nodes are 80 bytes,
+    /// with the value pointer at 72.
     /// </summary>
-    internal static unsafe MResLoadedRes **GetLoadedResource (ei *table, ei.Iterator *iterator){
+    internal static unsafe MResLoadedRes **GetLoadedResource (ResourceTable *table, ResourceTable.Iterator *iterator){
         uint blockIndex = *((uint*)iterator);
         uint nodeIndex;
-        el *block;
+        ResourceBucket *block;
         if (blockIndex < (uint)*((int*)((byte*)table + 12))){
-            block = (el*)(*((byte**)((byte*)table + 8)) + blockIndex * 24);
+            block = (ResourceBucket*)(*((byte**)((byte*)table + 8)) + blockIndex * 24);
             nodeIndex = *((uint*)((byte*)iterator + 4));
             if (nodeIndex < (uint)*((int*)((byte*)block + 8))){
                 return (MResLoadedRes**)(*((byte**)((byte*)block + 4)) + nodeIndex * 80 + 72);
             }
         }
-        Module1.ayq(table, iterator);
+        Module1.IteratorNext(table, iterator);
         blockIndex = *((uint*)iterator);
         if (blockIndex < (uint)*((int*)((byte*)table + 12))){
-            block = (el*)(*((byte**)((byte*)table + 8)) + blockIndex * 24);
+            block = (ResourceBucket*)(*((byte**)((byte*)table + 8)) + blockIndex * 24);
             nodeIndex = *((uint*)((byte*)iterator + 4));
             if (nodeIndex < (uint)*((int*)((byte*)block + 8))){
                 return (MResLoadedRes**)(*((byte**)((byte*)block + 4)) + nodeIndex * 80 + 72);
@@ -274,7 +274,7 @@ internal partial class Module1{
         // Past the last node the result points at a slot inside the table itself, not at a node.
         return (MResLoadedRes**)((byte*)table + 24);
     }
-    internal static unsafe void AddResourceId (ek *list, MResID *id){
+    internal static unsafe void AddResourceId (ResourceIdList *list, MResID *id){
         Module1.ReserveResourceIdSlot(list);
         // After the reserve, the new record is the last one; with a count of 3 it starts at 2 * 72
         // = 144. Only bytes 8 to 71 are copied, so the first 8 keep what they held.
@@ -289,22 +289,22 @@ internal partial class Module1{
         *((long*)((byte*)entry + 64)) = *((long*)((byte*)id + 64));
     }
     /// <summary>
-    /// When the count reaches capacity, azf gets double the capacity, e.g. 8 becomes 16, and then
-    /// the count is raised by one. The counter at 16 is reset whenever azf is called and rises only
-    /// while the count stays below half capacity. When that counter equals the limit at 20, azf is
-    /// passed half the capacity.
+    /// When the count reaches capacity, Resize gets double the capacity, e.g. 8 becomes 16, and
+    /// then the count is raised by one. The counter at 16 is reset whenever Resize is called and
+    /// rises only while the count stays below half capacity. When that counter equals the limit at
+    /// 20, Resize is passed half the capacity.
     /// </summary>
-    internal static unsafe void ReserveResourceIdSlot (ek *list){
+    internal static unsafe void ReserveResourceIdSlot (ResourceIdList *list){
         uint capacity = (uint)*((int*)((byte*)list + 12));
         if ((uint)*((int*)((byte*)list + 8)) >= capacity){
-            Module1.azf(list, capacity << 1);
+            Module1.Resize(list, capacity << 1);
             *((int*)((byte*)list + 16)) = 0;
         }
         *((int*)((byte*)list + 8)) = *((int*)((byte*)list + 8)) + 1;
         uint half = (uint)*((int*)((byte*)list + 12)) >> 1;
         if (half > 0){
             if (*((int*)((byte*)list + 16)) == *((int*)((byte*)list + 20))){
-                Module1.azf(list, half);
+                Module1.Resize(list, half);
                 *((int*)((byte*)list + 16)) = 0;
             }
             if ((uint)*((int*)((byte*)list + 8)) < (uint)*((int*)((byte*)list + 12)) >> 1){
@@ -315,21 +315,21 @@ internal partial class Module1{
     /// <summary>
     /// Same walk as GetLoadedResource, but returns the node start; its bytes 8 to 71 hold the id.
     /// </summary>
-    internal static unsafe MResID *GetResourceId (ei *table, ei.Iterator *iterator){
+    internal static unsafe MResID *GetResourceId (ResourceTable *table, ResourceTable.Iterator *iterator){
         uint blockIndex = *((uint*)iterator);
         uint nodeIndex;
-        el *block;
+        ResourceBucket *block;
         if (blockIndex < (uint)*((int*)((byte*)table + 12))){
-            block = (el*)(*((byte**)((byte*)table + 8)) + blockIndex * 24);
+            block = (ResourceBucket*)(*((byte**)((byte*)table + 8)) + blockIndex * 24);
             nodeIndex = *((uint*)((byte*)iterator + 4));
             if (nodeIndex < (uint)*((int*)((byte*)block + 8))){
                 return (MResID*)(*((byte**)((byte*)block + 4)) + nodeIndex * 80);
             }
         }
-        Module1.ayq(table, iterator);
+        Module1.IteratorNext(table, iterator);
         blockIndex = *((uint*)iterator);
         if (blockIndex < (uint)*((int*)((byte*)table + 12))){
-            block = (el*)(*((byte**)((byte*)table + 8)) + blockIndex * 24);
+            block = (ResourceBucket*)(*((byte**)((byte*)table + 8)) + blockIndex * 24);
             nodeIndex = *((uint*)((byte*)iterator + 4));
             if (nodeIndex < (uint)*((int*)((byte*)block + 8))){
                 return (MResID*)(*((byte**)((byte*)block + 4)) + nodeIndex * 80);
@@ -338,19 +338,19 @@ internal partial class Module1{
         return (MResID*)((byte*)table + 32);
     }
     /// <summary>
-    /// Same growth rule as ReserveResourceIdSlot, using azg.
+    /// Same growth rule as ReserveResourceIdSlot, using Resize.
     /// </summary>
-    internal static unsafe void ReserveBlockSlot (el *list){
+    internal static unsafe void ReserveBlockSlot (ResourceBucket *list){
         uint capacity = (uint)*((int*)((byte*)list + 12));
         if ((uint)*((int*)((byte*)list + 8)) >= capacity){
-            Module1.azg(list, capacity << 1);
+            Module1.Resize(list, capacity << 1);
             *((int*)((byte*)list + 16)) = 0;
         }
         *((int*)((byte*)list + 8)) = *((int*)((byte*)list + 8)) + 1;
         uint half = (uint)*((int*)((byte*)list + 12)) >> 1;
         if (half > 0){
             if (*((int*)((byte*)list + 16)) == *((int*)((byte*)list + 20))){
-                Module1.azg(list, half);
+                Module1.Resize(list, half);
                 *((int*)((byte*)list + 16)) = 0;
             }
             if ((uint)*((int*)((byte*)list + 8)) < (uint)*((int*)((byte*)list + 12)) >> 1){
@@ -361,7 +361,7 @@ internal partial class Module1{
     /// <summary>
     /// Copies the 64 id bytes and the value at 72, leaving the node's first 8 bytes untouched.
     /// </summary>
-    internal static unsafe ei.MHashNode *CopyResourceNode (ei.MHashNode *node, ei.MHashNode *other){
+    internal static unsafe ResourceTable.MHashNode *CopyResourceNode (ResourceTable.MHashNode *node, ResourceTable.MHashNode *other){
         *((long*)((byte*)node + 8)) = *((long*)((byte*)other + 8));
         *((long*)((byte*)node + 16)) = *((long*)((byte*)other + 16));
         *((long*)((byte*)node + 24)) = *((long*)((byte*)other + 24));
@@ -413,7 +413,7 @@ internal partial class Module1{
     /// the shorter key's 0.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool KeyEquals (ex *left, ex *right){
+    internal static unsafe bool KeyEquals (StringKey *left, StringKey *right){
         bool result;
         short* rightChar = (short*)((byte*)right + 8);
         short* leftChar = (short*)((byte*)left + 8);
@@ -449,7 +449,7 @@ internal partial class Module1{
     /// 8) = 0x4241, and an empty key gives 0. Adjacent characters overlap, and at shift 24 a
     /// character's high byte is lost.
     /// </summary>
-    internal static unsafe uint HashKey (ex *key){
+    internal static unsafe uint HashKey (StringKey *key){
         uint hash = 0;
         uint position = 0;
         ushort* character = (ushort*)((byte*)key + 8);
@@ -469,7 +469,7 @@ internal partial class Module1{
     /// Writes the string at offset 4 together with its terminating 0, so "ab" takes 6 bytes and an
     /// empty string 2.
     /// </summary>
-    internal static unsafe void SerializeKey (ex *key, MSerializeBuffer *buffer){
+    internal static unsafe void SerializeKey (StringKey *key, MSerializeBuffer *buffer){
         char* start = (char*)((byte*)key + 4);
         char* end = start;
         if (*((short*)start) != 0){
@@ -477,10 +477,10 @@ internal partial class Module1{
                 end++;
             }while (*((short*)end) != 0);
         }
-        Module1.axx((ed*)((byte*)buffer + 4), (byte*)start, (uint)((end - start) * 2 + 2));
+        Module1.AppendBytes((ByteVector*)((byte*)buffer + 4), (byte*)start, (uint)((end - start) * 2 + 2));
     }
-    internal static unsafe void UnserializeKey (ex *key, MUnserializeBuffer *buffer){
-        Module1.bak(buffer, (char*)((byte*)key + 4));
+    internal static unsafe void UnserializeKey (StringKey *key, MUnserializeBuffer *buffer){
+        Module1.UnserializeString(buffer, (char*)((byte*)key + 4));
     }
     /// <summary>
     /// The seed is the time cut to 32 bits, modulo 2^31 - 1, and the first field never ends up 0
@@ -506,9 +506,9 @@ internal partial class Module1{
         return 0;
     }
     internal static unsafe int ShutdownAudioManager (MSFMLAudioManager *manager){
-        Module1.bbh(manager);
-        Module1.bbs((fd*)((byte*)manager + 608));
-        Module1.bau(manager);
+        Module1.ReleaseSounds(manager);
+        Module1.ReleaseMusics((MusicTable*)((byte*)manager + 608));
+        Module1.ReleaseBuffersAndJukeboxes(manager);
         return 0;
     }
     /// <summary>
@@ -523,13 +523,13 @@ internal partial class Module1{
         MSFMLAudioManagerJukebox *allocation = (MSFMLAudioManagerJukebox*)Module1.@new(80);
         try{
             if (allocation != null){
-                jukebox = (MSFMLAudioManagerJukebox*)Module1.bej(allocation);
+                jukebox = (MSFMLAudioManagerJukebox*)Module1.ConstructJukebox(allocation);
             }else{
                 jukebox = (MSFMLAudioManagerJukebox*)0;
             }
             constructed = true;
         }finally{
-            // If bej throws, the 80 bytes are freed here before the exception leaves.
+            // If ConstructJukebox throws, the 80 bytes are freed here before the exception leaves.
             if (!constructed){
                 Module1.delete(allocation);
             }
@@ -547,30 +547,30 @@ internal partial class Module1{
         *((float*)((byte*)jukebox + 64)) = 0;
         *((float*)((byte*)jukebox + 68)) = *((float*)((byte*)manager + 604));
         *((float*)((byte*)jukebox + 72)) = 0;
-        *((int*)Module1.bbv((fe*)((byte*)manager + 640), (uint*)jukebox)) = (int)jukebox;
+        *((int*)Module1.FindOrAddJukebox((JukeboxTable*)((byte*)manager + 640), (uint*)jukebox)) = (int)jukebox;
         // Returns the id, not the pointer; the jukebox itself is reached through the table at 640.
         return *((uint*)jukebox);
     }
     /// <summary>
-    /// Same walk as GetLoadedResource over fb, with the block count at 8 and blocks at 4. Nodes are
-    /// 524 bytes, with the key string at 0 and the value pointer at 520. Past the end the result is
-    /// the slot at table+20.
+    /// Same walk as GetLoadedResource over the sound buffer table, with the block count at 8 and
+    /// blocks at 4. Nodes are 524 bytes, with the key string at 0 and the value pointer at 520.
+    /// Past the end the result is the slot at table+20.
     /// </summary>
-    internal static unsafe MSFMLAudioManagerSoundBuffer **GetSoundBuffer (fb *table, fb.Iterator *iterator){
+    internal static unsafe MSFMLAudioManagerSoundBuffer **GetSoundBuffer (SoundBufferTable *table, SoundBufferTable.Iterator *iterator){
         uint blockIndex = *((uint*)iterator);
         uint nodeIndex;
-        ff *block;
+        SoundBufferBucket *block;
         if (blockIndex < (uint)*((int*)((byte*)table + 8))){
-            block = (ff*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
+            block = (SoundBufferBucket*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
             nodeIndex = *((uint*)((byte*)iterator + 4));
             if (nodeIndex < (uint)*((int*)((byte*)block + 8))){
                 return (MSFMLAudioManagerSoundBuffer**)(*((byte**)((byte*)block + 4)) + nodeIndex * 524 + 520);
             }
         }
-        Module1.bby(table, iterator);
+        Module1.IteratorNext(table, iterator);
         blockIndex = *((uint*)iterator);
         if (blockIndex < (uint)*((int*)((byte*)table + 8))){
-            block = (ff*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
+            block = (SoundBufferBucket*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
             nodeIndex = *((uint*)((byte*)iterator + 4));
             if (nodeIndex < (uint)*((int*)((byte*)block + 8))){
                 return (MSFMLAudioManagerSoundBuffer**)(*((byte**)((byte*)block + 4)) + nodeIndex * 524 + 520);
@@ -581,21 +581,21 @@ internal partial class Module1{
     /// <summary>
     /// Sound nodes are 8 bytes, a uint key then the pointer at 4, and the end slot is table+20.
     /// </summary>
-    internal static unsafe MSFMLAudioManagerSound **GetSound (fc *table, fc.Iterator *iterator){
+    internal static unsafe MSFMLAudioManagerSound **GetSound (SoundTable *table, SoundTable.Iterator *iterator){
         uint blockIndex = *((uint*)iterator);
         uint nodeIndex;
-        fg *block;
+        SoundBucket *block;
         if (blockIndex < (uint)*((int*)((byte*)table + 8))){
-            block = (fg*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
+            block = (SoundBucket*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
             nodeIndex = *((uint*)((byte*)iterator + 4));
             if (nodeIndex < (uint)*((int*)((byte*)block + 8))){
                 return (MSFMLAudioManagerSound**)(*((byte**)((byte*)block + 4)) + nodeIndex * 8 + 4);
             }
         }
-        Module1.bcb(table, iterator);
+        Module1.IteratorNext(table, iterator);
         blockIndex = *((uint*)iterator);
         if (blockIndex < (uint)*((int*)((byte*)table + 8))){
-            block = (fg*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
+            block = (SoundBucket*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
             nodeIndex = *((uint*)((byte*)iterator + 4));
             if (nodeIndex < (uint)*((int*)((byte*)block + 8))){
                 return (MSFMLAudioManagerSound**)(*((byte**)((byte*)block + 4)) + nodeIndex * 8 + 4);
@@ -606,21 +606,21 @@ internal partial class Module1{
     /// <summary>
     /// Same layout as GetSound, over the music table.
     /// </summary>
-    internal static unsafe MSFMLAudioManagerMusic **GetMusic (fd *table, fd.Iterator *iterator){
+    internal static unsafe MSFMLAudioManagerMusic **GetMusic (MusicTable *table, MusicTable.Iterator *iterator){
         uint blockIndex = *((uint*)iterator);
         uint nodeIndex;
-        fh *block;
+        MusicBucket *block;
         if (blockIndex < (uint)*((int*)((byte*)table + 8))){
-            block = (fh*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
+            block = (MusicBucket*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
             nodeIndex = *((uint*)((byte*)iterator + 4));
             if (nodeIndex < (uint)*((int*)((byte*)block + 8))){
                 return (MSFMLAudioManagerMusic**)(*((byte**)((byte*)block + 4)) + nodeIndex * 8 + 4);
             }
         }
-        Module1.bce(table, iterator);
+        Module1.IteratorNext(table, iterator);
         blockIndex = *((uint*)iterator);
         if (blockIndex < (uint)*((int*)((byte*)table + 8))){
-            block = (fh*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
+            block = (MusicBucket*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
             nodeIndex = *((uint*)((byte*)iterator + 4));
             if (nodeIndex < (uint)*((int*)((byte*)block + 8))){
                 return (MSFMLAudioManagerMusic**)(*((byte**)((byte*)block + 4)) + nodeIndex * 8 + 4);
@@ -631,21 +631,21 @@ internal partial class Module1{
     /// <summary>
     /// Same layout as GetSound, over the jukebox table filled by CreateJukebox.
     /// </summary>
-    internal static unsafe MSFMLAudioManagerJukebox **GetJukebox (fe *table, fe.Iterator *iterator){
+    internal static unsafe MSFMLAudioManagerJukebox **GetJukebox (JukeboxTable *table, JukeboxTable.Iterator *iterator){
         uint blockIndex = *((uint*)iterator);
         uint nodeIndex;
-        fi *block;
+        JukeboxBucket *block;
         if (blockIndex < (uint)*((int*)((byte*)table + 8))){
-            block = (fi*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
+            block = (JukeboxBucket*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
             nodeIndex = *((uint*)((byte*)iterator + 4));
             if (nodeIndex < (uint)*((int*)((byte*)block + 8))){
                 return (MSFMLAudioManagerJukebox**)(*((byte**)((byte*)block + 4)) + nodeIndex * 8 + 4);
             }
         }
-        Module1.bch(table, iterator);
+        Module1.IteratorNext(table, iterator);
         blockIndex = *((uint*)iterator);
         if (blockIndex < (uint)*((int*)((byte*)table + 8))){
-            block = (fi*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
+            block = (JukeboxBucket*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
             nodeIndex = *((uint*)((byte*)iterator + 4));
             if (nodeIndex < (uint)*((int*)((byte*)block + 8))){
                 return (MSFMLAudioManagerJukebox**)(*((byte**)((byte*)block + 4)) + nodeIndex * 8 + 4);
@@ -657,46 +657,46 @@ internal partial class Module1{
     /// Returns the key at the node start. Its end slot is table+24, separate from the value end
     /// slot at table+20.
     /// </summary>
-    internal static unsafe ex *GetSoundBufferKey (fb *table, fb.Iterator *iterator){
+    internal static unsafe StringKey *GetSoundBufferKey (SoundBufferTable *table, SoundBufferTable.Iterator *iterator){
         uint blockIndex = *((uint*)iterator);
         uint nodeIndex;
-        ff *block;
+        SoundBufferBucket *block;
         if (blockIndex < (uint)*((int*)((byte*)table + 8))){
-            block = (ff*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
+            block = (SoundBufferBucket*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
             nodeIndex = *((uint*)((byte*)iterator + 4));
             if (nodeIndex < (uint)*((int*)((byte*)block + 8))){
-                return (ex*)(*((byte**)((byte*)block + 4)) + nodeIndex * 524);
+                return (StringKey*)(*((byte**)((byte*)block + 4)) + nodeIndex * 524);
             }
         }
-        Module1.bby(table, iterator);
+        Module1.IteratorNext(table, iterator);
         blockIndex = *((uint*)iterator);
         if (blockIndex < (uint)*((int*)((byte*)table + 8))){
-            block = (ff*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
+            block = (SoundBufferBucket*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
             nodeIndex = *((uint*)((byte*)iterator + 4));
             if (nodeIndex < (uint)*((int*)((byte*)block + 8))){
-                return (ex*)(*((byte**)((byte*)block + 4)) + nodeIndex * 524);
+                return (StringKey*)(*((byte**)((byte*)block + 4)) + nodeIndex * 524);
             }
         }
-        return (ex*)((byte*)table + 24);
+        return (StringKey*)((byte*)table + 24);
     }
     /// <summary>
     /// The key is the uint at the start of each 8-byte node, and the end slot is table+24.
     /// </summary>
-    internal static unsafe uint *GetSoundKey (fc *table, fc.Iterator *iterator){
+    internal static unsafe uint *GetSoundKey (SoundTable *table, SoundTable.Iterator *iterator){
         uint blockIndex = *((uint*)iterator);
         uint nodeIndex;
-        fg *block;
+        SoundBucket *block;
         if (blockIndex < (uint)*((int*)((byte*)table + 8))){
-            block = (fg*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
+            block = (SoundBucket*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
             nodeIndex = *((uint*)((byte*)iterator + 4));
             if (nodeIndex < (uint)*((int*)((byte*)block + 8))){
                 return (uint*)(*((byte**)((byte*)block + 4)) + nodeIndex * 8);
             }
         }
-        Module1.bcb(table, iterator);
+        Module1.IteratorNext(table, iterator);
         blockIndex = *((uint*)iterator);
         if (blockIndex < (uint)*((int*)((byte*)table + 8))){
-            block = (fg*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
+            block = (SoundBucket*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
             nodeIndex = *((uint*)((byte*)iterator + 4));
             if (nodeIndex < (uint)*((int*)((byte*)block + 8))){
                 return (uint*)(*((byte**)((byte*)block + 4)) + nodeIndex * 8);
@@ -704,21 +704,21 @@ internal partial class Module1{
         }
         return (uint*)((byte*)table + 24);
     }
-    internal static unsafe uint *GetMusicKey (fd *table, fd.Iterator *iterator){
+    internal static unsafe uint *GetMusicKey (MusicTable *table, MusicTable.Iterator *iterator){
         uint blockIndex = *((uint*)iterator);
         uint nodeIndex;
-        fh *block;
+        MusicBucket *block;
         if (blockIndex < (uint)*((int*)((byte*)table + 8))){
-            block = (fh*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
+            block = (MusicBucket*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
             nodeIndex = *((uint*)((byte*)iterator + 4));
             if (nodeIndex < (uint)*((int*)((byte*)block + 8))){
                 return (uint*)(*((byte**)((byte*)block + 4)) + nodeIndex * 8);
             }
         }
-        Module1.bce(table, iterator);
+        Module1.IteratorNext(table, iterator);
         blockIndex = *((uint*)iterator);
         if (blockIndex < (uint)*((int*)((byte*)table + 8))){
-            block = (fh*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
+            block = (MusicBucket*)(*((byte**)((byte*)table + 4)) + blockIndex * 24);
             nodeIndex = *((uint*)((byte*)iterator + 4));
             if (nodeIndex < (uint)*((int*)((byte*)block + 8))){
                 return (uint*)(*((byte**)((byte*)block + 4)) + nodeIndex * 8);
@@ -726,10 +726,10 @@ internal partial class Module1{
         }
         return (uint*)((byte*)table + 24);
     }
-    internal static unsafe fc.MHashNode *GetSoundNode (fc.MHashNode *node){
+    internal static unsafe SoundTable.MHashNode *GetSoundNode (SoundTable.MHashNode *node){
         return node;
     }
-    internal static unsafe fd.MHashNode *GetMusicNode (fd.MHashNode *node){
+    internal static unsafe MusicTable.MHashNode *GetMusicNode (MusicTable.MHashNode *node){
         return node;
     }
 }

@@ -8,25 +8,25 @@ internal partial class Module1
 	/// 8-byte entries start at its offset 4, with their count at offset 8. Example: bucket 2, entry
 	/// 3 lies at array + 48, then entries + 24.
 	/// </summary>
-	internal unsafe static uint* IteratorElement(fe* table, fe.Iterator* iterator)
+	internal unsafe static uint* IteratorElement(JukeboxTable* table, JukeboxTable.Iterator* iterator)
 	{
 		uint bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 8)))
 		{
-			fi* bucket = (fi*)((int)bucketIndex * 24 + *(int*)((int)table + 4));
+			JukeboxBucket* bucket = (JukeboxBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 4));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
 				return (uint*)((int)entryIndex * 8 + *(int*)((int)bucket + 4));
 			}
 		}
-		// bch may rewrite the iterator, so the same bounds check runs once more. If it fails
-		// again, table + 24 is returned.
-		bch(table, iterator);
+		// IteratorNext may rewrite the iterator, so the same bounds check runs once more. If it
+		// fails again, table + 24 is returned.
+		IteratorNext(table, iterator);
 		bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 8)))
 		{
-			fi* bucket = (fi*)((int)bucketIndex * 24 + *(int*)((int)table + 4));
+			JukeboxBucket* bucket = (JukeboxBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 4));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
@@ -44,14 +44,14 @@ internal partial class Module1
 	/// the add, counter 0, limit 2. The counter becomes 1, then 2, and the next call shrinks the
 	/// table to 8.
 	/// </summary>
-	internal unsafe static void OnElementAdded(ff* table)
+	internal unsafe static void OnElementAdded(SoundBufferBucket* table)
 	{
 		uint capacity = (uint)(*(int*)((int)table + 12));
 		if ((uint)(*(int*)((int)table + 8)) >= capacity)
 		{
 			// A capacity of 0 doubles to 0, and a capacity of 2^31 or more wraps to 0 in the
-			// shift, so bde receives 0 in both cases.
-			bde(table, capacity << 1);
+			// shift, so Resize receives 0 in both cases.
+			Resize(table, capacity << 1);
 			*(int*)((int)table + 16) = 0;
 		}
 		*(int*)((int)table + 8) = *(int*)((int)table + 8) + 1;
@@ -62,7 +62,7 @@ internal partial class Module1
 		{
 			if (*(int*)((int)table + 16) == *(int*)((int)table + 20))
 			{
-				bde(table, half);
+				Resize(table, half);
 				*(int*)((int)table + 16) = 0;
 			}
 			// This compares against the capacity read again after a possible shrink. Every resize
@@ -74,12 +74,12 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void OnElementAdded(fg* table)
+	internal unsafe static void OnElementAdded(SoundBucket* table)
 	{
 		uint capacity = (uint)(*(int*)((int)table + 12));
 		if ((uint)(*(int*)((int)table + 8)) >= capacity)
 		{
-			bdf(table, capacity << 1);
+			Resize(table, capacity << 1);
 			*(int*)((int)table + 16) = 0;
 		}
 		*(int*)((int)table + 8) = *(int*)((int)table + 8) + 1;
@@ -88,7 +88,7 @@ internal partial class Module1
 		{
 			if (*(int*)((int)table + 16) == *(int*)((int)table + 20))
 			{
-				bdf(table, half);
+				Resize(table, half);
 				*(int*)((int)table + 16) = 0;
 			}
 			if ((uint)(*(int*)((int)table + 8)) < ((uint)(*(int*)((int)table + 12)) >> 1))
@@ -98,12 +98,12 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void OnElementAdded(fh* table)
+	internal unsafe static void OnElementAdded(MusicBucket* table)
 	{
 		uint capacity = (uint)(*(int*)((int)table + 12));
 		if ((uint)(*(int*)((int)table + 8)) >= capacity)
 		{
-			bdg(table, capacity << 1);
+			Resize(table, capacity << 1);
 			*(int*)((int)table + 16) = 0;
 		}
 		*(int*)((int)table + 8) = *(int*)((int)table + 8) + 1;
@@ -112,7 +112,7 @@ internal partial class Module1
 		{
 			if (*(int*)((int)table + 16) == *(int*)((int)table + 20))
 			{
-				bdg(table, half);
+				Resize(table, half);
 				*(int*)((int)table + 16) = 0;
 			}
 			if ((uint)(*(int*)((int)table + 8)) < ((uint)(*(int*)((int)table + 12)) >> 1))
@@ -126,15 +126,15 @@ internal partial class Module1
 	/// Copies bytes 8 to 523 of a 524-byte record: 256 16-bit units from offset 8, then the 32-bit
 	/// field at 520. The first 8 bytes of target keep their values.
 	/// </summary>
-	internal unsafe static fb.MHashNode* AssignNode(fb.MHashNode* target, fb.MHashNode* source)
+	internal unsafe static SoundBufferTable.MHashNode* AssignNode(SoundBufferTable.MHashNode* target, SoundBufferTable.MHashNode* source)
 	{
-		fb.MHashNode* cursor = (fb.MHashNode*)((int)target + 8);
+		SoundBufferTable.MHashNode* cursor = (SoundBufferTable.MHashNode*)((int)target + 8);
 		// cursor walks through target, and adding distance to it gives the same offset in source.
 		int distance = (int)source - (int)target;
 		for (uint remaining = 256U; remaining > 0U; remaining -= 1U)
 		{
 			*(ushort*)cursor = *(ushort*)(distance + (int)cursor);
-			cursor = (fb.MHashNode*)((int)cursor + 2);
+			cursor = (SoundBufferTable.MHashNode*)((int)cursor + 2);
 		}
 		*(int*)((int)target + 520) = *(int*)((int)source + 520);
 		return target;
@@ -146,7 +146,7 @@ internal partial class Module1
 	/// with count 5 and position 1, records 2, 3 and 4 move to 1, 2 and 3, and the count becomes 4.
 	/// A position at or past count - 1 moves nothing.
 	/// </summary>
-	internal unsafe static void EraseAt(ff* table, uint position)
+	internal unsafe static void EraseAt(SoundBufferBucket* table, uint position)
 	{
 		uint index = position;
 		if (position < (uint)(*(int*)((int)table + 8) - 1))
@@ -158,12 +158,12 @@ internal partial class Module1
 				int source = target + 524;
 				// Only bytes 8 to 523 of each record move, as in AssignNode. The first 8 bytes of
 				// every slot stay in place.
-				fb.MHashNode* cursor = (fb.MHashNode*)(target + 8);
+				SoundBufferTable.MHashNode* cursor = (SoundBufferTable.MHashNode*)(target + 8);
 				int distance = source - target;
 				for (uint remaining = 256U; remaining > 0U; remaining -= 1U)
 				{
 					*(ushort*)cursor = *(ushort*)(distance + (int)cursor);
-					cursor = (fb.MHashNode*)((int)cursor + 2);
+					cursor = (SoundBufferTable.MHashNode*)((int)cursor + 2);
 				}
 				*(int*)(target + 520) = *(int*)(source + 520);
 				index += 1U;
@@ -177,7 +177,7 @@ internal partial class Module1
 		{
 			if (*(int*)((int)table + 16) == *(int*)((int)table + 20))
 			{
-				bde(table, half);
+				Resize(table, half);
 				*(int*)((int)table + 16) = 0;
 			}
 			if ((uint)(*(int*)((int)table + 8)) < ((uint)(*(int*)((int)table + 12)) >> 1))
@@ -187,11 +187,11 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void DestroyNode(fd.MHashNode* node)
+	internal unsafe static void DestroyNode(MusicTable.MHashNode* node)
 	{
 	}
 
-	internal unsafe static void DestroyNode(fc.MHashNode* node)
+	internal unsafe static void DestroyNode(SoundTable.MHashNode* node)
 	{
 	}
 
@@ -211,24 +211,24 @@ internal partial class Module1
 		return ((seed & 65535U) * valueMax) >> 16;
 	}
 
-	internal unsafe static void DestroyNode(fe.MHashNode* node)
+	internal unsafe static void DestroyNode(JukeboxTable.MHashNode* node)
 	{
 	}
 
 	/// <summary>
 	/// Returns node unchanged; no field is written.
 	/// </summary>
-	internal unsafe static fe.MHashNode* ConstructNode(fe.MHashNode* node)
+	internal unsafe static JukeboxTable.MHashNode* ConstructNode(JukeboxTable.MHashNode* node)
 	{
 		return node;
 	}
 
-	internal unsafe static void OnElementAdded(fi* table)
+	internal unsafe static void OnElementAdded(JukeboxBucket* table)
 	{
 		uint capacity = (uint)(*(int*)((int)table + 12));
 		if ((uint)(*(int*)((int)table + 8)) >= capacity)
 		{
-			bef(table, capacity << 1);
+			Resize(table, capacity << 1);
 			*(int*)((int)table + 16) = 0;
 		}
 		*(int*)((int)table + 8) = *(int*)((int)table + 8) + 1;
@@ -237,7 +237,7 @@ internal partial class Module1
 		{
 			if (*(int*)((int)table + 16) == *(int*)((int)table + 20))
 			{
-				bef(table, half);
+				Resize(table, half);
 				*(int*)((int)table + 16) = 0;
 			}
 			if ((uint)(*(int*)((int)table + 8)) < ((uint)(*(int*)((int)table + 12)) >> 1))
@@ -252,7 +252,7 @@ internal partial class Module1
 	/// which is freed here. Otherwise the characters sit inline from offset 0. Afterwards the
 	/// string is empty and inline: reserved 15, length 0, first byte 0.
 	/// </summary>
-	internal unsafe static void TidyString(std.dj* str)
+	internal unsafe static void TidyString(std.basic_string* str)
 	{
 		if (16U <= (uint)(*(int*)((int)str + 20)))
 		{
@@ -268,7 +268,7 @@ internal partial class Module1
 	/// byte and a null pointer both give false.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool StringContainsPointer(std.dj* str, sbyte* pointer)
+	internal unsafe static bool StringContainsPointer(std.basic_string* str, sbyte* pointer)
 	{
 		if (pointer != null)
 		{
@@ -304,9 +304,9 @@ internal partial class Module1
 
 	/// <summary>
 	/// text must not be null. Its length is counted up to the first zero byte, so an empty text
-	/// gives 0. The string is set empty and inline before ben receives it.
+	/// gives 0. The string is set empty and inline before AssignString receives it.
 	/// </summary>
-	internal unsafe static std.dj* ConstructString(std.dj* str, sbyte* text)
+	internal unsafe static std.basic_string* ConstructString(std.basic_string* str, sbyte* text)
 	{
 		*(int*)((int)str + 20) = 15;
 		*(int*)((int)str + 16) = 0;
@@ -321,7 +321,7 @@ internal partial class Module1
 			while (*end != 0);
 		}
 		int length = (int)end - (int)text;
-		ben(str, text, (uint)length);
+		AssignString(str, text, (uint)length);
 		return str;
 	}
 
@@ -360,7 +360,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal unsafe static std.dj* ConstructString(std.dj* str)
+	internal unsafe static std.basic_string* ConstructString(std.basic_string* str)
 	{
 		*(int*)((int)str + 20) = 15;
 		*(int*)((int)str + 16) = 0;
@@ -373,7 +373,7 @@ internal partial class Module1
 	/// right's contents. An inline string is copied with its terminator (length + 1 bytes), while a
 	/// heap string hands over its pointer.
 	/// </summary>
-	internal unsafe static std.dj* MoveAssignString(std.dj* str, std.dj* right)
+	internal unsafe static std.basic_string* MoveAssignString(std.basic_string* str, std.basic_string* right)
 	{
 		if (str != right)
 		{
@@ -405,16 +405,16 @@ internal partial class Module1
 		return str;
 	}
 
-	internal unsafe static std.dj* AssignString(std.dj* str, std.dj* right)
+	internal unsafe static std.basic_string* AssignString(std.basic_string* str, std.basic_string* right)
 	{
-		return ben(str, right, 0U, uint.MaxValue);
+		return AssignString(str, right, 0U, uint.MaxValue);
 	}
 
 	/// <summary>
 	/// Does nothing while the window whose handle is at offset 12 is hidden. If the byte at 32 is
 	/// clear, the frame steps run directly. If it is set, the byte at 34 marks a pending hand-off:
-	/// the camera is copied, the byte is set to 1 and che is called. Later calls skip this branch
-	/// until the byte is 0 again.
+	/// the camera is copied, the byte is set to 1 and the render semaphore at 40 is released. Later
+	/// calls skip this branch until the byte is 0 again.
 	/// </summary>
 	internal unsafe static void UpdateFrame(MVisManager* manager, ulong now)
 	{
@@ -424,8 +424,8 @@ internal partial class Module1
 			{
 				if (*(byte*)((int)manager + 34) == 0)
 				{
-					// The camera at 60 already holds the new values when the byte is set and che
-					// runs.
+					// The camera at 60 already holds the new values when the byte is set and the
+					// semaphore is released.
 					CopyCamera((MVisCamera*)(*(int*)((int)manager + 60)), (MVisCamera*)(*(int*)((int)manager + 56)));
 					*(sbyte*)((int)manager + 34) = 1;
 					SemaphoreRelease((MSemaphore*)(*(int*)((int)manager + 40)));
@@ -433,10 +433,11 @@ internal partial class Module1
 			}
 			else
 			{
-				// Copied first, so bfh and bfi see this frame's camera.
+				// Copied first, so VisManagerUpdateCamera and VisManagerSetFrameTime see this
+				// frame's camera.
 				CopyCamera((MVisCamera*)(*(int*)((int)manager + 60)), (MVisCamera*)(*(int*)((int)manager + 56)));
-				bfh(manager, now);
-				bfi(manager, now);
+				VisManagerUpdateCamera(manager, now);
+				VisManagerSetFrameTime(manager, now);
 				RootRenderOneFrame((Ogre.Root*)(*(int*)((int)manager + 64)));
 			}
 		}
@@ -481,10 +482,10 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// text must not be null. Its length is measured up to the first zero byte and passed to bfj
-	/// together with offset.
+	/// text must not be null. Its length is measured up to the first zero byte and passed to
+	/// FindInString together with offset.
 	/// </summary>
-	internal unsafe static uint FindInString(std.dj* str, sbyte* text, uint offset)
+	internal unsafe static uint FindInString(std.basic_string* str, sbyte* text, uint offset)
 	{
 		sbyte* end = text;
 		if (*text != 0)
@@ -496,25 +497,25 @@ internal partial class Module1
 			while (*end != 0);
 		}
 		int length = (int)end - (int)text;
-		return bfj(str, text, offset, (uint)length);
+		return FindInString(str, text, offset, (uint)length);
 	}
 
 	/// <summary>
 	/// The end position is the node pointer stored at offset 4 of the tree.
 	/// </summary>
-	internal unsafe static std.gf* TreeEnd(std.ge* tree, std.gf* result)
+	internal unsafe static std.tree_iterator* TreeEnd(std.tree* tree, std.tree_iterator* result)
 	{
 		*(int*)result = *(int*)((int)tree + 4);
 		return result;
 	}
 
-	internal unsafe static std.gh* VectorBegin(std.gg* vector, std.gh* result)
+	internal unsafe static std.vector_iterator* VectorBegin(std.vector* vector, std.vector_iterator* result)
 	{
 		*(int*)result = *(int*)vector;
 		return result;
 	}
 
-	internal unsafe static std.gh* VectorEnd(std.gg* vector, std.gh* result)
+	internal unsafe static std.vector_iterator* VectorEnd(std.vector* vector, std.vector_iterator* result)
 	{
 		*(int*)result = *(int*)((int)vector + 4);
 		return result;
@@ -525,23 +526,23 @@ internal partial class Module1
 	/// at 12. Entries are 16 bytes: a 64-bit first field, then the value pointer at +8. The
 	/// fallback is table + 24.
 	/// </summary>
-	internal unsafe static MVisType** IteratorSecond(gn* table, gn.Iterator* iterator)
+	internal unsafe static MVisType** IteratorSecond(VisTypeTable* table, VisTypeTable.Iterator* iterator)
 	{
 		uint bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hi* bucket = (hi*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			VisTypeBucket* bucket = (VisTypeBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
 				return (MVisType**)((int)entryIndex * 16 + *(int*)((int)bucket + 4) + 8);
 			}
 		}
-		bhd(table, iterator);
+		IteratorNext(table, iterator);
 		bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hi* bucket = (hi*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			VisTypeBucket* bucket = (VisTypeBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
@@ -560,7 +561,7 @@ internal partial class Module1
 		return *(int*)((int)container + 4) != *(int*)((int)container + 8);
 	}
 
-	internal unsafe static std.gf* InitIterator(std.gf* iterator)
+	internal unsafe static std.tree_iterator* InitIterator(std.tree_iterator* iterator)
 	{
 		*(int*)iterator = 0;
 		return iterator;
@@ -569,14 +570,14 @@ internal partial class Module1
 	/// <summary>
 	/// The element held by a node begins 12 bytes in.
 	/// </summary>
-	internal unsafe static std.gt* DerefTreeIterator(std.gf* iterator)
+	internal unsafe static std.tree_value* DerefTreeIterator(std.tree_iterator* iterator)
 	{
-		return (std.gt*)(*(int*)iterator + 12);
+		return (std.tree_value*)(*(int*)iterator + 12);
 	}
 
-	internal unsafe static std.gf* IncrementTreeIterator(std.gf* iterator)
+	internal unsafe static std.tree_iterator* IncrementTreeIterator(std.tree_iterator* iterator)
 	{
-		bij((std.ho*)iterator);
+		TreeIteratorNext((std.tree_iterator*)iterator);
 		return iterator;
 	}
 
@@ -592,7 +593,7 @@ internal partial class Module1
 	/// <summary>
 	/// One step is 4 bytes, which is one 32-bit element.
 	/// </summary>
-	internal unsafe static std.gh* IncrementVectorIterator(std.gh* iterator)
+	internal unsafe static std.vector_iterator* IncrementVectorIterator(std.vector_iterator* iterator)
 	{
 		*(int*)iterator = *(int*)iterator + 4;
 		return iterator;
@@ -607,21 +608,21 @@ internal partial class Module1
 	/// <summary>
 	/// The string held by a node begins 12 bytes in.
 	/// </summary>
-	internal unsafe static std.dj* NodeString(std.ha._Node* node)
+	internal unsafe static std.basic_string* NodeString(std.set._Node* node)
 	{
-		return (std.dj*)((int)node + 12);
+		return (std.basic_string*)((int)node + 12);
 	}
 
 	/// <summary>
-	/// Releases through cic and cie only when the begin pointer is set. All three pointers are null
-	/// afterwards, so a second call skips the release.
+	/// Releases through ContainerOrphanAll and DeallocateStorage only when the begin pointer is
+	/// set. All three pointers are null afterwards, so a second call skips the release.
 	/// </summary>
-	internal unsafe static void TidyVector(std.gg* vector)
+	internal unsafe static void TidyVector(std.vector* vector)
 	{
 		if (*(int*)vector != 0)
 		{
 			ContainerOrphanAll((std._Container_base0*)vector);
-			cie(*(int*)vector);
+			DeallocateStorage(*(int*)vector);
 		}
 		*(int*)vector = 0;
 		*(int*)((int)vector + 4) = 0;
@@ -629,25 +630,25 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Same layout and fallback as the gn overload.
+	/// Same layout and fallback as the VisTypeTable overload.
 	/// </summary>
-	internal unsafe static Ogre.SceneNode** IteratorSecond(gi* table, gi.Iterator* iterator)
+	internal unsafe static Ogre.SceneNode** IteratorSecond(SceneNodeTable* table, SceneNodeTable.Iterator* iterator)
 	{
 		uint bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hd* bucket = (hd*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			SceneNodeBucket* bucket = (SceneNodeBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
 				return (Ogre.SceneNode**)((int)entryIndex * 16 + *(int*)((int)bucket + 4) + 8);
 			}
 		}
-		bhj(table, iterator);
+		IteratorNext(table, iterator);
 		bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hd* bucket = (hd*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			SceneNodeBucket* bucket = (SceneNodeBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
@@ -661,23 +662,23 @@ internal partial class Module1
 	/// Returns the 64-bit field at the start of a 16-byte entry. The fallback is table + 32, not
 	/// the + 24 used by the IteratorSecond overloads.
 	/// </summary>
-	internal unsafe static ulong* IteratorFirst(gi* table, gi.Iterator* iterator)
+	internal unsafe static ulong* IteratorFirst(SceneNodeTable* table, SceneNodeTable.Iterator* iterator)
 	{
 		uint bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hd* bucket = (hd*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			SceneNodeBucket* bucket = (SceneNodeBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
 				return (ulong*)((int)entryIndex * 16 + *(int*)((int)bucket + 4));
 			}
 		}
-		bhj(table, iterator);
+		IteratorNext(table, iterator);
 		bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hd* bucket = (hd*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			SceneNodeBucket* bucket = (SceneNodeBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
@@ -688,7 +689,7 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Same layout and fallback as the gi overload.
+	/// Same layout and fallback as the SceneNodeTable overload.
 	/// </summary>
 	internal unsafe static ulong* IteratorFirst(gj* table, gj.Iterator* iterator)
 	{
@@ -702,7 +703,7 @@ internal partial class Module1
 				return (ulong*)((int)entryIndex * 16 + *(int*)((int)bucket + 4));
 			}
 		}
-		bju(table, iterator);
+		IteratorNext(table, iterator);
 		bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
@@ -716,23 +717,23 @@ internal partial class Module1
 		return (ulong*)((int)table + 32);
 	}
 
-	internal unsafe static Ogre.Light** IteratorSecond(gk* table, gk.Iterator* iterator)
+	internal unsafe static Ogre.Light** IteratorSecond(LightTable* table, LightTable.Iterator* iterator)
 	{
 		uint bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hf* bucket = (hf*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			LightBucket* bucket = (LightBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
 				return (Ogre.Light**)((int)entryIndex * 16 + *(int*)((int)bucket + 4) + 8);
 			}
 		}
-		bhm(table, iterator);
+		IteratorNext(table, iterator);
 		bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hf* bucket = (hf*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			LightBucket* bucket = (LightBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
@@ -742,23 +743,23 @@ internal partial class Module1
 		return (Ogre.Light**)((int)table + 24);
 	}
 
-	internal unsafe static ulong* IteratorFirst(gk* table, gk.Iterator* iterator)
+	internal unsafe static ulong* IteratorFirst(LightTable* table, LightTable.Iterator* iterator)
 	{
 		uint bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hf* bucket = (hf*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			LightBucket* bucket = (LightBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
 				return (ulong*)((int)entryIndex * 16 + *(int*)((int)bucket + 4));
 			}
 		}
-		bhm(table, iterator);
+		IteratorNext(table, iterator);
 		bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hf* bucket = (hf*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			LightBucket* bucket = (LightBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
@@ -768,23 +769,23 @@ internal partial class Module1
 		return (ulong*)((int)table + 32);
 	}
 
-	internal unsafe static Ogre.ParticleSystem** IteratorSecond(gl* table, gl.Iterator* iterator)
+	internal unsafe static Ogre.ParticleSystem** IteratorSecond(ParticleSystemTable* table, ParticleSystemTable.Iterator* iterator)
 	{
 		uint bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hg* bucket = (hg*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			ParticleSystemBucket* bucket = (ParticleSystemBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
 				return (Ogre.ParticleSystem**)((int)entryIndex * 16 + *(int*)((int)bucket + 4) + 8);
 			}
 		}
-		bho(table, iterator);
+		IteratorNext(table, iterator);
 		bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hg* bucket = (hg*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			ParticleSystemBucket* bucket = (ParticleSystemBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
@@ -794,23 +795,23 @@ internal partial class Module1
 		return (Ogre.ParticleSystem**)((int)table + 24);
 	}
 
-	internal unsafe static ulong* IteratorFirst(gl* table, gl.Iterator* iterator)
+	internal unsafe static ulong* IteratorFirst(ParticleSystemTable* table, ParticleSystemTable.Iterator* iterator)
 	{
 		uint bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hg* bucket = (hg*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			ParticleSystemBucket* bucket = (ParticleSystemBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
 				return (ulong*)((int)entryIndex * 16 + *(int*)((int)bucket + 4));
 			}
 		}
-		bho(table, iterator);
+		IteratorNext(table, iterator);
 		bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hg* bucket = (hg*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			ParticleSystemBucket* bucket = (ParticleSystemBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
@@ -820,23 +821,23 @@ internal partial class Module1
 		return (ulong*)((int)table + 32);
 	}
 
-	internal unsafe static Ogre.BillboardSet** IteratorSecond(gm* table, gm.Iterator* iterator)
+	internal unsafe static Ogre.BillboardSet** IteratorSecond(BillboardSetTable* table, BillboardSetTable.Iterator* iterator)
 	{
 		uint bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hh* bucket = (hh*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			BillboardSetBucket* bucket = (BillboardSetBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
 				return (Ogre.BillboardSet**)((int)entryIndex * 16 + *(int*)((int)bucket + 4) + 8);
 			}
 		}
-		bhq(table, iterator);
+		IteratorNext(table, iterator);
 		bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hh* bucket = (hh*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			BillboardSetBucket* bucket = (BillboardSetBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
@@ -846,23 +847,23 @@ internal partial class Module1
 		return (Ogre.BillboardSet**)((int)table + 24);
 	}
 
-	internal unsafe static ulong* IteratorFirst(gm* table, gm.Iterator* iterator)
+	internal unsafe static ulong* IteratorFirst(BillboardSetTable* table, BillboardSetTable.Iterator* iterator)
 	{
 		uint bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hh* bucket = (hh*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			BillboardSetBucket* bucket = (BillboardSetBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
 				return (ulong*)((int)entryIndex * 16 + *(int*)((int)bucket + 4));
 			}
 		}
-		bhq(table, iterator);
+		IteratorNext(table, iterator);
 		bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hh* bucket = (hh*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			BillboardSetBucket* bucket = (BillboardSetBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
@@ -872,23 +873,23 @@ internal partial class Module1
 		return (ulong*)((int)table + 32);
 	}
 
-	internal unsafe static ulong* IteratorFirst(gn* table, gn.Iterator* iterator)
+	internal unsafe static ulong* IteratorFirst(VisTypeTable* table, VisTypeTable.Iterator* iterator)
 	{
 		uint bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hi* bucket = (hi*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			VisTypeBucket* bucket = (VisTypeBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
 				return (ulong*)((int)entryIndex * 16 + *(int*)((int)bucket + 4));
 			}
 		}
-		bhd(table, iterator);
+		IteratorNext(table, iterator);
 		bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hi* bucket = (hi*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			VisTypeBucket* bucket = (VisTypeBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
@@ -902,23 +903,23 @@ internal partial class Module1
 	/// Entries here are 528 bytes, with the 64-bit value at offset 520. Entry 2 of a bucket lies at
 	/// entries + 1056.
 	/// </summary>
-	internal unsafe static ulong* IteratorSecond(go* table, go.Iterator* iterator)
+	internal unsafe static ulong* IteratorSecond(KeyIdTable* table, KeyIdTable.Iterator* iterator)
 	{
 		uint bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hj* bucket = (hj*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			KeyIdBucket* bucket = (KeyIdBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
 				return (ulong*)((int)entryIndex * 528 + *(int*)((int)bucket + 4) + 520);
 			}
 		}
-		bht(table, iterator);
+		IteratorNext(table, iterator);
 		bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hj* bucket = (hj*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			KeyIdBucket* bucket = (KeyIdBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
@@ -931,49 +932,49 @@ internal partial class Module1
 	/// <summary>
 	/// Returns the start of the 528-byte entry. The fallback is table + 32.
 	/// </summary>
-	internal unsafe static ex* IteratorFirst(go* table, go.Iterator* iterator)
+	internal unsafe static StringKey* IteratorFirst(KeyIdTable* table, KeyIdTable.Iterator* iterator)
 	{
 		uint bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hj* bucket = (hj*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			KeyIdBucket* bucket = (KeyIdBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
-				return (ex*)((int)entryIndex * 528 + *(int*)((int)bucket + 4));
+				return (StringKey*)((int)entryIndex * 528 + *(int*)((int)bucket + 4));
 			}
 		}
-		bht(table, iterator);
+		IteratorNext(table, iterator);
 		bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hj* bucket = (hj*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			KeyIdBucket* bucket = (KeyIdBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
-				return (ex*)((int)entryIndex * 528 + *(int*)((int)bucket + 4));
+				return (StringKey*)((int)entryIndex * 528 + *(int*)((int)bucket + 4));
 			}
 		}
-		return (ex*)((int)table + 32);
+		return (StringKey*)((int)table + 32);
 	}
 
-	internal unsafe static MVisObject** IteratorSecond(gp* table, gp.Iterator* iterator)
+	internal unsafe static MVisObject** IteratorSecond(VisObjectTable* table, VisObjectTable.Iterator* iterator)
 	{
 		uint bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hk* bucket = (hk*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			VisObjectBucket* bucket = (VisObjectBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
 				return (MVisObject**)((int)entryIndex * 16 + *(int*)((int)bucket + 4) + 8);
 			}
 		}
-		bhv(table, iterator);
+		IteratorNext(table, iterator);
 		bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hk* bucket = (hk*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			VisObjectBucket* bucket = (VisObjectBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
@@ -983,23 +984,23 @@ internal partial class Module1
 		return (MVisObject**)((int)table + 24);
 	}
 
-	internal unsafe static ulong* IteratorFirst(gp* table, gp.Iterator* iterator)
+	internal unsafe static ulong* IteratorFirst(VisObjectTable* table, VisObjectTable.Iterator* iterator)
 	{
 		uint bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hk* bucket = (hk*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			VisObjectBucket* bucket = (VisObjectBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
 				return (ulong*)((int)entryIndex * 16 + *(int*)((int)bucket + 4));
 			}
 		}
-		bhv(table, iterator);
+		IteratorNext(table, iterator);
 		bucketIndex = (uint)(*(int*)iterator);
 		if (bucketIndex < (uint)(*(int*)((int)table + 12)))
 		{
-			hk* bucket = (hk*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
+			VisObjectBucket* bucket = (VisObjectBucket*)((int)bucketIndex * 24 + *(int*)((int)table + 8));
 			uint entryIndex = (uint)(*(int*)((int)iterator + 4));
 			if (entryIndex < (uint)(*(int*)((int)bucket + 8)))
 			{
@@ -1009,12 +1010,12 @@ internal partial class Module1
 		return (ulong*)((int)table + 32);
 	}
 
-	internal unsafe static void OnElementAdded(hd* table)
+	internal unsafe static void OnElementAdded(SceneNodeBucket* table)
 	{
 		uint capacity = (uint)(*(int*)((int)table + 12));
 		if ((uint)(*(int*)((int)table + 8)) >= capacity)
 		{
-			bik(table, capacity << 1);
+			Resize(table, capacity << 1);
 			*(int*)((int)table + 16) = 0;
 		}
 		*(int*)((int)table + 8) = *(int*)((int)table + 8) + 1;
@@ -1023,7 +1024,7 @@ internal partial class Module1
 		{
 			if (*(int*)((int)table + 16) == *(int*)((int)table + 20))
 			{
-				bik(table, half);
+				Resize(table, half);
 				*(int*)((int)table + 16) = 0;
 			}
 			if ((uint)(*(int*)((int)table + 8)) < ((uint)(*(int*)((int)table + 12)) >> 1))
@@ -1038,7 +1039,7 @@ internal partial class Module1
 		uint capacity = (uint)(*(int*)((int)table + 12));
 		if ((uint)(*(int*)((int)table + 8)) >= capacity)
 		{
-			bil(table, capacity << 1);
+			Resize(table, capacity << 1);
 			*(int*)((int)table + 16) = 0;
 		}
 		*(int*)((int)table + 8) = *(int*)((int)table + 8) + 1;
@@ -1047,7 +1048,7 @@ internal partial class Module1
 		{
 			if (*(int*)((int)table + 16) == *(int*)((int)table + 20))
 			{
-				bil(table, half);
+				Resize(table, half);
 				*(int*)((int)table + 16) = 0;
 			}
 			if ((uint)(*(int*)((int)table + 8)) < ((uint)(*(int*)((int)table + 12)) >> 1))

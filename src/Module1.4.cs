@@ -12,25 +12,25 @@ internal unsafe partial class Module1 {
     /// array at +4 and entry count at +8. Each entry is 16 bytes with the key first. Bucket 2,
     /// entry 3 gives bucket = array + 48 and key = entries + 48.
     /// </summary>
-    internal static ulong* JobMapIteratorKey(ko* map, ko.Iterator* iterator) {
+    internal static ulong* JobMapIteratorKey(JobMap* map, JobMap.Iterator* iterator) {
         uint bucketIndex = (uint)(*(int*)iterator);
         uint retryEntryIndex;
-        ky* retryBucket;
-        ky* bucket;
+        JobBucket* retryBucket;
+        JobBucket* bucket;
         uint entryIndex;
         if (bucketIndex < (uint)(*(int*)((nint)map + 12))) {
-            bucket = (ky*)((int)(bucketIndex * 24u) + *(int*)((nint)map + 8));
+            bucket = (JobBucket*)((int)(bucketIndex * 24u) + *(int*)((nint)map + 8));
             entryIndex = (uint)(*(int*)((nint)iterator + 4));
             if (entryIndex < (uint)(*(int*)((nint)bucket + 8))) {
                 return (ulong*)((int)(entryIndex * 16u) + *(int*)((nint)bucket + 4));
             }
         }
-        // When the position is out of range, cas is called with the iterator, and the position is
-        // read and checked once more.
-        cas(map, iterator);
+        // When the position is out of range, IteratorNext is called with the iterator, and the
+        // position is read and checked once more.
+        IteratorNext(map, iterator);
         bucketIndex = (uint)(*(int*)iterator);
         if (bucketIndex < (uint)(*(int*)((nint)map + 12))) {
-            retryBucket = (ky*)((int)(bucketIndex * 24u) + *(int*)((nint)map + 8));
+            retryBucket = (JobBucket*)((int)(bucketIndex * 24u) + *(int*)((nint)map + 8));
             retryEntryIndex = (uint)(*(int*)((nint)iterator + 4));
             if (retryEntryIndex < (uint)(*(int*)((nint)retryBucket + 8))) {
                 return (ulong*)((int)(retryEntryIndex * 16u) + *(int*)((nint)retryBucket + 4));
@@ -45,23 +45,23 @@ internal unsafe partial class Module1 {
     /// Same walk as JobMapIteratorKey. The value is the 8 bytes after the key, so entry 3 yields
     /// entries + 56.
     /// </summary>
-    internal static MAsyncJob** JobMapIteratorValue(ko* map, ko.Iterator* iterator) {
+    internal static MAsyncJob** JobMapIteratorValue(JobMap* map, JobMap.Iterator* iterator) {
         uint bucketIndex = (uint)(*(int*)iterator);
         uint retryEntryIndex;
-        ky* retryBucket;
-        ky* bucket;
+        JobBucket* retryBucket;
+        JobBucket* bucket;
         uint entryIndex;
         if (bucketIndex < (uint)(*(int*)((nint)map + 12))) {
-            bucket = (ky*)((int)(bucketIndex * 24u) + *(int*)((nint)map + 8));
+            bucket = (JobBucket*)((int)(bucketIndex * 24u) + *(int*)((nint)map + 8));
             entryIndex = (uint)(*(int*)((nint)iterator + 4));
             if (entryIndex < (uint)(*(int*)((nint)bucket + 8))) {
                 return (MAsyncJob**)(*(int*)((nint)bucket + 4) + (int)(entryIndex * 16u) + 8);
             }
         }
-        cas(map, iterator);
+        IteratorNext(map, iterator);
         bucketIndex = (uint)(*(int*)iterator);
         if (bucketIndex < (uint)(*(int*)((nint)map + 12))) {
-            retryBucket = (ky*)((int)(bucketIndex * 24u) + *(int*)((nint)map + 8));
+            retryBucket = (JobBucket*)((int)(bucketIndex * 24u) + *(int*)((nint)map + 8));
             retryEntryIndex = (uint)(*(int*)((nint)iterator + 4));
             if (retryEntryIndex < (uint)(*(int*)((nint)retryBucket + 8))) {
                 return (MAsyncJob**)(*(int*)((nint)retryBucket + 4) + (int)(retryEntryIndex * 16u) + 8);
@@ -79,7 +79,7 @@ internal unsafe partial class Module1 {
         return *(byte*)((nint)time + 64) != 0;
     }
 
-    internal static ko.MHashNode* JobMapNodeSelf(ko.MHashNode* node) {
+    internal static JobMap.MHashNode* JobMapNodeSelf(JobMap.MHashNode* node) {
         return node;
     }
 
@@ -104,7 +104,7 @@ internal unsafe partial class Module1 {
     /// </summary>
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     static void ActivatePause(WindowRegionWalkover* window) {
-        ((System.Windows.Window)PauseRootMember((jk*)((nint)window + 88))).Activate();
+        ((System.Windows.Window)PauseRootMember((PauseRoot*)((nint)window + 88))).Activate();
     }
 
     /// <summary>
@@ -174,7 +174,7 @@ internal unsafe partial class Module1 {
     /// ClipCursor with null lifts any clip rectangle. The flag at +92 is what WndProc checks.
     /// </summary>
     internal static void WindowRegionWalkoverShowPause(WindowRegionWalkover* window) {
-        ((System.Windows.Window)PauseRootMember((jk*)((nint)window + 88))).Show();
+        ((System.Windows.Window)PauseRootMember((PauseRoot*)((nint)window + 88))).Show();
         ShowCursor(1);
         ClipCursor(null);
         *(sbyte*)((nint)window + 92) = 1;
@@ -184,7 +184,7 @@ internal unsafe partial class Module1 {
     /// All ten slots get their own BitmapImage of the same file.
     /// </summary>
     internal static void WindowRegionWalkoverLoadQuickItemImages(WindowRegionWalkover* window) {
-        jl* quickItems = (jl*)((nint)window + 96);
+        QuickItemsRoot* quickItems = (QuickItemsRoot*)((nint)window + 96);
         QuickItemsRootMember(quickItems).Image0.Source = LoadShootImage();
         QuickItemsRootMember(quickItems).Image1.Source = LoadShootImage();
         QuickItemsRootMember(quickItems).Image2.Source = LoadShootImage();
@@ -215,7 +215,7 @@ internal unsafe partial class Module1 {
     /// </summary>
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static jk* PauseRootSet(jk* root, WalkoverMan.WindowPause value) {
+    internal static PauseRoot* PauseRootSet(PauseRoot* root, WalkoverMan.WindowPause value) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
         gcHandle.Target = (object)value;
@@ -223,14 +223,14 @@ internal unsafe partial class Module1 {
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static WalkoverMan.WindowPause PauseRootValue(jk* root) {
+    internal static WalkoverMan.WindowPause PauseRootValue(PauseRoot* root) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
         return (WalkoverMan.WindowPause)gcHandle.Target;
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static WalkoverMan.WindowPause PauseRootMember(jk* root) {
+    internal static WalkoverMan.WindowPause PauseRootMember(PauseRoot* root) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
         return (WalkoverMan.WindowPause)gcHandle.Target;
@@ -238,7 +238,7 @@ internal unsafe partial class Module1 {
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static jl* QuickItemsRootSet(jl* root, WalkoverMan.WindowQuickItems value) {
+    internal static QuickItemsRoot* QuickItemsRootSet(QuickItemsRoot* root, WalkoverMan.WindowQuickItems value) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
         gcHandle.Target = (object)value;
@@ -246,14 +246,14 @@ internal unsafe partial class Module1 {
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static WalkoverMan.WindowQuickItems QuickItemsRootValue(jl* root) {
+    internal static WalkoverMan.WindowQuickItems QuickItemsRootValue(QuickItemsRoot* root) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
         return (WalkoverMan.WindowQuickItems)gcHandle.Target;
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static WalkoverMan.WindowQuickItems QuickItemsRootMember(jl* root) {
+    internal static WalkoverMan.WindowQuickItems QuickItemsRootMember(QuickItemsRoot* root) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
         return (WalkoverMan.WindowQuickItems)gcHandle.Target;
@@ -261,7 +261,7 @@ internal unsafe partial class Module1 {
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static jm* ScoreRootSet(jm* root, WalkoverMan.WindowScore value) {
+    internal static ScoreRoot* ScoreRootSet(ScoreRoot* root, WalkoverMan.WindowScore value) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
         gcHandle.Target = (object)value;
@@ -269,14 +269,14 @@ internal unsafe partial class Module1 {
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static WalkoverMan.WindowScore ScoreRootValue(jm* root) {
+    internal static WalkoverMan.WindowScore ScoreRootValue(ScoreRoot* root) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
         return (WalkoverMan.WindowScore)gcHandle.Target;
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static WalkoverMan.WindowScore ScoreRootMember(jm* root) {
+    internal static WalkoverMan.WindowScore ScoreRootMember(ScoreRoot* root) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
         return (WalkoverMan.WindowScore)gcHandle.Target;
@@ -284,7 +284,7 @@ internal unsafe partial class Module1 {
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static jn* ArrowLeftRootSet(jn* root, WalkoverMan.WindowArrowLeft value) {
+    internal static ArrowLeftRoot* ArrowLeftRootSet(ArrowLeftRoot* root, WalkoverMan.WindowArrowLeft value) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
         gcHandle.Target = (object)value;
@@ -292,14 +292,14 @@ internal unsafe partial class Module1 {
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static WalkoverMan.WindowArrowLeft ArrowLeftRootValue(jn* root) {
+    internal static WalkoverMan.WindowArrowLeft ArrowLeftRootValue(ArrowLeftRoot* root) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
         return (WalkoverMan.WindowArrowLeft)gcHandle.Target;
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static WalkoverMan.WindowArrowLeft ArrowLeftRootMember(jn* root) {
+    internal static WalkoverMan.WindowArrowLeft ArrowLeftRootMember(ArrowLeftRoot* root) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
         return (WalkoverMan.WindowArrowLeft)gcHandle.Target;
@@ -307,7 +307,7 @@ internal unsafe partial class Module1 {
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static jo* ArrowRightRootSet(jo* root, WalkoverMan.WindowArrowRight value) {
+    internal static ArrowRightRoot* ArrowRightRootSet(ArrowRightRoot* root, WalkoverMan.WindowArrowRight value) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
         gcHandle.Target = (object)value;
@@ -315,14 +315,14 @@ internal unsafe partial class Module1 {
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static WalkoverMan.WindowArrowRight ArrowRightRootValue(jo* root) {
+    internal static WalkoverMan.WindowArrowRight ArrowRightRootValue(ArrowRightRoot* root) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
         return (WalkoverMan.WindowArrowRight)gcHandle.Target;
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static WalkoverMan.WindowArrowRight ArrowRightRootMember(jo* root) {
+    internal static WalkoverMan.WindowArrowRight ArrowRightRootMember(ArrowRightRoot* root) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
         return (WalkoverMan.WindowArrowRight)gcHandle.Target;
@@ -330,7 +330,7 @@ internal unsafe partial class Module1 {
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static jp* BallNearbyRootSet(jp* root, WalkoverMan.WindowBallNearby value) {
+    internal static BallNearbyRoot* BallNearbyRootSet(BallNearbyRoot* root, WalkoverMan.WindowBallNearby value) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
         gcHandle.Target = (object)value;
@@ -338,14 +338,14 @@ internal unsafe partial class Module1 {
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static WalkoverMan.WindowBallNearby BallNearbyRootValue(jp* root) {
+    internal static WalkoverMan.WindowBallNearby BallNearbyRootValue(BallNearbyRoot* root) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
         return (WalkoverMan.WindowBallNearby)gcHandle.Target;
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static WalkoverMan.WindowBallNearby BallNearbyRootMember(jp* root) {
+    internal static WalkoverMan.WindowBallNearby BallNearbyRootMember(BallNearbyRoot* root) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
         return (WalkoverMan.WindowBallNearby)gcHandle.Target;
@@ -353,7 +353,7 @@ internal unsafe partial class Module1 {
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static jq* GameOverRootSet(jq* root, WalkoverMan.WindowGameOver value) {
+    internal static GameOverRoot* GameOverRootSet(GameOverRoot* root, WalkoverMan.WindowGameOver value) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
         gcHandle.Target = (object)value;
@@ -361,14 +361,14 @@ internal unsafe partial class Module1 {
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static WalkoverMan.WindowGameOver GameOverRootValue(jq* root) {
+    internal static WalkoverMan.WindowGameOver GameOverRootValue(GameOverRoot* root) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
         return (WalkoverMan.WindowGameOver)gcHandle.Target;
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static WalkoverMan.WindowGameOver GameOverRootMember(jq* root) {
+    internal static WalkoverMan.WindowGameOver GameOverRootMember(GameOverRoot* root) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
         return (WalkoverMan.WindowGameOver)gcHandle.Target;
@@ -379,7 +379,7 @@ internal unsafe partial class Module1 {
     /// physics, where NewtonSetWorldSize reads the minimum at +0 and the maximum at +12. The result
     /// is always 0.
     /// </summary>
-    internal static int PhysicsWorldInitialize(kg* physics, float* worldbb) {
+    internal static int PhysicsWorldInitialize(PhysicsWorld* physics, float* worldbb) {
         float maxZ;
         float maxY;
         float maxX;
@@ -403,26 +403,27 @@ internal unsafe partial class Module1 {
 
     /// <summary>
     /// Bookkeeping for one insert. The count is at +8, the capacity at +12, a counter at +16 and
-    /// its limit at +20. When the count has reached the capacity, cdr receives double the capacity
-    /// and the counter restarts, so count 8 with capacity 8 passes 16. A capacity of 0 passes 0.
+    /// its limit at +20. When the count has reached the capacity, Resize receives double the
+    /// capacity and the counter restarts, so count 8 with capacity 8 passes 16. A capacity of 0
+    /// passes 0.
     /// </summary>
-    internal static void TableNoteInsert(kq* table) {
+    internal static void TableNoteInsert(JobBucket* table) {
         uint halfCapacity;
         uint capacity = (uint)(*(int*)((nint)table + 12));
         if ((uint)(*(int*)((nint)table + 8)) >= capacity) {
-            cdr(table, capacity << 1);
+            Resize(table, capacity << 1);
             *(int*)((nint)table + 16) = 0;
         }
         *(int*)((nint)table + 8) = *(int*)((nint)table + 8) + 1;
-        // The capacity is read again because cdr may have changed it, and the half is taken from
+        // The capacity is read again because Resize may have changed it, and the half is taken from
         // the current value.
         halfCapacity = (uint)(*(int*)((nint)table + 12) >>> 1);
         // With a capacity of 0 or 1 the half is 0 and the counter is left untouched.
         if (halfCapacity > 0u) {
-            // Once the counter equals its limit, cdr receives half the capacity and the counter
+            // Once the counter equals its limit, Resize receives half the capacity and the counter
             // restarts. With capacity 16 it is passed 8.
             if (*(int*)((nint)table + 16) == *(int*)((nint)table + 20)) {
-                cdr(table, halfCapacity);
+                Resize(table, halfCapacity);
                 *(int*)((nint)table + 16) = 0;
             }
             // The counter rises only while the count is below half the capacity, so it tallies
@@ -437,23 +438,23 @@ internal unsafe partial class Module1 {
     /// Same walk with a different layout: the bucket array is at +4, the bucket count at +8, and
     /// entries are 8 bytes with the key first. Entry 5 gives entries + 40.
     /// </summary>
-    internal static uint* IdMapIteratorKey(kb* map, kb.Iterator* iterator) {
+    internal static uint* IdMapIteratorKey(ObjectArray* map, ObjectArray.Iterator* iterator) {
         uint bucketIndex = (uint)(*(int*)iterator);
         uint retryEntryIndex;
-        kc* retryBucket;
-        kc* bucket;
+        ObjectBucket* retryBucket;
+        ObjectBucket* bucket;
         uint entryIndex;
         if (bucketIndex < (uint)(*(int*)((nint)map + 8))) {
-            bucket = (kc*)((int)(bucketIndex * 24u) + *(int*)((nint)map + 4));
+            bucket = (ObjectBucket*)((int)(bucketIndex * 24u) + *(int*)((nint)map + 4));
             entryIndex = (uint)(*(int*)((nint)iterator + 4));
             if (entryIndex < (uint)(*(int*)((nint)bucket + 8))) {
                 return (uint*)((int)(entryIndex * 8u) + *(int*)((nint)bucket + 4));
             }
         }
-        bxw(map, iterator);
+        IteratorNext(map, iterator);
         bucketIndex = (uint)(*(int*)iterator);
         if (bucketIndex < (uint)(*(int*)((nint)map + 8))) {
-            retryBucket = (kc*)((int)(bucketIndex * 24u) + *(int*)((nint)map + 4));
+            retryBucket = (ObjectBucket*)((int)(bucketIndex * 24u) + *(int*)((nint)map + 4));
             retryEntryIndex = (uint)(*(int*)((nint)iterator + 4));
             if (retryEntryIndex < (uint)(*(int*)((nint)retryBucket + 8))) {
                 return (uint*)((int)(retryEntryIndex * 8u) + *(int*)((nint)retryBucket + 4));
@@ -466,7 +467,7 @@ internal unsafe partial class Module1 {
     /// Stores the world at +24 and two material group ids at +28 and +32. The bounds at +0 through
     /// +23 must already be filled, since they are handed to NewtonSetWorldSize.
     /// </summary>
-    internal static void PhysicsWorldCreate(kg* physics) {
+    internal static void PhysicsWorldCreate(PhysicsWorld* physics) {
         int aabbOverlapCallback;
         int contactsProcessCallback;
         NewtonWorld* world = NewtonCreate();
@@ -490,8 +491,8 @@ internal unsafe partial class Module1 {
         secondGroup = *(int*)((nint)physics + 32);
         NewtonMaterialSetDefaultCollidable(*(NewtonWorld**)((nint)physics + 24), secondGroup, secondGroup, 0);
         NewtonMaterialSetDefaultCollidable(*(NewtonWorld**)((nint)physics + 24), *(int*)((nint)physics + 28), *(int*)((nint)physics + 32), 1);
-        contactsProcessCallback = aur;
-        aabbOverlapCallback = auk;
+        contactsProcessCallback = contactsProcessTerrainUnitsCallback;
+        aabbOverlapCallback = aabbOverlapTerrainUnitsCallback;
         // Newton looks callbacks up by ordered group pair, so the pair is registered in both
         // orders with the same callbacks and user data.
         NewtonMaterialSetCollisionCallback(*(NewtonWorld**)((nint)physics + 24), *(int*)((nint)physics + 28), *(int*)((nint)physics + 32), (void*)physics, aabbOverlapCallback, contactsProcessCallback);
@@ -509,23 +510,23 @@ internal unsafe partial class Module1 {
     /// Values sit 4 bytes after the key in each 8-byte entry, so entry 5 yields entries + 44. The
     /// fallback is map + 20.
     /// </summary>
-    internal static int* IdMapIteratorValue(kh* map, kh.Iterator* iterator) {
+    internal static int* IdMapIteratorValue(HashArray* map, HashArray.Iterator* iterator) {
         uint bucketIndex = (uint)(*(int*)iterator);
         uint retryEntryIndex;
-        ki* retryBucket;
-        ki* bucket;
+        HashBucket* retryBucket;
+        HashBucket* bucket;
         uint entryIndex;
         if (bucketIndex < (uint)(*(int*)((nint)map + 8))) {
-            bucket = (ki*)((int)(bucketIndex * 24u) + *(int*)((nint)map + 4));
+            bucket = (HashBucket*)((int)(bucketIndex * 24u) + *(int*)((nint)map + 4));
             entryIndex = (uint)(*(int*)((nint)iterator + 4));
             if (entryIndex < (uint)(*(int*)((nint)bucket + 8))) {
                 return (int*)((int)(entryIndex * 8u) + *(int*)((nint)bucket + 4) + 4);
             }
         }
-        bxx(map, iterator);
+        IteratorNext(map, iterator);
         bucketIndex = (uint)(*(int*)iterator);
         if (bucketIndex < (uint)(*(int*)((nint)map + 8))) {
-            retryBucket = (ki*)((int)(bucketIndex * 24u) + *(int*)((nint)map + 4));
+            retryBucket = (HashBucket*)((int)(bucketIndex * 24u) + *(int*)((nint)map + 4));
             retryEntryIndex = (uint)(*(int*)((nint)iterator + 4));
             if (retryEntryIndex < (uint)(*(int*)((nint)retryBucket + 8))) {
                 return (int*)((int)(retryEntryIndex * 8u) + *(int*)((nint)retryBucket + 4) + 4);
@@ -535,20 +536,20 @@ internal unsafe partial class Module1 {
     }
 
     /// <summary>
-    /// Same bookkeeping as TableNoteInsert, applied to a bucket with cdy in place of cdr.
+    /// Same bookkeeping as TableNoteInsert, applied to a hash bucket.
     /// </summary>
-    internal static void BucketNoteInsert(ki* bucket) {
+    internal static void BucketNoteInsert(HashBucket* bucket) {
         uint halfCapacity;
         uint capacity = (uint)(*(int*)((nint)bucket + 12));
         if ((uint)(*(int*)((nint)bucket + 8)) >= capacity) {
-            cdy(bucket, capacity << 1);
+            Resize(bucket, capacity << 1);
             *(int*)((nint)bucket + 16) = 0;
         }
         *(int*)((nint)bucket + 8) = *(int*)((nint)bucket + 8) + 1;
         halfCapacity = (uint)(*(int*)((nint)bucket + 12) >>> 1);
         if (halfCapacity > 0u) {
             if (*(int*)((nint)bucket + 16) == *(int*)((nint)bucket + 20)) {
-                cdy(bucket, halfCapacity);
+                Resize(bucket, halfCapacity);
                 *(int*)((nint)bucket + 16) = 0;
             }
             if ((uint)(*(int*)((nint)bucket + 8)) < (uint)(*(int*)((nint)bucket + 12) >>> 1)) {
@@ -558,8 +559,8 @@ internal unsafe partial class Module1 {
     }
 
     /// <summary>
-    /// Flips the flag at +760 and passes the matching Ogre polygon mode to ckd along with the value
-    /// at +68.
+    /// Flips the flag at +760 and passes the matching Ogre polygon mode to CameraSetPolygonMode
+    /// along with the value at +68.
     /// </summary>
     internal static void VisManagerToggleWireframe(MVisManager* manager) {
         byte wireframe = (byte)(*(byte*)((nint)manager + 760) == 0 ? 1 : 0);
@@ -631,19 +632,19 @@ internal unsafe partial class Module1 {
     }
 
     internal static void ThrowNestedModuleLoadException(System.Exception innerException, System.Exception nestedException) {
-        throw new f.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
+        throw new CrtImplementationDetails.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
     }
 
     internal static void ThrowModuleLoadException(string errorMessage) {
-        throw new f.ModuleLoadException(errorMessage);
+        throw new CrtImplementationDetails.ModuleLoadException(errorMessage);
     }
 
     internal static void ThrowModuleLoadException(string errorMessage, System.Exception innerException) {
-        throw new f.ModuleLoadException(errorMessage, innerException);
+        throw new CrtImplementationDetails.ModuleLoadException(errorMessage, innerException);
     }
 
     internal static void RegisterModuleUninitializer(System.EventHandler handler) {
-        f.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
+        CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
     }
 
     /// <summary>
@@ -663,14 +664,14 @@ internal unsafe partial class Module1 {
     }
 
     /// <summary>
-    /// True when cfc() holds and avl is false, or when cfd() holds, avn is false and native startup
-    /// is still uninitialized.
+    /// True when InDefaultDomain() holds and defaultDomainInitialized is false, or when
+    /// InOtherDomain() holds, nativeInitialized is false and native startup is still uninitialized.
     /// </summary>
     [System.Security.SecuritySafeCritical]
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool NeedsInitialization() {
         int needed;
-        if ((cfc() && !avl) || (cfd() && !avn && __native_startup_state == __enative_startup_state.__uninitialized)) {
+        if ((InDefaultDomain() && !defaultDomainInitialized) || (InOtherDomain() && !nativeInitialized && __native_startup_state == __enative_startup_state.__uninitialized)) {
             needed = 1;
         }
         else {
@@ -681,47 +682,47 @@ internal unsafe partial class Module1 {
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool NeedsUninitialization() {
-        return avm;
+        return defaultDomainNeedsUninitialize;
     }
 
     internal static void ResetInitializedFlag() {
-        progressCount = 0;
+        moduleInitialized = 0;
     }
 
     internal static void ResetUninitializedFlag() {
-        progressTotal = 0;
+        moduleUninitialized = 0;
     }
 
     internal static void ResetDefaultDomainFlag() {
-        progressFlag = false;
+        isDefaultDomain = false;
     }
 
     internal static void ResetFirstProgressState() {
-        firstProgressState = f.Progress.State.Uninitialized;
+        firstProgressState = CrtImplementationDetails.Progress.State.Uninitialized;
     }
 
     internal static void ResetSecondProgressState() {
-        secondProgressState = f.Progress.State.Uninitialized;
+        secondProgressState = CrtImplementationDetails.Progress.State.Uninitialized;
     }
 
     internal static void ResetThirdProgressState() {
-        thirdProgressState = f.Progress.State.Uninitialized;
+        thirdProgressState = CrtImplementationDetails.Progress.State.Uninitialized;
     }
 
     internal static void ResetFourthProgressState() {
-        fourthProgressState = f.Progress.State.Uninitialized;
+        fourthProgressState = CrtImplementationDetails.Progress.State.Uninitialized;
     }
 
     [System.Security.SecurityCritical]
-    internal static void InitializeDefaultAppDomain(f.LanguageSupport* support) {
-        cgg((ln*)support, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-        cfg();
+    internal static void InitializeDefaultAppDomain(CrtImplementationDetails.LanguageSupport* support) {
+        MessageRootSet((MessageRoot*)support, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        InitializeDefaultDomain();
     }
 
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static void InitializeUninitializer(f.LanguageSupport* support) {
-        cgg((ln*)support, "The C++ module failed to load during registration for the unload events.\n");
+    internal static void InitializeUninitializer(CrtImplementationDetails.LanguageSupport* support) {
+        MessageRootSet((MessageRoot*)support, "The C++ module failed to load during registration for the unload events.\n");
         RegisterModuleUninitializer(new System.EventHandler(OnDomainUnload));
     }
 
@@ -731,55 +732,56 @@ internal unsafe partial class Module1 {
     }
 
     /// <summary>
-    /// Runs _exit_callback first, then _cexit only when avr is set. Resetting the startup state to
-    /// uninitialized and clearing avn restores two of the conditions NeedsInitialization checks.
-    /// Always returns 0.
+    /// Runs _exit_callback first, then _cexit only when cRuntimeStarted is set. Resetting the
+    /// startup state to uninitialized and clearing nativeInitialized restores two of the conditions
+    /// NeedsInitialization checks. Always returns 0.
     /// </summary>
     [System.Security.SecurityCritical]
     internal static int UninitializeDefaultDomain(void* cookie) {
         _exit_callback();
-        avl = false;
-        if (avr) {
+        defaultDomainInitialized = false;
+        if (cRuntimeStarted) {
             _cexit();
             __native_startup_state = __enative_startup_state.__uninitialized;
-            avr = false;
+            cRuntimeStarted = false;
         }
-        avn = false;
+        nativeInitialized = false;
         return 0;
     }
 
     /// <summary>
-    /// Interlocked.Exchange on aut lets this body run at most once, even if several unload events
-    /// arrive, and never while avd is 0. ResetUninitializedFlag clears aut so it can run again.
+    /// Interlocked.Exchange on moduleUninitialized lets this body run at most once, even if several
+    /// unload events arrive, and never while moduleInitialized is 0. ResetUninitializedFlag clears
+    /// moduleUninitialized so it can run again.
     /// </summary>
     [System.Runtime.ConstrainedExecution.PrePrepareMethod]
     [System.Security.SecurityCritical]
     [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
     internal static void OnDomainUnload(object source, System.EventArgs arguments) {
-        if (progressCount != 0 && System.Threading.Interlocked.Exchange(ref progressTotal, 1) == 0) {
+        if (moduleInitialized != 0 && System.Threading.Interlocked.Exchange(ref moduleUninitialized, 1) == 0) {
             bool lastUser;
-            lastUser = (System.Threading.Interlocked.Decrement(ref avo) == 0);
+            lastUser = (System.Threading.Interlocked.Decrement(ref domainCount) == 0);
             RunAppExitCallback();
             if (lastUser) {
-                cfx();
+                UninitializeModule();
             }
         }
     }
 
     /// <summary>
-    /// Undoes the increment made in LanguageSupportInitialize. Only the caller that brings avo to 0
-    /// runs cfx, while RunAppExitCallback runs for every caller.
+    /// Undoes the increment made in LanguageSupportInitialize. Only the caller that brings
+    /// domainCount to 0 runs UninitializeModule, while RunAppExitCallback runs for every caller.
     /// </summary>
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
     [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
-    internal static void Cleanup(f.LanguageSupport* support, System.Exception innerException) {
+    internal static void Cleanup(CrtImplementationDetails.LanguageSupport* support, System.Exception innerException) {
         try {
             bool lastUser;
-            lastUser = (System.Threading.Interlocked.Decrement(ref avo) == 0);
+            lastUser = (System.Threading.Interlocked.Decrement(ref domainCount) == 0);
             RunAppExitCallback();
             if (lastUser) {
-                cfx();
+                UninitializeModule();
             }
         }
         catch (System.Exception nestedException) {
@@ -791,49 +793,50 @@ internal unsafe partial class Module1 {
     }
 
     [System.Security.SecurityCritical]
-    internal static f.LanguageSupport* LanguageSupportConstruct(f.LanguageSupport* support) {
-        MessageRootConstruct((ln*)support);
+    internal static CrtImplementationDetails.LanguageSupport* LanguageSupportConstruct(CrtImplementationDetails.LanguageSupport* support) {
+        MessageRootConstruct((MessageRoot*)support);
         return support;
     }
 
     [System.Security.SecurityCritical]
-    internal static void LanguageSupportDestruct(f.LanguageSupport* support) {
-        cgf((ln*)support);
+    internal static void LanguageSupportDestruct(CrtImplementationDetails.LanguageSupport* support) {
+        MessageRootDestruct((MessageRoot*)support);
     }
 
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
     [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
-    internal static void LanguageSupportInitialize(f.LanguageSupport* support) {
-        // counted stays false if cgg throws, so a failure before the increment goes straight to
-        // ThrowModuleLoadException without decrementing avo.
+    internal static void LanguageSupportInitialize(CrtImplementationDetails.LanguageSupport* support) {
+        // counted stays false if MessageRootSet throws, so a failure before the increment goes
+        // straight to ThrowModuleLoadException without decrementing domainCount.
         bool counted = false;
         System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
         try {
-            cgg((ln*)support, "The C++ module failed to load.\n");
+            MessageRootSet((MessageRoot*)support, "The C++ module failed to load.\n");
             System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
             // The increment sits in the finally of an empty try so that, inside this constrained
-            // region, a thread abort cannot land between raising avo and setting counted. counted
-            // then tells the handlers whether Cleanup has an increment to undo.
+            // region, a thread abort cannot land between raising domainCount and setting counted.
+            // counted then tells the handlers whether Cleanup has an increment to undo.
             try { } finally {
-                    System.Threading.Interlocked.Increment(ref avo);
+                    System.Threading.Interlocked.Increment(ref domainCount);
                     counted = true;
                 }
-            cfu(support);
+            InitializeModule(support);
         }
         catch (System.Exception exception) {
             if (counted) {
                 Cleanup(support, exception);
             }
-            // Every failure path rethrows as a ModuleLoadException whose message comes from cgh on
-            // the same support object, with the caught exception kept as the inner one.
-            ThrowModuleLoadException(cgh((ln*)support), exception);
+            // Every failure path rethrows as a ModuleLoadException whose message comes from
+            // MessageRootValue on the same support object, with the caught exception kept as the
+            // inner one.
+            ThrowModuleLoadException(MessageRootValue((MessageRoot*)support), exception);
         }
         catch {
             if (counted) {
                 Cleanup(support, null);
             }
-            ThrowModuleLoadException(cgh((ln*)support), (System.Exception)null);
+            ThrowModuleLoadException(MessageRootValue((MessageRoot*)support), (System.Exception)null);
         }
     }
 
@@ -843,7 +846,7 @@ internal unsafe partial class Module1 {
     /// </summary>
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
-    internal static ln* MessageRootConstruct(ln* root) {
+    internal static MessageRoot* MessageRootConstruct(MessageRoot* root) {
         System.IntPtr handle = (nint)System.Runtime.InteropServices.GCHandle.Alloc((object)null);
         *(int*)root = (int)handle.ToPointer();
         return root;

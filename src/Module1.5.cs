@@ -10,7 +10,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// The loaded-resource table that the resource sync keeps; MResRSyncDestroy frees it.
     /// </summary>
-    internal static ei* mresrsync;
+    internal static ResourceTable* mresrsync;
     internal static bool mainloopsleep;
     internal static CUZObject* rayhit;
     internal static float rayhitmindist;
@@ -19,12 +19,11 @@ internal unsafe partial class Module1
     internal static uint __native_vcclrit_reason = uint.MaxValue;
     internal static __enative_startup_state __native_startup_state;
     /// <summary>
-    /// avl: the default domain is initialized; avn: native startup ran from this module; avm: the
-    /// default domain needs uninitializing; avr: this module started the C runtime, so it runs
-    /// _cexit; avo: the domains using the module.
+    /// nativeInitialized: native startup ran from this module; cRuntimeStarted: this module started
+    /// the C runtime, so it runs _cexit; domainCount: the domains that use the module.
     /// </summary>
-    internal static bool avl, avn, avm, avr;
-    internal static int avo;
+    internal static bool defaultDomainInitialized, nativeInitialized, defaultDomainNeedsUninitialize, cRuntimeStarted;
+    internal static int domainCount;
 
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
     internal delegate void NewtonContactsProcess(NewtonJoint* contact, float timestep, int threadIndex);
@@ -40,8 +39,8 @@ internal unsafe partial class Module1
     internal static readonly NewtonApplyForceAndTorque forceAndTorqueZBox = Client.Module1.PhysicsApplyForceAndTorque_ZBox;
     internal static readonly NewtonApplyForceAndTorque forceAndTorqueZBall = Client.Module1.PhysicsApplyForceAndTorque_ZBall;
     internal static readonly NewtonApplyForceAndTorque forceAndTorqueZUnit = Client.Module1.PhysicsApplyForceAndTorque_ZUnit;
-    internal static int aur = (int)Marshal.GetFunctionPointerForDelegate(contactsProcessTerrainUnits);
-    internal static int auk = (int)Marshal.GetFunctionPointerForDelegate(aabbOverlapTerrainUnits);
+    internal static int contactsProcessTerrainUnitsCallback = (int)Marshal.GetFunctionPointerForDelegate(contactsProcessTerrainUnits);
+    internal static int aabbOverlapTerrainUnitsCallback = (int)Marshal.GetFunctionPointerForDelegate(aabbOverlapTerrainUnits);
     #endregion
 
     #region native entry points
@@ -72,21 +71,21 @@ internal unsafe partial class Module1
         *(uint*)((byte*)array + 12) = capacity;
     }
 
-    internal static void azf(ek* a, uint capacity) { ResizeRecords(a, capacity, 72); }
-    internal static void azg(el* a, uint capacity) { ResizeRecords(a, capacity, 80); }
-    internal static void beb(Message* a, uint capacity) { ResizeRecords(a, capacity, 8); }
-    internal static void bud(Tree* a, uint capacity) { ResizeRecords(a, capacity, 8); }
-    internal static void buh(BitArray* a, uint capacity) { ResizeRecords(a, capacity, 4); }
-    internal static void bvl(ObjectBucket* a, uint capacity) { ResizeRecords(a, capacity, 8); }
-    internal static void bde(ff* a, uint capacity) { ResizeRecords(a, capacity, 524); }
-    internal static void bdf(fg* a, uint capacity) { ResizeRecords(a, capacity, 8); }
-    internal static void bdg(fh* a, uint capacity) { ResizeRecords(a, capacity, 8); }
-    internal static void bef(fi* a, uint capacity) { ResizeRecords(a, capacity, 8); }
-    internal static void bik(hd* a, uint capacity) { ResizeRecords(a, capacity, 16); }
-    internal static void bil(he* a, uint capacity) { ResizeRecords(a, capacity, 16); }
-    internal static void cao(Queue* a, uint capacity) { ResizeRecords(a, capacity, 4); }
-    internal static void cdr(kq* a, uint capacity) { ResizeRecords(a, capacity, 16); }
-    internal static void cdy(ki* a, uint capacity) { ResizeRecords(a, capacity, 8); }
+    internal static void Resize(ResourceIdList* a, uint capacity) { ResizeRecords(a, capacity, 72); }
+    internal static void Resize(ResourceBucket* a, uint capacity) { ResizeRecords(a, capacity, 80); }
+    internal static void Resize(Message* a, uint capacity) { ResizeRecords(a, capacity, 8); }
+    internal static void Resize(Tree* a, uint capacity) { ResizeRecords(a, capacity, 8); }
+    internal static void Resize(BitArray* a, uint capacity) { ResizeRecords(a, capacity, 4); }
+    internal static void Resize(ObjectBucket* a, uint capacity) { ResizeRecords(a, capacity, 8); }
+    internal static void Resize(SoundBufferBucket* a, uint capacity) { ResizeRecords(a, capacity, 524); }
+    internal static void Resize(SoundBucket* a, uint capacity) { ResizeRecords(a, capacity, 8); }
+    internal static void Resize(MusicBucket* a, uint capacity) { ResizeRecords(a, capacity, 8); }
+    internal static void Resize(JukeboxBucket* a, uint capacity) { ResizeRecords(a, capacity, 8); }
+    internal static void Resize(SceneNodeBucket* a, uint capacity) { ResizeRecords(a, capacity, 16); }
+    internal static void Resize(he* a, uint capacity) { ResizeRecords(a, capacity, 16); }
+    internal static void Resize(Queue* a, uint capacity) { ResizeRecords(a, capacity, 4); }
+    internal static void Resize(JobBucket* a, uint capacity) { ResizeRecords(a, capacity, 16); }
+    internal static void Resize(HashBucket* a, uint capacity) { ResizeRecords(a, capacity, 8); }
 
     /// <summary>
     /// Moves an iterator (bucket index +0, entry index +4) on to the next entry that exists, or to
@@ -106,24 +105,22 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void ayq(ei* table, ei.Iterator* iterator) { IteratorNext(table, iterator, 8); }
-    internal static void bby(fb* table, fb.Iterator* iterator) { IteratorNext(table, iterator, 4); }
-    internal static void bcb(fc* table, fc.Iterator* iterator) { IteratorNext(table, iterator, 4); }
-    internal static void bce(fd* table, fd.Iterator* iterator) { IteratorNext(table, iterator, 4); }
-    internal static void bch(fe* table, fe.Iterator* iterator) { IteratorNext(table, iterator, 4); }
-    internal static void bhd(gn* table, gn.Iterator* iterator) { IteratorNext(table, iterator, 8); }
-    internal static void bhj(gi* table, gi.Iterator* iterator) { IteratorNext(table, iterator, 8); }
-    internal static void bhm(gk* table, gk.Iterator* iterator) { IteratorNext(table, iterator, 8); }
-    internal static void bho(gl* table, gl.Iterator* iterator) { IteratorNext(table, iterator, 8); }
-    internal static void bhq(gm* table, gm.Iterator* iterator) { IteratorNext(table, iterator, 8); }
-    internal static void bht(go* table, go.Iterator* iterator) { IteratorNext(table, iterator, 8); }
-    internal static void bhv(gp* table, gp.Iterator* iterator) { IteratorNext(table, iterator, 8); }
-    internal static void bju(gj* table, gj.Iterator* iterator) { IteratorNext(table, iterator, 8); }
-    internal static void bxw(kb* table, kb.Iterator* iterator) { IteratorNext(table, iterator, 4); }
-    internal static void bxw(ObjectArray* table, ObjectArray.Iterator* iterator) { IteratorNext(table, iterator, 4); }
-    internal static void bxx(kh* table, kh.Iterator* iterator) { IteratorNext(table, iterator, 4); }
-    internal static void bxx(HashArray* table, HashArray.Iterator* iterator) { IteratorNext(table, iterator, 4); }
-    internal static void cas(ko* table, ko.Iterator* iterator) { IteratorNext(table, iterator, 8); }
+    internal static void IteratorNext(ResourceTable* table, ResourceTable.Iterator* iterator) { IteratorNext(table, iterator, 8); }
+    internal static void IteratorNext(SoundBufferTable* table, SoundBufferTable.Iterator* iterator) { IteratorNext(table, iterator, 4); }
+    internal static void IteratorNext(SoundTable* table, SoundTable.Iterator* iterator) { IteratorNext(table, iterator, 4); }
+    internal static void IteratorNext(MusicTable* table, MusicTable.Iterator* iterator) { IteratorNext(table, iterator, 4); }
+    internal static void IteratorNext(JukeboxTable* table, JukeboxTable.Iterator* iterator) { IteratorNext(table, iterator, 4); }
+    internal static void IteratorNext(VisTypeTable* table, VisTypeTable.Iterator* iterator) { IteratorNext(table, iterator, 8); }
+    internal static void IteratorNext(SceneNodeTable* table, SceneNodeTable.Iterator* iterator) { IteratorNext(table, iterator, 8); }
+    internal static void IteratorNext(LightTable* table, LightTable.Iterator* iterator) { IteratorNext(table, iterator, 8); }
+    internal static void IteratorNext(ParticleSystemTable* table, ParticleSystemTable.Iterator* iterator) { IteratorNext(table, iterator, 8); }
+    internal static void IteratorNext(BillboardSetTable* table, BillboardSetTable.Iterator* iterator) { IteratorNext(table, iterator, 8); }
+    internal static void IteratorNext(KeyIdTable* table, KeyIdTable.Iterator* iterator) { IteratorNext(table, iterator, 8); }
+    internal static void IteratorNext(VisObjectTable* table, VisObjectTable.Iterator* iterator) { IteratorNext(table, iterator, 8); }
+    internal static void IteratorNext(gj* table, gj.Iterator* iterator) { IteratorNext(table, iterator, 8); }
+    internal static void IteratorNext(ObjectArray* table, ObjectArray.Iterator* iterator) { IteratorNext(table, iterator, 4); }
+    internal static void IteratorNext(HashArray* table, HashArray.Iterator* iterator) { IteratorNext(table, iterator, 4); }
+    internal static void IteratorNext(JobMap* table, JobMap.Iterator* iterator) { IteratorNext(table, iterator, 8); }
 
     const uint HashBuckets = 8, BucketCapacity = 4, BucketShrinkLimit = 8;
 
@@ -235,9 +232,9 @@ internal unsafe partial class Module1
     /// <summary>
     /// Finds or adds an integer key in the jukebox table and returns its value slot.
     /// </summary>
-    internal static int* bbv(fe* table, uint* key)
+    internal static int* FindOrAddJukebox(JukeboxTable* table, uint* key)
     {
-        return (int*)HashFindOrAdd(table, 4, *key, 4, 8, (delegate*<void*, void>)(delegate*<fi*, void>)&OnElementAdded);
+        return (int*)HashFindOrAdd(table, 4, *key, 4, 8, (delegate*<void*, void>)(delegate*<JukeboxBucket*, void>)&OnElementAdded);
     }
     #endregion
 
@@ -246,7 +243,7 @@ internal unsafe partial class Module1
     /// The characters of a string: inline from offset 0 while the reserved size is below 16,
     /// otherwise the heap buffer that offset 0 points to.
     /// </summary>
-    internal static sbyte* StringData(std.dj* str)
+    internal static sbyte* StringData(std.basic_string* str)
     {
         return 16U <= *(uint*)((byte*)str + 20) ? *(sbyte**)str : (sbyte*)str;
     }
@@ -255,7 +252,7 @@ internal unsafe partial class Module1
     /// Makes room for count characters and a terminator. A string that must grow gets a new heap
     /// buffer; its old characters are not kept, as every caller overwrites them.
     /// </summary>
-    static void StringReserve(std.dj* str, uint count)
+    static void StringReserve(std.basic_string* str, uint count)
     {
         uint reserved = *(uint*)((byte*)str + 20);
         if (count > reserved)
@@ -274,11 +271,11 @@ internal unsafe partial class Module1
     /// <summary>
     /// Assigns count characters of text. Text inside the string itself is taken as a part of it.
     /// </summary>
-    internal static std.dj* ben(std.dj* str, sbyte* text, uint count)
+    internal static std.basic_string* AssignString(std.basic_string* str, sbyte* text, uint count)
     {
         if (StringContainsPointer(str, text))
         {
-            return ben(str, str, (uint)(text - StringData(str)), count);
+            return AssignString(str, str, (uint)(text - StringData(str)), count);
         }
         StringReserve(str, count);
         sbyte* data = StringData(str);
@@ -291,7 +288,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Assigns the part of right that starts at offset, at most count characters long.
     /// </summary>
-    internal static std.dj* ben(std.dj* str, std.dj* right, uint offset, uint count)
+    internal static std.basic_string* AssignString(std.basic_string* str, std.basic_string* right, uint offset, uint count)
     {
         uint length = *(uint*)((byte*)right + 16) - offset;
         if (count < length)
@@ -313,7 +310,7 @@ internal unsafe partial class Module1
     /// The position of the first count characters of text in str at or after offset, or
     /// uint.MaxValue when they are absent.
     /// </summary>
-    internal static uint bfj(std.dj* str, sbyte* text, uint offset, uint count)
+    internal static uint FindInString(std.basic_string* str, sbyte* text, uint offset, uint count)
     {
         uint size = *(uint*)((byte*)str + 16);
         if (count == 0 && offset <= size)
@@ -349,7 +346,7 @@ internal unsafe partial class Module1
     /// Moves a tree iterator to the next node in order. Nodes hold left +0, parent +4, right +8
     /// and a 24-byte value from +12, then the colour and the head flag at +37.
     /// </summary>
-    internal static void bij(std.ho* iterator)
+    internal static void TreeIteratorNext(std.tree_iterator* iterator)
     {
         byte* node = *(byte**)iterator;
         if (node[37] != 0)
@@ -378,7 +375,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Fills count 4-byte entries from destination with the value at value.
     /// </summary>
-    internal static void bzm(std.Entry* destination, uint count, std.Entry* value, std.PointerAllocator* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag)
+    internal static void UninitializedFill(std.Entry* destination, uint count, std.Entry* value, std.PointerAllocator* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag)
     {
         for (uint i = 0; i < count; i++)
         {
@@ -389,7 +386,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Copies the entries from first up to last to destination and returns the end of the copy.
     /// </summary>
-    internal static std.Entry* bzn(std.Entry* first, std.Entry* last, std.Entry* destination, std.PointerAllocator* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag)
+    internal static std.Entry* UninitializedCopy(std.Entry* first, std.Entry* last, std.Entry* destination, std.PointerAllocator* allocator, int unused, std._Nonscalar_ptr_iterator_tag tag)
     {
         memmove(destination, first, (uint)((byte*)last - (byte*)first));
         return (std.Entry*)((byte*)destination + ((byte*)last - (byte*)first));
@@ -398,7 +395,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Frees a vector's storage.
     /// </summary>
-    internal static void cie(int storage)
+    internal static void DeallocateStorage(int storage)
     {
         delete((void*)storage);
     }
@@ -407,7 +404,7 @@ internal unsafe partial class Module1
     /// Appends count bytes to a byte vector (begin +0, end +4, capacity end +8), growing it to
     /// twice its size or to what is needed, whichever is more.
     /// </summary>
-    internal static void axx(ed* vector, byte* bytes, uint count)
+    internal static void AppendBytes(ByteVector* vector, byte* bytes, uint count)
     {
         byte* begin = *(byte**)vector;
         uint size = (uint)(*(byte**)((byte*)vector + 4) - begin);
@@ -431,15 +428,15 @@ internal unsafe partial class Module1
     /// <summary>
     /// Writes a 32-bit value into the buffer's byte vector at +4.
     /// </summary>
-    internal static void azs(MSerializeBuffer* buffer, int value)
+    internal static void SerializeInt(MSerializeBuffer* buffer, int value)
     {
-        axx((ed*)((byte*)buffer + 4), (byte*)&value, 4);
+        AppendBytes((ByteVector*)((byte*)buffer + 4), (byte*)&value, 4);
     }
 
     /// <summary>
     /// Reads a string and its terminating 0 from the buffer's position into text.
     /// </summary>
-    internal static void bak(MUnserializeBuffer* buffer, char* text)
+    internal static void UnserializeString(MUnserializeBuffer* buffer, char* text)
     {
         char* source = (char*)(buffer->data + buffer->position);
         int i = 0;
@@ -456,7 +453,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Constructs a jukebox: every field zero and its list of things empty.
     /// </summary>
-    internal static MSFMLAudioManagerJukebox* bej(MSFMLAudioManagerJukebox* jukebox)
+    internal static MSFMLAudioManagerJukebox* ConstructJukebox(MSFMLAudioManagerJukebox* jukebox)
     {
         *jukebox = default;
         return jukebox;
@@ -465,10 +462,10 @@ internal unsafe partial class Module1
     /// <summary>
     /// Releases the sounds in the table at +52: each is stopped, destructed and freed.
     /// </summary>
-    internal static void bbh(MSFMLAudioManager* manager)
+    internal static void ReleaseSounds(MSFMLAudioManager* manager)
     {
-        fc* table = (fc*)((byte*)manager + 52);
-        fc.Iterator iterator = default;
+        SoundTable* table = (SoundTable*)((byte*)manager + 52);
+        SoundTable.Iterator iterator = default;
         for (MSFMLAudioManagerSound** sound; (sound = GetSound(table, &iterator)) != (MSFMLAudioManagerSound**)((byte*)table + 20); iterator.at.entry++)
         {
             SoundStop((sf.Sound*)*sound);
@@ -481,9 +478,9 @@ internal unsafe partial class Module1
     /// <summary>
     /// Releases the musics of a music table: each is stopped, destructed and freed.
     /// </summary>
-    internal static void bbs(fd* table)
+    internal static void ReleaseMusics(MusicTable* table)
     {
-        fd.Iterator iterator = default;
+        MusicTable.Iterator iterator = default;
         for (MSFMLAudioManagerMusic** music; (music = GetMusic(table, &iterator)) != (MSFMLAudioManagerMusic**)((byte*)table + 20); iterator.at.entry++)
         {
             SoundStreamStop((sf.SoundStream*)*music);
@@ -496,18 +493,18 @@ internal unsafe partial class Module1
     /// <summary>
     /// Releases the rest: the sound buffers at +24 and the jukeboxes at +640.
     /// </summary>
-    internal static void bau(MSFMLAudioManager* manager)
+    internal static void ReleaseBuffersAndJukeboxes(MSFMLAudioManager* manager)
     {
-        fb* buffers = (fb*)((byte*)manager + 24);
-        fb.Iterator bufferIterator = default;
+        SoundBufferTable* buffers = (SoundBufferTable*)((byte*)manager + 24);
+        SoundBufferTable.Iterator bufferIterator = default;
         for (MSFMLAudioManagerSoundBuffer** buffer; (buffer = GetSoundBuffer(buffers, &bufferIterator)) != (MSFMLAudioManagerSoundBuffer**)((byte*)buffers + 20); bufferIterator.at.entry++)
         {
             SoundBufferDestruct((sf.SoundBuffer*)*buffer);
             delete(*buffer);
         }
         HashFree(buffers, 4);
-        fe* jukeboxes = (fe*)((byte*)manager + 640);
-        fe.Iterator jukeboxIterator = default;
+        JukeboxTable* jukeboxes = (JukeboxTable*)((byte*)manager + 640);
+        JukeboxTable.Iterator jukeboxIterator = default;
         for (MSFMLAudioManagerJukebox** jukebox; (jukebox = GetJukebox(jukeboxes, &jukeboxIterator)) != (MSFMLAudioManagerJukebox**)((byte*)jukeboxes + 20); jukeboxIterator.at.entry++)
         {
             delete(*jukebox);
@@ -520,7 +517,7 @@ internal unsafe partial class Module1
     /// </summary>
     static MSFMLAudioManagerJukebox* JukeboxOf(Jukebox* jukebox)
     {
-        return *(MSFMLAudioManagerJukebox**)bbv((fe*)(*(byte**)jukebox + 640), (uint*)((byte*)jukebox + 4));
+        return *(MSFMLAudioManagerJukebox**)FindOrAddJukebox((JukeboxTable*)(*(byte**)jukebox + 640), (uint*)((byte*)jukebox + 4));
     }
 
     static sf.SoundStream* JukeboxThing(Jukebox* jukebox, uint thing)
@@ -536,7 +533,7 @@ internal unsafe partial class Module1
     {
         MSFMLAudioManager* manager = *(MSFMLAudioManager**)jukebox;
         sf.Music* music = MusicConstruct((sf.Music*)@new((uint)sizeof(MSFMLAudioManagerMusic)));
-        std.dj file;
+        std.basic_string file;
         fixed (byte* name = MainMenuTrack)
         {
             ConstructString(&file, (sbyte*)name);
@@ -546,7 +543,7 @@ internal unsafe partial class Module1
         SoundStreamSetLoop((sf.SoundStream*)music, true);
         uint thing = *(uint*)((byte*)manager + 636);
         *(uint*)((byte*)manager + 636) = thing + 1;
-        *(int*)HashFindOrAdd((byte*)manager + 608, 4, thing, 4, 8, (delegate*<void*, void>)(delegate*<fh*, void>)&OnElementAdded) = (int)music;
+        *(int*)HashFindOrAdd((byte*)manager + 608, 4, thing, 4, 8, (delegate*<void*, void>)(delegate*<MusicBucket*, void>)&OnElementAdded) = (int)music;
         return thing;
     }
 
@@ -574,8 +571,8 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// Carries the jukebox's fade on by elapsed microseconds: the elapsed fade time (+48) grows up to
-    /// the fade time (+56) and the track plays at that share of the jukebox's volume (+68).
+    /// Carries the jukebox's fade on by elapsed microseconds: the elapsed fade time (+48) grows up
+    /// to the fade time (+56) and the track plays at that share of the jukebox's volume (+68).
     /// </summary>
     internal static void JukeboxUpdate(Jukebox* jukebox, long elapsed)
     {
@@ -629,7 +626,7 @@ internal unsafe partial class Module1
 
     static void SetUnitJumpAllowed(NewtonBody* body)
     {
-        kg* physics = (kg*)NewtonWorldGetUserData(NewtonBodyGetWorld(body));
+        PhysicsWorld* physics = (PhysicsWorld*)NewtonWorldGetUserData(NewtonBodyGetWorld(body));
         byte* unit = (byte*)NewtonBodyGetUserData(body);
         if (unit != null && NewtonBodyGetMaterialGroupID(body) == *(int*)((byte*)physics + 32))
         {
@@ -642,7 +639,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Releases the visual with this id from the manager's visual table at +72.
     /// </summary>
-    internal static void bfe(int manager, ulong id)
+    internal static void VisManagerReleaseObject(int manager, ulong id)
     {
         byte* value = HashFind((byte*)manager + 72, 8, id, 8, 16);
         if (value != null)
@@ -656,9 +653,9 @@ internal unsafe partial class Module1
     /// Places the visual with this id, making it on its first placement: position x, y, z and
     /// rotation about x, y and z.
     /// </summary>
-    internal static void bff(int manager, ulong id, float x, float y, float z, float rx, float ry, float rz)
+    internal static void VisManagerPlaceObject(int manager, ulong id, float x, float y, float z, float rx, float ry, float rz)
     {
-        MVisObject** slot = (MVisObject**)HashFindOrAdd((byte*)manager + 72, 8, id, 8, 16, (delegate*<void*, void>)(delegate*<hd*, void>)&OnElementAdded);
+        MVisObject** slot = (MVisObject**)HashFindOrAdd((byte*)manager + 72, 8, id, 8, 16, (delegate*<void*, void>)(delegate*<SceneNodeBucket*, void>)&OnElementAdded);
         if (*slot == null)
         {
             *slot = (MVisObject*)@new((uint)sizeof(MVisObject));
@@ -676,7 +673,7 @@ internal unsafe partial class Module1
     /// Moves the Ogre camera (+68) to the render camera (+60): position at +8 and orientation
     /// (w, x, y, z) at +20.
     /// </summary>
-    internal static void bfh(MVisManager* manager, ulong now)
+    internal static void VisManagerUpdateCamera(MVisManager* manager, ulong now)
     {
         Ogre.Camera* camera = *(Ogre.Camera**)((byte*)manager + 68);
         float* view = *(float**)((byte*)manager + 60);
@@ -687,7 +684,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Keeps the time of the frame being rendered at +48.
     /// </summary>
-    internal static void bfi(MVisManager* manager, ulong now)
+    internal static void VisManagerSetFrameTime(MVisManager* manager, ulong now)
     {
         *(ulong*)((byte*)manager + 48) = now;
     }
@@ -701,7 +698,7 @@ internal unsafe partial class Module1
     {
         if (mresrsync != null)
         {
-            ei.Iterator iterator = default;
+            ResourceTable.Iterator iterator = default;
             for (MResLoadedRes** resource; (resource = GetLoadedResource(mresrsync, &iterator)) != (MResLoadedRes**)((byte*)mresrsync + 24); iterator.at.entry++)
             {
                 delete(*resource);
@@ -715,10 +712,10 @@ internal unsafe partial class Module1
     /// <summary>
     /// The base cleanup: frees the async jobs in the game central's job map at +0.
     /// </summary>
-    internal static int cae(MGameCentral* central)
+    internal static int GameCentralDestroy(MGameCentral* central)
     {
-        ko* jobs = (ko*)central;
-        ko.Iterator iterator = default;
+        JobMap* jobs = (JobMap*)central;
+        JobMap.Iterator iterator = default;
         for (MAsyncJob** job; (job = JobMapIteratorValue(jobs, &iterator)) != (MAsyncJob**)((byte*)jobs + 24); iterator.at.entry++)
         {
             delete(*job);
@@ -732,7 +729,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// The module runs in the default domain.
     /// </summary>
-    internal static bool cfc()
+    internal static bool InDefaultDomain()
     {
         return AppDomain.CurrentDomain.IsDefaultAppDomain();
     }
@@ -740,7 +737,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// The module runs in a domain besides the default one.
     /// </summary>
-    internal static bool cfd()
+    internal static bool InOtherDomain()
     {
         return !AppDomain.CurrentDomain.IsDefaultAppDomain();
     }
@@ -749,64 +746,64 @@ internal unsafe partial class Module1
     /// Initializes the default domain: the native startup runs here unless it already ran, and the
     /// domain then needs uninitializing.
     /// </summary>
-    internal static void cfg()
+    internal static void InitializeDefaultDomain()
     {
-        firstProgressState = f.Progress.State.Started;
+        firstProgressState = CrtImplementationDetails.Progress.State.Started;
         if (__native_startup_state == __enative_startup_state.__uninitialized)
         {
             __native_startup_state = __enative_startup_state.__initialized;
-            avr = true;
+            cRuntimeStarted = true;
         }
-        avl = true;
-        avn = true;
-        avm = true;
-        firstProgressState = f.Progress.State.Initialized;
+        defaultDomainInitialized = true;
+        nativeInitialized = true;
+        defaultDomainNeedsUninitialize = true;
+        firstProgressState = CrtImplementationDetails.Progress.State.Initialized;
     }
 
     /// <summary>
     /// The initialization proper: the default domain when it needs it, then the unload handler.
     /// </summary>
-    internal static void cfu(f.LanguageSupport* support)
+    internal static void InitializeModule(CrtImplementationDetails.LanguageSupport* support)
     {
-        progressFlag = cfc();
+        isDefaultDomain = InDefaultDomain();
         if (NeedsInitialization())
         {
             InitializeDefaultAppDomain(support);
         }
         InitializeUninitializer(support);
-        progressCount = 1;
+        moduleInitialized = 1;
     }
 
     /// <summary>
     /// Uninitializes the default domain for the last domain that leaves.
     /// </summary>
-    internal static void cfx()
+    internal static void UninitializeModule()
     {
         if (NeedsUninitialization())
         {
             UninitializeDefaultDomain(null);
-            avm = false;
+            defaultDomainNeedsUninitialize = false;
             ResetFirstProgressState();
         }
         ResetInitializedFlag();
     }
 
     /// <summary>
-    /// The error-message root holds a GCHandle in its 4 bytes: cgg sets its message, cgh reads it
-    /// and cgf frees the handle.
+    /// The error-message root holds a GCHandle in its 4 bytes: MessageRootSet sets its message,
+    /// MessageRootValue reads it and MessageRootDestruct frees the handle.
     /// </summary>
-    internal static void cgg(ln* root, string message)
+    internal static void MessageRootSet(MessageRoot* root, string message)
     {
         GCHandle handle = (GCHandle)new IntPtr(*(int*)root);
         handle.Target = message;
     }
 
-    internal static string cgh(ln* root)
+    internal static string MessageRootValue(MessageRoot* root)
     {
         return (string)((GCHandle)new IntPtr(*(int*)root)).Target;
     }
 
-    internal static void cgf(ln* root)
+    internal static void MessageRootDestruct(MessageRoot* root)
     {
         ((GCHandle)new IntPtr(*(int*)root)).Free();
         *(int*)root = 0;
@@ -842,7 +839,7 @@ internal unsafe partial class Module1
     #endregion
 }
 
-namespace f
+namespace CrtImplementationDetails
 {
     internal class ModuleLoadException : Exception
     {

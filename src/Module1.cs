@@ -22,25 +22,25 @@ internal static partial class Module1
     /// native code. The same holds for every static below that carries it.
     /// </summary>
     [FixedAddressValueType]
-    internal static int progressCount;
+    internal static int moduleInitialized;
 
     [FixedAddressValueType]
-    internal static f.Progress.State firstProgressState;
+    internal static CrtImplementationDetails.Progress.State firstProgressState;
 
     [FixedAddressValueType]
-    internal static bool progressFlag;
+    internal static bool isDefaultDomain;
 
     [FixedAddressValueType]
-    internal static f.Progress.State secondProgressState;
+    internal static CrtImplementationDetails.Progress.State secondProgressState;
 
     [FixedAddressValueType]
-    internal static int progressTotal;
+    internal static int moduleUninitialized;
 
     [FixedAddressValueType]
-    internal static f.Progress.State thirdProgressState;
+    internal static CrtImplementationDetails.Progress.State thirdProgressState;
 
     [FixedAddressValueType]
-    internal static f.Progress.State fourthProgressState;
+    internal static CrtImplementationDetails.Progress.State fourthProgressState;
 
     [FixedAddressValueType]
     internal static uint __exit_list_size_app_domain;
@@ -529,7 +529,7 @@ internal static partial class Module1
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static extern unsafe bool MusicOpenFromFile([In] sf.Music* param0, [In] std.dj* param1);
+    internal static extern unsafe bool MusicOpenFromFile([In] sf.Music* param0, [In] std.basic_string* param1);
 
     [DllImport("sfml-audio-2.dll", EntryPoint = "SoundPlay", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
@@ -621,7 +621,7 @@ internal static partial class Module1
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static extern unsafe bool SoundBufferLoadFromFile([In] sf.SoundBuffer* param0, [In] std.dj* param1);
+    internal static extern unsafe bool SoundBufferLoadFromFile([In] sf.SoundBuffer* param0, [In] std.basic_string* param1);
 
     /// <summary>
     /// The parameterless form leaves the components unset, so the vector is written before it is
@@ -825,7 +825,7 @@ internal static partial class Module1
     [DllImport("OgreMain.dll", EntryPoint = "OverlayManagerCreateOverlayElement", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe Ogre.OverlayElement* OverlayManagerCreateOverlayElement([In] [Out] Ogre.OverlayManager* param0, [In] std.dj* param1, [In] std.dj* param2, [MarshalAs(UnmanagedType.U1)] bool param3);
+    internal static extern unsafe Ogre.OverlayElement* OverlayManagerCreateOverlayElement([In] [Out] Ogre.OverlayManager* param0, [In] std.basic_string* param1, [In] std.basic_string* param2, [MarshalAs(UnmanagedType.U1)] bool param3);
 
     [DllImport("OgreMain.dll", EntryPoint = "OverlayManagerGetSingletonPtr", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
@@ -839,7 +839,7 @@ internal static partial class Module1
     [DllImport("OgreMain.dll", EntryPoint = "OverlayManagerCreate", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe Ogre.Overlay* OverlayManagerCreate([In] [Out] Ogre.OverlayManager* param0, [In] std.dj* param1);
+    internal static extern unsafe Ogre.Overlay* OverlayManagerCreate([In] [Out] Ogre.OverlayManager* param0, [In] std.basic_string* param1);
 
     /// <summary>
     /// Components run from 0 to 1, and the last is alpha.
@@ -922,7 +922,7 @@ internal static partial class Module1
     [DllImport("OgreMain.dll", EntryPoint = "RootCreateSceneManager", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe Ogre.SceneManager* RootCreateSceneManager([In] [Out] Ogre.Root* param0, ushort param1, [In] std.dj* param2);
+    internal static extern unsafe Ogre.SceneManager* RootCreateSceneManager([In] [Out] Ogre.Root* param0, ushort param1, [In] std.basic_string* param2);
 
     /// <summary>
     /// Only valid after RootInitialise. param4 true requests fullscreen.
@@ -930,17 +930,17 @@ internal static partial class Module1
     [DllImport("OgreMain.dll", EntryPoint = "RootCreateRenderWindow", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe Ogre.RenderWindow* RootCreateRenderWindow([In] [Out] Ogre.Root* param0, [In] std.dj* param1, uint param2, uint param3, [MarshalAs(UnmanagedType.U1)] bool param4, [In] std.gd* param5);
+    internal static extern unsafe Ogre.RenderWindow* RootCreateRenderWindow([In] [Out] Ogre.Root* param0, [In] std.basic_string* param1, uint param2, uint param3, [MarshalAs(UnmanagedType.U1)] bool param4, [In] std.map* param5);
 
     [DllImport("OgreMain.dll", EntryPoint = "StringConverterToString", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe std.dj* StringConverterToString([Out] std.dj* param0, [MarshalAs(UnmanagedType.U1)] bool param1, [MarshalAs(UnmanagedType.U1)] bool param2);
+    internal static extern unsafe std.basic_string* StringConverterToString([Out] std.basic_string* param0, [MarshalAs(UnmanagedType.U1)] bool param1, [MarshalAs(UnmanagedType.U1)] bool param2);
 
     [DllImport("OgreMain.dll", EntryPoint = "StringConverterToString", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe std.dj* StringConverterToString([Out] std.dj* param0, uint param1, ushort param2, sbyte param3, int param4);
+    internal static extern unsafe std.basic_string* StringConverterToString([Out] std.basic_string* param0, uint param1, ushort param2, sbyte param3, int param4);
 
     /// <summary>
     /// Needs a render system set first through RootSetRenderSystem. param1 true creates a window
@@ -949,7 +949,7 @@ internal static partial class Module1
     [DllImport("OgreMain.dll", EntryPoint = "RootInitialise", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe Ogre.RenderWindow* RootInitialise([In] [Out] Ogre.Root* param0, [MarshalAs(UnmanagedType.U1)] bool param1, [In] std.dj* param2, [In] std.dj* param3);
+    internal static extern unsafe Ogre.RenderWindow* RootInitialise([In] [Out] Ogre.Root* param0, [MarshalAs(UnmanagedType.U1)] bool param1, [In] std.basic_string* param2, [In] std.basic_string* param3);
 
     [DllImport("OgreMain.dll", EntryPoint = "RootGetRenderSystem", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
@@ -964,7 +964,7 @@ internal static partial class Module1
     [DllImport("OgreMain.dll", EntryPoint = "RootGetAvailableRenderers", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe std.gg* RootGetAvailableRenderers([In] Ogre.Root* param0);
+    internal static extern unsafe std.vector* RootGetAvailableRenderers([In] Ogre.Root* param0);
 
     [DllImport("OgreMain.dll", EntryPoint = "ResourceGroupManagerGetSingletonPtr", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
@@ -978,12 +978,12 @@ internal static partial class Module1
     [DllImport("OgreMain.dll", EntryPoint = "ResourceGroupManagerAddResourceLocation", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void ResourceGroupManagerAddResourceLocation([In] [Out] Ogre.ResourceGroupManager* param0, [In] std.dj* param1, [In] std.dj* param2, [In] std.dj* param3, [MarshalAs(UnmanagedType.U1)] bool param4);
+    internal static extern unsafe void ResourceGroupManagerAddResourceLocation([In] [Out] Ogre.ResourceGroupManager* param0, [In] std.basic_string* param1, [In] std.basic_string* param2, [In] std.basic_string* param3, [MarshalAs(UnmanagedType.U1)] bool param4);
 
     [DllImport("OgreMain.dll", EntryPoint = "ConfigFileGetSectionIterator", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe Ogre.it* ConfigFileGetSectionIterator([In] [Out] Ogre.ConfigFile* param0, [Out] Ogre.it* param1);
+    internal static extern unsafe Ogre.SectionIterator* ConfigFileGetSectionIterator([In] [Out] Ogre.ConfigFile* param0, [Out] Ogre.SectionIterator* param1);
 
     /// <summary>
     /// The bool asks for whitespace around keys and values to be trimmed.
@@ -991,7 +991,7 @@ internal static partial class Module1
     [DllImport("OgreMain.dll", EntryPoint = "ConfigFileLoad", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void ConfigFileLoad([In] [Out] Ogre.ConfigFile* param0, [In] std.dj* param1, [In] std.dj* param2, [MarshalAs(UnmanagedType.U1)] bool param3);
+    internal static extern unsafe void ConfigFileLoad([In] [Out] Ogre.ConfigFile* param0, [In] std.basic_string* param1, [In] std.basic_string* param2, [MarshalAs(UnmanagedType.U1)] bool param3);
 
     [DllImport("OgreMain.dll", EntryPoint = "ConfigFileDestruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
@@ -1009,7 +1009,7 @@ internal static partial class Module1
     [DllImport("OgreMain.dll", EntryPoint = "RootConstruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe Ogre.Root* RootConstruct([Out] Ogre.Root* param0, [In] std.dj* param1, [In] std.dj* param2, [In] std.dj* param3);
+    internal static extern unsafe Ogre.Root* RootConstruct([Out] Ogre.Root* param0, [In] std.basic_string* param1, [In] std.basic_string* param2, [In] std.basic_string* param3);
 
     [DllImport("OgreMain.dll", EntryPoint = "DeallocateNative", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
@@ -1528,7 +1528,7 @@ internal static partial class Module1
     [DllImport("OgreMain.dll", EntryPoint = "OverlayManagerGetByName", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe Ogre.Overlay* OverlayManagerGetByName([In] Ogre.OverlayManager* param0, [In] std.dj* param1);
+    internal static extern unsafe Ogre.Overlay* OverlayManagerGetByName([In] Ogre.OverlayManager* param0, [In] std.basic_string* param1);
 
     [DllImport("USER32.dll", EntryPoint = "ShowWindow", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]

@@ -37,7 +37,6 @@ internal struct NewtonJoint { }
 internal struct NewtonMaterial { }
 internal struct NewtonUserJoint { }
 [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct dVector { }
-[StructLayout(LayoutKind.Sequential, Size = 16)] internal struct dc { }
 [StructLayout(LayoutKind.Sequential, Size = 64)] internal struct dMatrix { }
 
 // Math
@@ -55,54 +54,49 @@ internal struct Queue { internal int unused; internal int data; internal int siz
 internal struct BitArray { internal int unused; internal int data; internal int count; internal int capacity; internal int last; internal int syncunit; }
 internal struct ObjectBucket { internal int unused; internal int data; internal int count; internal int capacity; internal int last; internal int syncunit; }
 [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct HashBucket { }
-[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct ek { }
-[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct el { }
-[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct ff { }
-[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct fg { }
-[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct fh { }
-[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct fi { }
-[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct hd { }
+[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct ResourceIdList { }
+[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct ResourceBucket { }
+[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct SoundBufferBucket { }
+[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct SoundBucket { }
+[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct MusicBucket { }
+[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct JukeboxBucket { }
+[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct SceneNodeBucket { }
 [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct he { }
-[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct hf { }
-[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct hg { }
-[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct hh { }
-[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct hi { }
-[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct hj { }
-[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct hk { }
-[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct kc { }
-[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct ki { }
-[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct ky { }
-[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct kq { }
+[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct LightBucket { }
+[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct ParticleSystemBucket { }
+[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct BillboardSetBucket { }
+[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct VisTypeBucket { }
+[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct KeyIdBucket { }
+[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct VisObjectBucket { }
+[StructLayout(LayoutKind.Sequential, Size = 24)] internal struct JobBucket { }
 
 // Hash arrays: an array of 24-byte buckets; an iterator is (bucket index, entry index).
 internal struct HashIterator { internal uint bucket; internal uint entry; }
-[StructLayout(LayoutKind.Sequential, Size = 112)] internal struct ei { internal struct Iterator { internal HashIterator at; } [StructLayout(LayoutKind.Sequential, Size = 80)] internal struct MHashNode { } }
-[StructLayout(LayoutKind.Sequential, Size = 28)] internal struct fb { internal struct Iterator { internal HashIterator at; } [StructLayout(LayoutKind.Sequential, Size = 524)] internal struct MHashNode { } }
-[StructLayout(LayoutKind.Sequential, Size = 28)] internal struct fc { internal struct Iterator { internal HashIterator at; } [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct MHashNode { } }
-[StructLayout(LayoutKind.Sequential, Size = 28)] internal struct fd { internal struct Iterator { internal HashIterator at; } [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct MHashNode { } }
-[StructLayout(LayoutKind.Sequential, Size = 28)] internal struct fe { internal struct Iterator { internal HashIterator at; } [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct MHashNode { } }
-[StructLayout(LayoutKind.Sequential, Size = 28)] internal struct kb { internal struct Iterator { internal HashIterator at; } }
-[StructLayout(LayoutKind.Sequential, Size = 28)] internal struct kh { internal struct Iterator { internal HashIterator at; } }
+[StructLayout(LayoutKind.Sequential, Size = 112)] internal struct ResourceTable { internal struct Iterator { internal HashIterator at; } [StructLayout(LayoutKind.Sequential, Size = 80)] internal struct MHashNode { } }
+[StructLayout(LayoutKind.Sequential, Size = 28)] internal struct SoundBufferTable { internal struct Iterator { internal HashIterator at; } [StructLayout(LayoutKind.Sequential, Size = 524)] internal struct MHashNode { } }
+[StructLayout(LayoutKind.Sequential, Size = 28)] internal struct SoundTable { internal struct Iterator { internal HashIterator at; } [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct MHashNode { } }
+[StructLayout(LayoutKind.Sequential, Size = 28)] internal struct MusicTable { internal struct Iterator { internal HashIterator at; } [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct MHashNode { } }
+[StructLayout(LayoutKind.Sequential, Size = 28)] internal struct JukeboxTable { internal struct Iterator { internal HashIterator at; } [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct MHashNode { } }
 [StructLayout(LayoutKind.Sequential, Size = 28)] internal struct ObjectArray { internal struct Iterator { internal HashIterator at; } [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct MHashNode { } }
 [StructLayout(LayoutKind.Sequential, Size = 28)] internal struct HashArray { internal struct Iterator { internal HashIterator at; } [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct MHashNode { } }
 [StructLayout(LayoutKind.Sequential, Size = 28)] internal struct ObjectMap { [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct MHashNode { } }
-[StructLayout(LayoutKind.Sequential, Size = 40)] internal struct ko { internal struct Iterator { internal HashIterator at; } [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct MHashNode { } }
-[StructLayout(LayoutKind.Sequential, Size = 40)] internal struct gi { internal struct Iterator { internal HashIterator at; } }
+[StructLayout(LayoutKind.Sequential, Size = 40)] internal struct JobMap { internal struct Iterator { internal HashIterator at; } [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct MHashNode { } }
+[StructLayout(LayoutKind.Sequential, Size = 40)] internal struct SceneNodeTable { internal struct Iterator { internal HashIterator at; } }
 [StructLayout(LayoutKind.Sequential, Size = 40)] internal struct gj { internal struct Iterator { internal HashIterator at; } }
-[StructLayout(LayoutKind.Sequential, Size = 40)] internal struct gk { internal struct Iterator { internal HashIterator at; } }
-[StructLayout(LayoutKind.Sequential, Size = 40)] internal struct gl { internal struct Iterator { internal HashIterator at; } }
-[StructLayout(LayoutKind.Sequential, Size = 40)] internal struct gm { internal struct Iterator { internal HashIterator at; } }
-[StructLayout(LayoutKind.Sequential, Size = 40)] internal struct gn { internal struct Iterator { internal HashIterator at; } }
-[StructLayout(LayoutKind.Sequential, Size = 40)] internal struct go { internal struct Iterator { internal HashIterator at; } }
-[StructLayout(LayoutKind.Sequential, Size = 40)] internal struct gp { internal struct Iterator { internal HashIterator at; } }
+[StructLayout(LayoutKind.Sequential, Size = 40)] internal struct LightTable { internal struct Iterator { internal HashIterator at; } }
+[StructLayout(LayoutKind.Sequential, Size = 40)] internal struct ParticleSystemTable { internal struct Iterator { internal HashIterator at; } }
+[StructLayout(LayoutKind.Sequential, Size = 40)] internal struct BillboardSetTable { internal struct Iterator { internal HashIterator at; } }
+[StructLayout(LayoutKind.Sequential, Size = 40)] internal struct VisTypeTable { internal struct Iterator { internal HashIterator at; } }
+[StructLayout(LayoutKind.Sequential, Size = 40)] internal struct KeyIdTable { internal struct Iterator { internal HashIterator at; } }
+[StructLayout(LayoutKind.Sequential, Size = 40)] internal struct VisObjectTable { internal struct Iterator { internal HashIterator at; } }
 
 // Keys, resources, serialization
-[StructLayout(LayoutKind.Sequential, Size = 520)] internal struct ex { }
+[StructLayout(LayoutKind.Sequential, Size = 520)] internal struct StringKey { }
 [StructLayout(LayoutKind.Sequential, Size = 72)] internal struct MResID { }
 internal struct MResLoadedRes { }
 internal struct MAsyncJob { }
 [StructLayout(LayoutKind.Sequential, Size = 68)] internal struct MTimeLocalUTC { }
-[StructLayout(LayoutKind.Sequential, Size = 12)] internal struct ed { }
+[StructLayout(LayoutKind.Sequential, Size = 12)] internal struct ByteVector { }
 [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct MSerializeBuffer { }
 internal unsafe struct MUnserializeBuffer { internal byte* data; internal uint size; internal uint position; }
 internal struct Model2 { internal int iCmdCnt; internal int iCmdCnt2; internal int iCmdCnt3; }
@@ -117,7 +111,7 @@ internal unsafe struct MInput { [FieldOffset(2652)] internal fixed byte key[528]
 // Game central, physics and game objects
 [StructLayout(LayoutKind.Sequential, Size = 80)] internal struct MGameCentral { }
 [StructLayout(LayoutKind.Sequential, Size = 88)] internal struct ClientGameCentral { }
-[StructLayout(LayoutKind.Sequential, Size = 36)] internal struct kg { }
+[StructLayout(LayoutKind.Sequential, Size = 36)] internal struct PhysicsWorld { }
 [StructLayout(LayoutKind.Sequential, Size = 136)] internal struct MNewtonCollision { }
 [StructLayout(LayoutKind.Sequential, Size = 32)] internal struct CUZObject { }
 [StructLayout(LayoutKind.Sequential, Size = 152)] internal struct CUZBall { }
@@ -152,31 +146,30 @@ internal struct MVisType { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct StartLogoRoot { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct SystemLogoRoot { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct LevelListMenuRoot { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct jk { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct jl { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct jm { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct jn { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct jo { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct jp { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct jq { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ln { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct PauseRoot { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct QuickItemsRoot { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ScoreRoot { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ArrowLeftRoot { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ArrowRightRoot { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct BallNearbyRoot { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct GameOverRoot { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct MessageRoot { }
 
 namespace std
 {
-    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct dj { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct basic_string { }
     [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct exception { }
     internal struct _Container_base0 { }
     internal struct _Nonscalar_ptr_iterator_tag { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct gb { }
-    internal struct gd { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct ge { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct gf { }
-    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct gg { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct gh { }
-    internal struct gt { }
+    internal struct map { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct tree { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct tree_iterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct vector { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct vector_iterator { }
+    internal struct tree_value { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct gu { }
-    internal struct ha { internal struct _Node { } }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct ho { }
+    internal struct set { internal struct _Node { } }
     [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct pvector { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct Entry { }
     [StructLayout(LayoutKind.Sequential, Size = 16)] internal struct ListQueue { }
@@ -223,10 +216,10 @@ namespace Ogre
     internal struct TextureManager { }
     internal struct Viewport { }
     [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct gs { }
-    internal struct it { }
+    internal struct SectionIterator { }
 }
 
-namespace f
+namespace CrtImplementationDetails
 {
     [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct LanguageSupport { }
     internal static class Progress { internal enum State { Uninitialized, Started, Initialized } }

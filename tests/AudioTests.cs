@@ -30,9 +30,9 @@ public unsafe class AudioTests
 
         Assert.Equal(0u, Module1.CreateJukebox(m));
         Assert.Equal(1u, Module1.CreateJukebox(m));
-        var table = (fe*)((byte*)m + 640);
+        var table = (JukeboxTable*)((byte*)m + 640);
         var found = new List<uint>();
-        fe.Iterator it = default;
+        JukeboxTable.Iterator it = default;
         for (MSFMLAudioManagerJukebox** box; (box = Module1.GetJukebox(table, &it)) != (MSFMLAudioManagerJukebox**)((byte*)table + 20); it.at.entry++)
         {
             Assert.Equal(-1, *(int*)((byte*)*box + 36));
@@ -50,12 +50,12 @@ public unsafe class AudioTests
     public void SelectedTrackFadesInToJukeboxVolume()
     {
         var jukebox = Client.Module1.JukeboxCreate();
-        var box = *(byte**)Module1.bbv((fe*)(*(byte**)jukebox + 640), (uint*)((byte*)jukebox + 4));
+        var box = *(byte**)Module1.FindOrAddJukebox((JukeboxTable*)(*(byte**)jukebox + 640), (uint*)((byte*)jukebox + 4));
         *(float*)(box + 68) = 0.5f;
         uint track = Module1.JukeboxCreateMainMenu(jukebox);
         Module1.JukeboxSelectThing(jukebox, track, 1000000);
-        fd.Iterator it = default;
-        var music = (byte*)*Module1.GetMusic((fd*)(*(byte**)jukebox + 608), &it);
+        MusicTable.Iterator it = default;
+        var music = (byte*)*Module1.GetMusic((MusicTable*)(*(byte**)jukebox + 608), &it);
         float Volume() => *(float*)(music + 8);
         Assert.Equal(0f, Volume());
         Module1.JukeboxUpdate(jukebox, 100000);
@@ -88,8 +88,8 @@ public unsafe class AudioTests
     {
         var m = NewManager();
         Module1.CreateJukebox(m);
-        var jt = (fe*)((byte*)m + 640);
-        fe.Iterator j = default;
+        var jt = (JukeboxTable*)((byte*)m + 640);
+        JukeboxTable.Iterator j = default;
         Assert.Equal(0u, *(uint*)*Module1.GetJukebox(jt, &j));
         Assert.Equal(0u, *Module1.IteratorElement(jt, &j));
         j.at.entry++;
@@ -100,8 +100,8 @@ public unsafe class AudioTests
         var game = stackalloc int[2] { (int)m, 0 };
         Module1.JukeboxCreateMainMenu((Jukebox*)game);
         Module1.JukeboxCreateMainMenu((Jukebox*)game);
-        var mt = (fd*)((byte*)m + 608);
-        fd.Iterator k = default;
+        var mt = (MusicTable*)((byte*)m + 608);
+        MusicTable.Iterator k = default;
         Assert.Equal(0u, *Module1.GetMusicKey(mt, &k));
         k.at.entry++;
         Assert.Equal(1u, *Module1.GetMusicKey(mt, &k));
@@ -109,20 +109,20 @@ public unsafe class AudioTests
         Assert.True(Module1.GetMusic(mt, &k) == (MSFMLAudioManagerMusic**)((byte*)mt + 20));
         Assert.True(Module1.GetMusicKey(mt, &k) == (uint*)((byte*)mt + 24));
 
-        var st = (fc*)((byte*)m + 52);
+        var st = (SoundTable*)((byte*)m + 52);
         var sound = Zeroed(32);
-        *(int*)Module1.HashFindOrAdd(st, 4, 5, 4, 8, (delegate*<void*, void>)(delegate*<fg*, void>)&Module1.OnElementAdded) = (int)sound;
-        fc.Iterator s = default;
+        *(int*)Module1.HashFindOrAdd(st, 4, 5, 4, 8, (delegate*<void*, void>)(delegate*<SoundBucket*, void>)&Module1.OnElementAdded) = (int)sound;
+        SoundTable.Iterator s = default;
         Assert.True(*Module1.GetSound(st, &s) == (MSFMLAudioManagerSound*)sound);
         Assert.Equal(5u, *Module1.GetSoundKey(st, &s));
         s.at.entry++;
         Assert.True(Module1.GetSound(st, &s) == (MSFMLAudioManagerSound**)((byte*)st + 20));
         Assert.True(Module1.GetSoundKey(st, &s) == (uint*)((byte*)st + 24));
 
-        var bt = (fb*)((byte*)m + 24);
-        fb.Iterator b = default;
+        var bt = (SoundBufferTable*)((byte*)m + 24);
+        SoundBufferTable.Iterator b = default;
         Assert.True(Module1.GetSoundBuffer(bt, &b) == (MSFMLAudioManagerSoundBuffer**)((byte*)bt + 20));
-        Assert.True(Module1.GetSoundBufferKey(bt, &b) == (ex*)((byte*)bt + 24));
+        Assert.True(Module1.GetSoundBufferKey(bt, &b) == (StringKey*)((byte*)bt + 24));
 
         Module1.ShutdownAudioManager(m);
         Assert.Equal(0, *At(st, 8));
@@ -134,18 +134,18 @@ public unsafe class AudioTests
     public void TablesGrowWhenFullAndShrinkAfterRunBelowHalf()
     {
         // Keys 0, 8, ... share bucket 0 of 8; its 4 slots double to 8 on the fifth key.
-        var table = (fe*)Zeroed(28);
+        var table = (JukeboxTable*)Zeroed(28);
         for (uint key = 0; key < 40; key += 8)
-            *Module1.bbv(table, &key) = (int)key + 1;
+            *Module1.FindOrAddJukebox(table, &key) = (int)key + 1;
         var bucket = *(byte**)((byte*)table + 4);
         Assert.Equal(5, *(int*)(bucket + 8));
         Assert.Equal(8, *(int*)(bucket + 12));
         for (uint key = 0; key < 40; key += 8)
-            Assert.Equal((int)key + 1, *Module1.bbv(table, &key));
+            Assert.Equal((int)key + 1, *Module1.FindOrAddJukebox(table, &key));
         Module1.HashFree(table, 4);
 
         // Capacity 16, count 3, limit 2: two adds below half, then the third halves it.
-        var a = (fi*)Zeroed(24);
+        var a = (JukeboxBucket*)Zeroed(24);
         var data = (int*)Zeroed(16 * 8);
         data[0] = 7; data[2] = 8; data[4] = 9;
         *(int**)((byte*)a + 4) = data;
@@ -164,7 +164,7 @@ public unsafe class AudioTests
     [Fact]
     public void EraseAtMovesLaterRecordsDown()
     {
-        var a = (ff*)Zeroed(24);
+        var a = (SoundBufferBucket*)Zeroed(24);
         var data = Zeroed(4 * 524);
         for (int i = 0; i < 4; i++)
         {

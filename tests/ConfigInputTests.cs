@@ -89,10 +89,10 @@ public unsafe class ConfigInputTests
         Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { Presses(input, 30), Releases(input, 31), Presses(input, 264), Presses(input, 280) });
         Assert.Equal(0, *(int*)((byte*)input + 34496));
 
-        Assert.False(Client.Module1.byh(input, 30));
-        Assert.False(Client.Module1.bth(input, 31));
-        Assert.True(Client.Module1.bth(input, 99));
-        Assert.False(Client.Module1.byh(input, 99));
+        Assert.False(Client.Module1.KeyStaysDown(input, 30));
+        Assert.False(Client.Module1.KeyStaysUp(input, 31));
+        Assert.True(Client.Module1.KeyStaysUp(input, 99));
+        Assert.False(Client.Module1.KeyStaysDown(input, 99));
         Marshal.FreeHGlobal((IntPtr)input);
     }
 
@@ -111,7 +111,7 @@ public unsafe class ConfigInputTests
         Module1.UpdateInput(input);
         Assert.Equal(0, Events(input));
         Assert.Equal(new[] { 0, 0, 0 }, new[] { Presses(input, 40), Presses(input, 264), Presses(input, 272) });
-        Assert.True(Client.Module1.byh(input, 40));
+        Assert.True(Client.Module1.KeyStaysDown(input, 40));
         Marshal.FreeHGlobal((IntPtr)input);
     }
 }

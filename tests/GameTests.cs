@@ -21,19 +21,19 @@ public unsafe class GameTests
             // ChangeToMainMenu, then Update_MainMenu once the menu has closed.
             uint track = Module1.JukeboxCreateMainMenu(jukebox);
             Module1.JukeboxSelectThing(jukebox, track, 1000000);
-            var musics = (fd*)(*(byte**)jukebox + 608);
-            fd.Iterator it = default;
+            var musics = (MusicTable*)(*(byte**)jukebox + 608);
+            MusicTable.Iterator it = default;
             Assert.Equal(track, *Module1.GetMusicKey(musics, &it));
             var music = (sf.SoundStream*)*Module1.GetMusic(musics, &it);
             Assert.Equal(sf.SoundSource.Status.Playing, Module1.SoundStreamGetStatus(music));
 
-            // Destructor, then caf.
+            // Destructor, then ClientGameCentralDestroy.
             Module1.JukeboxShutdown(jukebox);
             Assert.Equal(sf.SoundSource.Status.Stopped, Module1.SoundStreamGetStatus(music));
             Module1.JukeboxSFXDestroyInterfaceManager(jukebox);
             Assert.True(*(void**)jukebox == null);
             Module1.delete(jukebox);
-            Assert.Equal(0, Client.Module1.caf(central));
+            Assert.Equal(0, Client.Module1.ClientGameCentralDestroy(central));
             Assert.True(Module1.mresrsync == null);
             Module1.delete(central);
         }

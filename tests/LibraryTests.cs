@@ -42,21 +42,21 @@ public unsafe class LibraryTests
     public void ResourceTableAddWalkAndDestroy()
     {
         Assert.Equal(4, IntPtr.Size);
-        ei* table = (ei*)Table(112, 8, 2);
+        ResourceTable* table = (ResourceTable*)Table(112, 8, 2);
         byte* buckets = *(byte**)I(table, 8);
-        M.azg((el*)buckets, 1);
-        M.azg((el*)(buckets + 24), 1);
+        M.Resize((ResourceBucket*)buckets, 1);
+        M.Resize((ResourceBucket*)(buckets + 24), 1);
         var ids = new[] { Id(1, 2, 3, 4, 5, 6, 7, 8), Id(1, 2, 3, 4, 5, 6, 7, 9), Id(3, 2, 3, 4, 5, 6, 7, 8) };
         foreach (MResID* id in ids)
         {
-            el* bucket = (el*)(buckets + M.HashResourceId(id) % 2 * 24);
+            ResourceBucket* bucket = (ResourceBucket*)(buckets + M.HashResourceId(id) % 2 * 24);
             M.ReserveBlockSlot(bucket);
             byte* node = (byte*)*I(bucket, 4) + (*I(bucket, 8) - 1) * 80;
             M.CopyResourceId((MResID*)node, id);
             *(int*)(node + 72) = (int)Zeroed(4);
         }
         int seen = 0, walked = 0;
-        ei.Iterator it = default;
+        ResourceTable.Iterator it = default;
         for (MResLoadedRes** res; (res = M.GetLoadedResource(table, &it)) != (MResLoadedRes**)((byte*)table + 24); it.at.entry++)
         {
             MResID* id = M.GetResourceId(table, &it);
@@ -77,17 +77,17 @@ public unsafe class LibraryTests
     {
         ObjectArray* array = (ObjectArray*)Table(28, 4, 2);
         byte* buckets = *(byte**)I(array, 4);
-        M.bvl((ObjectBucket*)buckets, 1);
-        M.bvl((ObjectBucket*)(buckets + 24), 1);
+        M.Resize((ObjectBucket*)buckets, 1);
+        M.Resize((ObjectBucket*)(buckets + 24), 1);
         for (int id = 0; id < 5; id++)
         {
             ObjectBucket* bucket = (ObjectBucket*)(buckets + id % 2 * 24);
-            C.bvk(bucket);
+            C.ObjectBucketNoteInsert(bucket);
             ((int*)bucket->data)[bucket->count * 2 - 1] = 100 + id;
         }
         var walked = new List<int>();
         ObjectArray.Iterator it = default;
-        for (CUZObject** p; (p = C.bvi(array, &it)) != (CUZObject**)((byte*)array + 20); C.bxl(array, &it))
+        for (CUZObject** p; (p = C.ObjectArrayIteratorValue(array, &it)) != (CUZObject**)((byte*)array + 20); C.IncrementObjectArrayIterator(array, &it))
             walked.Add(*(int*)p);
         Assert.Equal(new[] { 100, 102, 104, 101, 103 }, walked);
 
@@ -97,18 +97,18 @@ public unsafe class LibraryTests
         void Node(byte* n, byte* left, byte* parent, byte* right, string text)
         {
             *(byte**)n = left; *(byte**)(n + 4) = parent; *(byte**)(n + 8) = right;
-            if (text != null) M.ConstructString(M.NodeString((std.ha._Node*)n), (sbyte*)StringToHGlobalAnsi(text));
+            if (text != null) M.ConstructString(M.NodeString((std.set._Node*)n), (sbyte*)StringToHGlobalAnsi(text));
         }
         Node(head, a, b, c, null);
         Node(a, head, b, head, "a");
         Node(b, a, head, c, "b");
         Node(c, head, b, head, "c");
         int* tree = stackalloc int[] { 0, (int)head };
-        std.gf end, at;
-        M.TreeEnd((std.ge*)tree, &end);
+        std.tree_iterator end, at;
+        M.TreeEnd((std.tree*)tree, &end);
         var texts = "";
         for (*(byte**)&at = a; *(int*)&at != *(int*)&end; M.IncrementTreeIterator(&at))
-            texts += new string(M.StringData(M.NodeString(*(std.ha._Node**)&at)));
+            texts += new string(M.StringData(M.NodeString(*(std.set._Node**)&at)));
         Assert.Equal("abc", texts);
     }
 
@@ -128,14 +128,14 @@ public unsafe class LibraryTests
         float* r = stackalloc float[4];
         M.RotateVector(&d, (dVector*)r, (dVector*)x);
         Near(new[] { 0f, 1f, 0f, 1f }, r[0], r[1], r[2], r[3]);
-        M.CrossProduct((dc*)M.GetMatrixRow(&d, 0), (dc*)r, (dc*)M.GetMatrixRow(&d, 1));
+        M.CrossProduct((dVector*)M.GetMatrixRow(&d, 0), (dVector*)r, (dVector*)M.GetMatrixRow(&d, 1));
         Near(new[] { 0f, 0f, 1f }, r[0], r[1], r[2]);
 
         float px = 9, py = -2, pz = 5;
         Vector3 p, step = new Vector3 { x = 3, y = 4 }, lo = new Vector3 { x = -4, y = -4 }, hi = new Vector3 { x = 4, y = 4 };
-        C.bvh(C.bug(&p, &px, &py, &pz), C.bxc(&step));
+        C.AddVector3(C.ConstructVector3(&p, &px, &py, &pz), C.NormalizeVector3(&step));
         C.ClipPointToRectangle(&p, &lo, &hi);
-        Near(new[] { 4f, -1.2f, 5f, 1f }, p.x, p.y, p.z, C.bxe(&step));
+        Near(new[] { 4f, -1.2f, 5f, 1f }, p.x, p.y, p.z, C.Vector3Length(&step));
     }
 
     [Fact]
@@ -143,11 +143,11 @@ public unsafe class LibraryTests
     {
         Message message = default;
         message.syncx = 2;
-        M.beb(&message, 2);
+        M.Resize(&message, 2);
         var capacities = new List<int>();
         for (int i = 0; i < 5; i++)
         {
-            C.bti(&message);
+            C.MessageNoteInsert(&message);
             ((long*)message.data)[i] = i;
             capacities.Add(message.sizex);
         }
@@ -155,38 +155,38 @@ public unsafe class LibraryTests
         message.count = 1;
         for (int i = 0; i < 3; i++)
         {
-            C.bti(&message);
+            C.MessageNoteInsert(&message);
             capacities.Add(message.sizex);
         }
         Assert.Equal(new[] { 2, 2, 4, 4, 8, 8, 8, 4 }, capacities);
         for (int i = 0; i < 4; i++) Assert.Equal(i, ((long*)message.data)[i]);
 
         // A job map with one job in the first of three buckets: the walk skips the empty ones.
-        ko* jobs = (ko*)Table(40, 8, 3);
-        kq* bucket = *(kq**)I(jobs, 8);
-        M.cdr(bucket, 1);
+        JobMap* jobs = (JobMap*)Table(40, 8, 3);
+        JobBucket* bucket = *(JobBucket**)I(jobs, 8);
+        M.Resize(bucket, 1);
         M.TableNoteInsert(bucket);
         *(ulong*)*I(bucket, 4) = 7;
         *I((void*)*I(bucket, 4), 8) = (int)Zeroed(4);
-        ko.Iterator it = default;
+        JobMap.Iterator it = default;
         Assert.Equal(7UL, *M.JobMapIteratorKey(jobs, &it));
         it.at.entry++;
         Assert.True(M.JobMapIteratorValue(jobs, &it) == (MAsyncJob**)((byte*)jobs + 24));
         Assert.True(M.JobMapIteratorKey(jobs, &it) == (ulong*)((byte*)jobs + 32));
         Assert.Equal(3u, it.at.bucket);
-        M.cae((MGameCentral*)jobs);
+        M.GameCentralDestroy((MGameCentral*)jobs);
         Assert.Equal(0, *I(jobs, 12));
     }
 
     [Fact]
     public void KeyRoundTripsAndPermutedIdsHashAlike()
     {
-        ex* key = (ex*)Zeroed(520), back = (ex*)Zeroed(520);
+        StringKey* key = (StringKey*)Zeroed(520), back = (StringKey*)Zeroed(520);
         fixed (char* text = "Key1") Buffer.MemoryCopy(text, (byte*)key + 4, 8, 8);
         byte* buffer = Zeroed(16);
         M.SerializeKey(key, (MSerializeBuffer*)buffer);
         Model2 model = new Model2 { iCmdCnt = 5, iCmdCnt2 = 6, iCmdCnt3 = 7 };
-        C.bwf(&model, (MSerializeBuffer*)buffer);
+        C.SerializeModel2(&model, (MSerializeBuffer*)buffer);
         byte* begin = *(byte**)(buffer + 4);
         Assert.Equal(22, (int)(*(byte**)(buffer + 8) - begin));
         MUnserializeBuffer input = new MUnserializeBuffer { data = begin, size = 22 };
@@ -214,15 +214,15 @@ public unsafe class LibraryTests
             seeds.Add(a.seed);
         }
         Assert.Equal(new uint[] { 16807, 282475249, 1622650073 }, seeds);
-        C.bvo(&b, 1f);
-        C.bvo(&b, 1f);
-        Assert.InRange(C.bvo(&b, 2f, 10f), 2f, 10f);
+        C.NextRandomFloat(&b, 1f);
+        C.NextRandomFloat(&b, 1f);
+        Assert.InRange(C.NextRandomFloat(&b, 2f, 10f), 2f, 10f);
         Assert.Equal(a.seed, b.seed);
 
         Vector3 zero = default;
         Vector2 zero2 = default;
-        C.bxc(&zero);
-        C.bxi(&zero2);
+        C.NormalizeVector3(&zero);
+        C.NormalizeVector2(&zero2);
         Assert.True(float.IsNaN(zero.x) && float.IsNaN(zero.y) && float.IsNaN(zero.z) && float.IsNaN(zero2.x));
     }
 }

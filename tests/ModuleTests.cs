@@ -5,9 +5,9 @@ using Xunit;
 public unsafe class ModuleTests : IDisposable
 {
     // The tests change the module's process-wide statics; Dispose puts them back.
-    readonly int count = Module1.progressCount, total = Module1.progressTotal, domains = Module1.avo;
-    readonly bool avl = Module1.avl, avn = Module1.avn, avm = Module1.avm, avr = Module1.avr, flag = Module1.progressFlag;
-    readonly f.Progress.State state = Module1.firstProgressState;
+    readonly int count = Module1.moduleInitialized, total = Module1.moduleUninitialized, domains = Module1.domainCount;
+    readonly bool defaultDomainInitialized = Module1.defaultDomainInitialized, nativeInitialized = Module1.nativeInitialized, defaultDomainNeedsUninitialize = Module1.defaultDomainNeedsUninitialize, cRuntimeStarted = Module1.cRuntimeStarted, flag = Module1.isDefaultDomain;
+    readonly CrtImplementationDetails.Progress.State state = Module1.firstProgressState;
     readonly __enative_startup_state startup = Module1.__native_startup_state;
     readonly uint dllmain = Module1.__native_dllmain_reason, size = Module1.__exit_list_size_app_domain;
     readonly void** begin = Module1.__onexitbegin_app_domain, end = Module1.__onexitend_app_domain;
@@ -16,8 +16,8 @@ public unsafe class ModuleTests : IDisposable
 
     public void Dispose()
     {
-        Module1.progressCount = count; Module1.progressTotal = total; Module1.avo = domains;
-        Module1.avl = avl; Module1.avn = avn; Module1.avm = avm; Module1.avr = avr; Module1.progressFlag = flag;
+        Module1.moduleInitialized = count; Module1.moduleUninitialized = total; Module1.domainCount = domains;
+        Module1.defaultDomainInitialized = defaultDomainInitialized; Module1.nativeInitialized = nativeInitialized; Module1.defaultDomainNeedsUninitialize = defaultDomainNeedsUninitialize; Module1.cRuntimeStarted = cRuntimeStarted; Module1.isDefaultDomain = flag;
         Module1.firstProgressState = state;
         Module1.__native_startup_state = startup;
         Module1.__native_dllmain_reason = dllmain;
@@ -38,7 +38,7 @@ public unsafe class ModuleTests : IDisposable
     static void Throws() => throw new ArithmeticException();
 
     // As Main starts the module.
-    static void Start(f.LanguageSupport* support)
+    static void Start(CrtImplementationDetails.LanguageSupport* support)
     {
         Module1.LanguageSupportConstruct(support);
         Module1.LanguageSupportInitialize(support);
@@ -48,13 +48,13 @@ public unsafe class ModuleTests : IDisposable
     // Runs in a domain of its own, whose unload raises the module's handler for real.
     static int* Seen => (int*)(IntPtr)AppDomain.CurrentDomain.GetData("seen");
     static void Counted() => Seen[0]++;
-    static void AfterUnload(object source, EventArgs e) { Seen[2] = Module1.avo; Seen[3] = Module1.avl ? 1 : 0; }
+    static void AfterUnload(object source, EventArgs e) { Seen[2] = Module1.domainCount; Seen[3] = Module1.defaultDomainInitialized ? 1 : 0; }
     static void StartInDomain()
     {
         Register((void**)Marshal.AllocHGlobal(4), &Counted);
-        f.LanguageSupport support;
+        CrtImplementationDetails.LanguageSupport support;
         Start(&support);
-        Seen[1] = Module1.avo;
+        Seen[1] = Module1.domainCount;
         AppDomain.CurrentDomain.DomainUnload += AfterUnload;
     }
 
@@ -79,25 +79,25 @@ public unsafe class ModuleTests : IDisposable
     {
         // No step after the first can throw here: a freed message root fails the first one,
         // before the count, so nothing is cleaned up.
-        f.LanguageSupport support;
+        CrtImplementationDetails.LanguageSupport support;
         var p = &support;
         Module1.LanguageSupportConstruct(p);
         Module1.LanguageSupportDestruct(p);
         Register(list, &Counter);
         calls = 0;
         Assert.ThrowsAny<Exception>(() => Module1.LanguageSupportInitialize(p));
-        Assert.Equal(domains, Module1.avo);
+        Assert.Equal(domains, Module1.domainCount);
         Assert.Equal(0, calls);
 
         // An exit function failing in the Cleanup after a failed step keeps both failures.
         Module1.LanguageSupportConstruct(p);
-        Module1.avo = 1;
+        Module1.domainCount = 1;
         Register(list, &Throws);
         var cause = new InvalidOperationException();
-        var e = Assert.Throws<f.ModuleLoadExceptionHandlerException>(() => Module1.Cleanup(p, cause));
+        var e = Assert.Throws<CrtImplementationDetails.ModuleLoadExceptionHandlerException>(() => Module1.Cleanup(p, cause));
         Assert.Same(cause, e.InnerException);
         Assert.IsType<ArithmeticException>(e.NestedException);
-        Assert.Equal(0, Module1.avo);
+        Assert.Equal(0, Module1.domainCount);
         Module1.LanguageSupportDestruct(p);
     }
 
@@ -105,8 +105,8 @@ public unsafe class ModuleTests : IDisposable
     public void SecondUnloadDoesNothingAndSafeOutsideDllMain()
     {
         // Another domain still uses the module, so only the once-guard stops the second unload.
-        Module1.avo = 1;
-        f.LanguageSupport support;
+        Module1.domainCount = 1;
+        CrtImplementationDetails.LanguageSupport support;
         Start(&support);
         Register(list, &Counter);
         calls = 0;
@@ -114,7 +114,7 @@ public unsafe class ModuleTests : IDisposable
         Register(list, &Counter);
         Module1.OnDomainUnload(null, EventArgs.Empty);
         Assert.Equal(1, calls);
-        Assert.Equal(1, Module1.avo);
+        Assert.Equal(1, Module1.domainCount);
 
         Module1.__native_dllmain_reason = uint.MaxValue;
         Assert.True(Module1.IsSafeForManagedCode());

@@ -11,14 +11,14 @@ public unsafe class PhysicsTests
         return p;
     }
 
-    static kg* World(float* bounds)
+    static PhysicsWorld* World(float* bounds)
     {
-        var physics = (kg*)Zeroed(36);
+        var physics = (PhysicsWorld*)Zeroed(36);
         Assert.Equal(0, Module1.PhysicsWorldInitialize(physics, bounds));
         return physics;
     }
 
-    static NewtonWorld* WorldOf(kg* physics) => *(NewtonWorld**)((byte*)physics + 24);
+    static NewtonWorld* WorldOf(PhysicsWorld* physics) => *(NewtonWorld**)((byte*)physics + 24);
 
     static NewtonBody* Body(NewtonWorld* world, int group, void* user, float x)
     {
@@ -75,10 +75,10 @@ public unsafe class PhysicsTests
                 lastZ = matrix[14];
                 // The box's position follows its body.
                 for (int i = 0; i < 3; i++) ((float*)box)[5 + i] = matrix[12 + i];
-                Client.Module1.bux(box);
+                Client.Module1.CUZBoxUpdateForce(box);
             }
             Assert.Equal(1, *((sbyte*)box + 12));
-            Client.Module1.bva(box);
+            Client.Module1.CUZBoxDestroyBody(box);
         }
         finally
         {
@@ -136,8 +136,8 @@ public unsafe class PhysicsTests
         Assert.Equal(1, unitB[132]);
         Assert.Equal(0, terrain[132]);
 
-        Client.Module1.bwv((CUZUnit*)unitA);
-        Client.Module1.bwv((CUZUnit*)unitB);
+        Client.Module1.CUZUnitDestroyBody((CUZUnit*)unitA);
+        Client.Module1.CUZUnitDestroyBody((CUZUnit*)unitB);
         unitB[132] = 0;
         Module1.NewtonUpdate(world, 0.01f);
         Assert.Equal(0, unitB[132]);

@@ -6,13 +6,13 @@ public unsafe class StringTests
 {
     static sbyte* Text(string text) => (sbyte*)System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(text);
 
-    static string Read(std.dj* str) => new string(Module1.StringData(str), 0, *(int*)((byte*)str + 16));
+    static string Read(std.basic_string* str) => new string(Module1.StringData(str), 0, *(int*)((byte*)str + 16));
 
     [Fact]
     public void ConstructAssignMoveAndFind()
     {
         Assert.Equal(4, System.IntPtr.Size);
-        std.dj inline, heap, copy, moved;
+        std.basic_string inline, heap, copy, moved;
         Module1.ConstructString(&inline, Text("short"));
         Module1.ConstructString(&heap, Text("a text longer than sixteen bytes"));
         Module1.ConstructString(&copy);

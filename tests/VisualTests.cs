@@ -36,7 +36,7 @@ public unsafe class VisualTests
     public void FrameRendersOnceOnTheDirectPath()
     {
         MVisManager* m = Manager();
-        float* camera = (float*)Client.Module1.bye(m);
+        float* camera = (float*)Client.Module1.VisManagerGetCamera(m);
         camera[2] = 1; camera[3] = 2; camera[4] = 3; camera[5] = 1;
         Module1.UpdateFrame(m, 77);
         Assert.Equal(1, Frames(m));
@@ -66,16 +66,16 @@ public unsafe class VisualTests
         byte* box = Zeroed(104);
         *(long*)(box + 96) = 13;
         *(float*)(box + 20) = 4; *(float*)(box + 24) = 5; *(float*)(box + 28) = 6;
-        gp* table = (gp*)((byte*)m + 72);
+        VisObjectTable* table = (VisObjectTable*)((byte*)m + 72);
         Module1.windowregionwalkover = (WindowRegionWalkover*)region;
         try
         {
-            Client.Module1.bvf((CUZBox*)box);
-            gp.Iterator at = default;
+            Client.Module1.CUZBoxPlaceVisual((CUZBox*)box);
+            VisObjectTable.Iterator at = default;
             Assert.Equal(13ul, *Module1.IteratorFirst(table, &at));
             float* place = (float*)*Module1.IteratorSecond(table, &at);
             Assert.Equal(new[] { 4f, 5f, 6f }, new[] { place[0], place[1], place[2] });
-            Client.Module1.bve((CUZBox*)box);
+            Client.Module1.CUZBoxReleaseVisual((CUZBox*)box);
             at = default;
             Assert.True(Module1.IteratorSecond(table, &at) == (MVisObject**)((byte*)table + 24));
         }

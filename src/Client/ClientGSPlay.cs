@@ -35,8 +35,8 @@ namespace Client
 
 		    windowgamebackground = new WalkoverMan.WindowGameBackground();
 		    windowgamebackgroundimplementation = new WindowGameBackgroundImplementation();
-		    windowgamebackground.oi = windowgamebackgroundimplementation;
-            windowgamebackgroundimplementation.o = windowgamebackground;		    
+		    windowgamebackground.implementation = windowgamebackgroundimplementation;
+            windowgamebackgroundimplementation.window = windowgamebackground;		    
 		
 		    windowgamebackgroundimplementation.clientgsplay = this;
 
@@ -53,14 +53,14 @@ namespace Client
         {
 	        state = GSPlayState.MainMenu;
 			
-	        // Kept in nextmenu until the menu closes; Update_MainMenu then passes it to
+	        // Kept in mainmenumusic until the menu closes; Update_MainMenu then passes it to
 	        // JukeboxSelectThing.
-	        nextmenu = JukeboxCreateMainMenu(jukeboxpointer);
+	        mainmenumusic = JukeboxCreateMainMenu(jukeboxpointer);
 
 		    windowmainmenu = new WalkoverMan.WindowMainMenu();
 		    windowmainmenuimplementation = new WindowMainMenuImplementation();
-		    windowmainmenu.oi = windowmainmenuimplementation;
-            windowmainmenuimplementation.o = windowmainmenu;	
+		    windowmainmenu.implementation = windowmainmenuimplementation;
+            windowmainmenuimplementation.window = windowmainmenu;	
 		
 		    windowmainmenuimplementation.clientgsplay = this;
 
@@ -70,7 +70,7 @@ namespace Client
 
             // Cleared so a flag left by an earlier menu does not close this new one on the first
             // update.
-            prev_mouse_state = false;
+            menuclosed = false;
         }
         
         public void Button_StartGame()
@@ -84,28 +84,28 @@ namespace Client
 		
 		    windowmainmenu = new WalkoverMan.WindowMainMenu();
 		    windowmainmenuimplementation = new WindowMainMenuImplementation();
-		    windowmainmenu.oi = windowmainmenuimplementation;
-            windowmainmenuimplementation.o = windowmainmenu;
+		    windowmainmenu.implementation = windowmainmenuimplementation;
+            windowmainmenuimplementation.window = windowmainmenu;
 			
 		    windowmainmenuimplementation.clientgsplay = this;
 
 		    windowmainmenu.Owner = windowgamebackground;
 		    windowmainmenu.Show();
 		
-	        prev_mouse_state = false;
-            nextmenu = JukeboxCreateMainMenu(jukeboxpointer);
+	        menuclosed = false;
+            mainmenumusic = JukeboxCreateMainMenu(jukeboxpointer);
 	    }
 
 	    internal void Update_MainMenu()
 	    {
             // The flag is set only by the menu's closing handler, so the menu is closed and its
             // choice handed to the jukebox on the update after that, not inside the handler.
-            if (prev_mouse_state == true)
+            if (menuclosed == true)
             {
                 windowmainmenu.Close();
                 windowmainmenu = null;
 
-                JukeboxSelectThing(jukeboxpointer, nextmenu, 1000000);
+                JukeboxSelectThing(jukeboxpointer, mainmenumusic, 1000000);
 
                 state = GSPlayState.WaitForMenu;
 
@@ -115,7 +115,7 @@ namespace Client
 
 	    public void WindowMainMenu_Closing()
 	    {
-		    prev_mouse_state = true;
+		    menuclosed = true;
 	    }		
     }
 }

@@ -8,8 +8,8 @@ namespace Client
     unsafe class GSPlayShared
     {
         internal Jukebox* jukeboxpointer;
-        internal uint nextmenu;
-        internal bool prev_mouse_state;
+        internal uint mainmenumusic;
+        internal bool menuclosed;
 
         /// <summary>
         /// Nothing waits on the empty state, so it gives the rest of its time slice back.

@@ -14,7 +14,7 @@ namespace Client
         [STAThread]
         static int Main(string[] args)
         {
-            f.LanguageSupport support;
+            CrtImplementationDetails.LanguageSupport support;
             LanguageSupportConstruct(&support);
             LanguageSupportInitialize(&support);
             LanguageSupportDestruct(&support);
@@ -53,7 +53,7 @@ namespace Client
 
         /// <summary>
         /// The game central with its two configs (+80, +84), the resource sync and the permanent
-        /// physics world; caf tears it down.
+        /// physics world; ClientGameCentralDestroy tears it down.
         /// </summary>
         internal static ClientGameCentral* ClientGameCentralCreate()
         {
@@ -61,7 +61,7 @@ namespace Client
             *central = default;
             *(int*)((byte*)central + 80) = (int)ConfigCreate("gamecentral.ini");
             *(int*)((byte*)central + 84) = (int)ConfigCreate("user.ini");
-            mresrsync = (ei*)@new((uint)sizeof(ei));
+            mresrsync = (ResourceTable*)@new((uint)sizeof(ResourceTable));
             *mresrsync = default;
             mnewtonpermanentworld = NewtonCreate();
             return central;
@@ -84,8 +84,8 @@ namespace Client
         static NewtonWorld* RegionWorld => *(NewtonWorld**)((byte*)windowregionwalkover + 128);
 
         /// <summary>
-        /// Makes the body of a game object at x, y, z in the region's world (+128): the shape, mass 1,
-        /// the object as user data and its force callback. The object's position is floats 5..7.
+        /// Makes the body of a game object at x, y, z in the region's world (+128): the shape, mass
+        /// 1, the object as user data and its force callback. The object's position is floats 5..7.
         /// </summary>
         static NewtonBody* CreateObjectBody(void* obj, NewtonCollision* shape, float x, float y, float z, NewtonApplyForceAndTorque force)
         {
@@ -107,13 +107,13 @@ namespace Client
         }
 
         /// <summary>
-        /// A 1 x 1 x 1 box whose force bux sets to gravity; its body is at +84.
+        /// A 1 x 1 x 1 box whose force CUZBoxUpdateForce sets to gravity; its body is at +84.
         /// </summary>
         internal static CUZBox* CreateBox(CUZBox* box, float x, float y, float z)
         {
             *box = default;
             *(NewtonBody**)((byte*)box + 84) = CreateObjectBody(box, NewtonCreateBox(RegionWorld, 1f, 1f, 1f, 0, null), x, y, z, forceAndTorqueZBox);
-            bux(box);
+            CUZBoxUpdateForce(box);
             return box;
         }
 
@@ -142,8 +142,8 @@ namespace Client
 
         /// <summary>
         /// Creates the settings, the audio and the game state, then, until the background window
-        /// closes, updates the state, gives the rest of each pass back, carries the jukebox's fade on
-        /// by the microseconds since the last pass and lets WPF process its messages.
+        /// closes, updates the state, gives the rest of each pass back, carries the jukebox's fade
+        /// on by the microseconds since the last pass and lets WPF process its messages.
         /// </summary>
         internal static int Game()
         {
@@ -164,7 +164,7 @@ namespace Client
                 Dispatcher.CurrentDispatcher.Invoke(DispatcherPriority.Background, new Action(delegate { }));
             }
             clientgsplay.Destructor();
-            caf(central);
+            ClientGameCentralDestroy(central);
             delete(central);
             return 0;
         }

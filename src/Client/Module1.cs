@@ -16,7 +16,7 @@ namespace Client
         /// The handle starts with a null target and is kept in the first 4 bytes of the root. That
         /// only fits a 32-bit handle value.
         /// </summary>
-        internal static MainMenuRoot* bsd(MainMenuRoot* a)
+        internal static MainMenuRoot* MainMenuRootConstruct(MainMenuRoot* a)
         {
             IntPtr handle = (IntPtr)GCHandle.Alloc(null);
             *(int*)a = handle.ToInt32();
@@ -27,7 +27,7 @@ namespace Client
         /// Each handle must be freed exactly once. The stored int is zeroed so the root no longer
         /// refers to the freed handle.
         /// </summary>
-        internal static void bse(MainMenuRoot* a)
+        internal static void MainMenuRootDestruct(MainMenuRoot* a)
         {
             GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
             gCHandle.Free();
@@ -35,9 +35,9 @@ namespace Client
         }
 
         /// <summary>
-        /// The handle keeps the window alive until bse frees it.
+        /// The handle keeps the window alive until MainMenuRootDestruct frees it.
         /// </summary>
-        internal static MainMenuRoot* bsf(MainMenuRoot* a, WindowMainMenu t)
+        internal static MainMenuRoot* MainMenuRootSet(MainMenuRoot* a, WindowMainMenu t)
         {
             GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
             gCHandle.Target = t;
@@ -45,126 +45,126 @@ namespace Client
         }
 
         /// <summary>
-        /// Returns null until bsf has set a target.
+        /// Returns null until MainMenuRootSet has set a target.
         /// </summary>
-        internal static WindowMainMenu bsg(MainMenuRoot* a)
+        internal static WindowMainMenu MainMenuRootValue(MainMenuRoot* a)
         {
             GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
             return (WindowMainMenu)gCHandle.Target;
         }
 
-        internal static WindowMainMenu bsh(MainMenuRoot* a)
+        internal static WindowMainMenu MainMenuRootMember(MainMenuRoot* a)
         {
             GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
             return (WindowMainMenu)gCHandle.Target;
         }
 
-        internal static WindowsLogoRoot* bsi(WindowsLogoRoot* a)
+        internal static WindowsLogoRoot* WindowsLogoRootConstruct(WindowsLogoRoot* a)
         {
             IntPtr handle = (IntPtr)GCHandle.Alloc(null);
             *(int*)a = handle.ToInt32();
             return a;
         }
 
-        internal static void bsj(WindowsLogoRoot* a)
+        internal static void WindowsLogoRootDestruct(WindowsLogoRoot* a)
         {
             GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
             gCHandle.Free();
             *(int*)a = 0;
         }
 
-        internal static LogoRoot* bso(LogoRoot* a)
+        internal static LogoRoot* LogoRootConstruct(LogoRoot* a)
         {
             IntPtr handle = (IntPtr)GCHandle.Alloc(null);
             *(int*)a = handle.ToInt32();
             return a;
         }
 
-        internal static void bsp(LogoRoot* a)
+        internal static void LogoRootDestruct(LogoRoot* a)
         {
             GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
             gCHandle.Free();
             *(int*)a = 0;
         }
 
-        internal static LevelNumberRoot* bsq(LevelNumberRoot* a)
+        internal static LevelNumberRoot* LevelNumberRootConstruct(LevelNumberRoot* a)
         {
             IntPtr handle = (IntPtr)GCHandle.Alloc(null);
             *(int*)a = handle.ToInt32();
             return a;
         }
 
-        internal static void bsr(LevelNumberRoot* a)
+        internal static void LevelNumberRootDestruct(LevelNumberRoot* a)
         {
             GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
             gCHandle.Free();
             *(int*)a = 0;
         }
 
-        internal static MenuRoot* bss(MenuRoot* a)
+        internal static MenuRoot* MenuRootConstruct(MenuRoot* a)
         {
             IntPtr handle = (IntPtr)GCHandle.Alloc(null);
             *(int*)a = handle.ToInt32();
             return a;
         }
 
-        internal static void bst(MenuRoot* a)
+        internal static void MenuRootDestruct(MenuRoot* a)
         {
             GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
             gCHandle.Free();
             *(int*)a = 0;
         }
 
-        internal static TitleLogoRoot* bsu(TitleLogoRoot* a)
+        internal static TitleLogoRoot* TitleLogoRootConstruct(TitleLogoRoot* a)
         {
             IntPtr handle = (IntPtr)GCHandle.Alloc(null);
             *(int*)a = handle.ToInt32();
             return a;
         }
 
-        internal static void bsv(TitleLogoRoot* a)
+        internal static void TitleLogoRootDestruct(TitleLogoRoot* a)
         {
             GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
             gCHandle.Free();
             *(int*)a = 0;
         }
 
-        internal static StartLogoRoot* bsw(StartLogoRoot* a)
+        internal static StartLogoRoot* StartLogoRootConstruct(StartLogoRoot* a)
         {
             IntPtr handle = (IntPtr)GCHandle.Alloc(null);
             *(int*)a = handle.ToInt32();
             return a;
         }
 
-        internal static void bsx(StartLogoRoot* a)
+        internal static void StartLogoRootDestruct(StartLogoRoot* a)
         {
             GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
             gCHandle.Free();
             *(int*)a = 0;
         }
 
-        internal static SystemLogoRoot* bsy(SystemLogoRoot* a)
+        internal static SystemLogoRoot* SystemLogoRootConstruct(SystemLogoRoot* a)
         {
             IntPtr handle = (IntPtr)GCHandle.Alloc(null);
             *(int*)a = handle.ToInt32();
             return a;
         }
 
-        internal static void bsz(SystemLogoRoot* a)
+        internal static void SystemLogoRootDestruct(SystemLogoRoot* a)
         {
             GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
             gCHandle.Free();
             *(int*)a = 0;
         }
 
-        internal static LevelListMenuRoot* bta(LevelListMenuRoot* a)
+        internal static LevelListMenuRoot* LevelListMenuRootConstruct(LevelListMenuRoot* a)
         {
             IntPtr handle = (IntPtr)GCHandle.Alloc(null);
             *(int*)a = handle.ToInt32();
             return a;
         }
 
-        internal static void btb(LevelListMenuRoot* a)
+        internal static void LevelListMenuRootDestruct(LevelListMenuRoot* a)
         {
             GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
             gCHandle.Free();
@@ -174,19 +174,19 @@ namespace Client
         /// <summary>
         /// True only when both the key state and its count are zero.
         /// </summary>
-        internal static bool bth(MInput* a, uint k)
+        internal static bool KeyStaysUp(MInput* a, uint k)
         {
             return a->key[k] == 0 && a->keycount[k] == 0;
         }
 
-        internal static void bti(Message* a)
+        internal static void MessageNoteInsert(Message* a)
         {
             // When count reaches the capacity, the store is resized to double, e.g. 8 to 16,
             // before count is raised.
             var size = (uint)a->sizex;
             if ((uint)a->count >= size)
             {
-                beb(a, size << 1);
+                Resize(a, size << 1);
                 a->last = 0;
             }
             ++a->count;
@@ -200,7 +200,7 @@ namespace Client
                 // the capacity.
                 if (a->last == a->syncx)
                 {
-                    beb(a, sizeOver2);
+                    Resize(a, sizeOver2);
                     a->last = 0;
                 }
                 if ((uint)a->count < (uint)a->sizex >> 1)
@@ -208,12 +208,12 @@ namespace Client
             }
         }
 
-        internal static long btj(long* _Time)
+        internal static long time(long* _Time)
         {
             return _time64(_Time);
         }
 
-        internal static int btk(tm* _Tm, long* _Time)
+        internal static int localtime_s(tm* _Tm, long* _Time)
         {
             return _localtime64_s(_Tm, _Time);
         }
@@ -269,23 +269,23 @@ namespace Client
             NewtonBodyAddForce(body, (float*)((byte*)ball + 104));
         }
 
-        internal static void btw(CUZBall* ball)
+        internal static void CUZBallDestroyBody(CUZBall* ball)
         {
             NewtonDestroyBody((NewtonWorld*)*(int*)((byte*)windowregionwalkover + 128), (NewtonBody*)*(int*)((byte*)ball + 120));
         }
 
-        internal static void bua(CUZBall* ball)
+        internal static void CUZBallReleaseVisuals(CUZBall* ball)
         {
-            bfe(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)ball + 144));
-            bfe(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)ball + 136));
+            VisManagerReleaseObject(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)ball + 144));
+            VisManagerReleaseObject(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)ball + 136));
         }
 
-        internal static void buc(Tree* a)
+        internal static void TreeNoteInsert(Tree* a)
         {
             var cap = (uint)a->cap;
             if ((uint)a->size >= cap)
             {
-                bud(a, cap << 1);
+                Resize(a, cap << 1);
                 a->last = 0;
             }
             ++a->size;
@@ -295,7 +295,7 @@ namespace Client
             {
                 if (a->last == a->growStep)
                 {
-                    bud(a, half);
+                    Resize(a, half);
                     a->last = 0;
                 }
                 if ((uint)a->size < (uint)a->cap >> 1)
@@ -303,7 +303,7 @@ namespace Client
             }
         }
 
-        internal static Vector3* bug(Vector3* a, float* v0, float* v1, float* v2)
+        internal static Vector3* ConstructVector3(Vector3* a, float* v0, float* v1, float* v2)
         {
             a->x = *v0;
             a->y = *v1;
@@ -311,12 +311,12 @@ namespace Client
             return a;
         }
 
-        internal static void bui(BitArray* a)
+        internal static void BitArrayNoteInsert(BitArray* a)
         {
             var capacity = (uint)a->capacity;
             if ((uint)a->count >= capacity)
             {
-                buh(a, capacity << 1);
+                Resize(a, capacity << 1);
                 a->last = 0;
             }
             ++a->count;
@@ -326,7 +326,7 @@ namespace Client
             {
                 if (a->last == a->syncunit)
                 {
-                    buh(a, half);
+                    Resize(a, half);
                     a->last = 0;
                 }
                 if ((uint)a->count < (uint)a->capacity >> 1)
@@ -339,7 +339,7 @@ namespace Client
         /// PhysicsApplyForceAndTorque_ZBox passes to NewtonBodyAddForce, so this sets the box's
         /// gravity along -z.
         /// </summary>
-        internal static void bux(CUZBox* a)
+        internal static void CUZBoxUpdateForce(CUZBox* a)
         {
             // Any position coordinate outside (-100, 100) raises the flag at byte 12. A NaN
             // coordinate fails both comparisons and raises it too.
@@ -365,26 +365,27 @@ namespace Client
             NewtonBodyAddForce(body, (float*)((byte*)box + 68));
         }
 
-        internal static void bva(CUZBox* vizModel)
+        internal static void CUZBoxDestroyBody(CUZBox* vizModel)
         {
             NewtonDestroyBody((NewtonWorld*)*(int*)((byte*)windowregionwalkover + 128), (NewtonBody*)*(int*)((byte*)vizModel + 84));
         }
 
-        internal static void bve(CUZBox* a)
+        internal static void CUZBoxReleaseVisual(CUZBox* a)
         {
-            bfe(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)a + 96));
+            VisManagerReleaseObject(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)a + 96));
         }
 
-        internal static void bvf(CUZBox* a)
+        internal static void CUZBoxPlaceVisual(CUZBox* a)
         {
-            // The position comes from the same floats 5..7 checked in bux. The angle at byte 80 is
-            // turned back a quarter turn (pi/2 as a float) before it is handed to the visual.
-            bff(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)a + 96),
+            // The position comes from the same floats 5..7 checked in CUZBoxUpdateForce. The angle
+            // at byte 80 is turned back a quarter turn (pi/2 as a float) before it is handed to the
+            // visual.
+            VisManagerPlaceObject(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)a + 96),
                 *(float*)((byte*)a + 20), *(float*)((byte*)a + 24), *(float*)((byte*)a + 28),
                 0f, 0f, (float)(*(float*)((byte*)a + 80) - 1.5707963705062866));
         }
 
-        internal static Vector3* bvh(Vector3* a, Vector3* v)
+        internal static Vector3* AddVector3(Vector3* a, Vector3* v)
         {
             a->x += v->x;
             a->y += v->y;
@@ -392,12 +393,12 @@ namespace Client
             return a;
         }
 
-        internal static void bvk(ObjectBucket* a)
+        internal static void ObjectBucketNoteInsert(ObjectBucket* a)
         {
             var capacity = (uint)a->capacity;
             if ((uint)a->count >= capacity)
             {
-                bvl(a, capacity << 1);
+                Resize(a, capacity << 1);
                 a->last = 0;
             }
             ++a->count;
@@ -407,7 +408,7 @@ namespace Client
             {
                 if (a->last == a->syncunit)
                 {
-                    bvl(a, half);
+                    Resize(a, half);
                     a->last = 0;
                 }
                 if ((uint)a->count < (uint)a->capacity >> 1)
@@ -415,16 +416,16 @@ namespace Client
             }
         }
 
-        internal static void bvm(ObjectArray.MHashNode* a)
+        internal static void DestroyNode(ObjectArray.MHashNode* a)
         {
         }
 
-        internal static ObjectArray.MHashNode* bvn(ObjectArray.MHashNode* a)
+        internal static ObjectArray.MHashNode* ConstructNode(ObjectArray.MHashNode* a)
         {
             return a;
         }
 
-        internal static float bvo(MRand* a, float valuemin, float valuemax)
+        internal static float NextRandomFloat(MRand* a, float valuemin, float valuemax)
         {
             // The product is taken in 64 bits so that state times 16807 cannot overflow before the
             // modulo by 2147483647. The result is below 2^31, so it fits back into the uint state.
@@ -437,14 +438,14 @@ namespace Client
             return (float)((float)((valuemax - valuemin) * (double)(num & 65535U) * 1.52587890625E-05) + (double)valuemin);
         }
 
-        internal static float bvo(MRand* a, float valuemax)
+        internal static float NextRandomFloat(MRand* a, float valuemax)
         {
             var num = (uint)(*(uint*)a * 16807UL % 2147483647UL);
             *(uint*)a = num;
             return (float)((double)(num & 65535U) * valuemax * 1.52587890625E-05);
         }
 
-        internal static Vector3* bvp(Vector3* a, Vector3* v)
+        internal static Vector3* AssignVector3(Vector3* a, Vector3* v)
         {
             a->x = v->x;
             a->y = v->y;
@@ -468,23 +469,23 @@ namespace Client
         {
         }
 
-        internal static void bwc(CUZShot* a)
+        internal static void CUZShotReleaseVisual(CUZShot* a)
         {
-            bfe(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)a + 112));
+            VisManagerReleaseObject(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)a + 112));
         }
 
-        internal static void bwd(CUZShot* a)
+        internal static void CUZShotPlaceVisual(CUZShot* a)
         {
-            bff(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)a + 112),
+            VisManagerPlaceObject(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)a + 112),
                 *(float*)((byte*)a + 20), *(float*)((byte*)a + 24), *(float*)((byte*)a + 28),
                 0f, 0f, 0f);
         }
 
-        internal static void bwf(Model2* a, MSerializeBuffer* b)
+        internal static void SerializeModel2(Model2* a, MSerializeBuffer* b)
         {
-            azs(b, a->iCmdCnt);
-            azs(b, a->iCmdCnt2);
-            azs(b, a->iCmdCnt3);
+            SerializeInt(b, a->iCmdCnt);
+            SerializeInt(b, a->iCmdCnt2);
+            SerializeInt(b, a->iCmdCnt3);
         }
 
         /// <summary>
@@ -541,23 +542,23 @@ namespace Client
             NewtonBodyAddForce(body, (float*)((byte*)unit + 104));
         }
 
-        internal static void bwv(CUZUnit* a)
+        internal static void CUZUnitDestroyBody(CUZUnit* a)
         {
             NewtonDestroyBody((NewtonWorld*)*(int*)((byte*)windowregionwalkover + 128), (NewtonBody*)*(int*)((byte*)a + 128));
         }
 
-        internal static void bwz(CUZUnit* a)
+        internal static void CUZUnitReleaseVisuals(CUZUnit* a)
         {
-            bfe(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)a + 280));
-            bfe(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)a + 264));
+            VisManagerReleaseObject(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)a + 280));
+            VisManagerReleaseObject(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)a + 264));
             // The third visual is optional and is released only when its id is nonzero; the other
             // two are always released.
             var viz3 = (ulong)*(long*)((byte*)a + 272);
             if (viz3 != 0)
-                bfe(*(int*)((byte*)windowregionwalkover + 152), viz3);
+                VisManagerReleaseObject(*(int*)((byte*)windowregionwalkover + 152), viz3);
         }
 
-        internal static Vector3* bxc(Vector3* a)
+        internal static Vector3* NormalizeVector3(Vector3* a)
         {
             double y = a->y;
             double x = a->x;
@@ -570,7 +571,7 @@ namespace Client
             return a;
         }
 
-        internal static float bxd(Vector3* a)
+        internal static float Vector3SquaredLength(Vector3* a)
         {
             var z = a->z;
             double x = a->x;
@@ -578,7 +579,7 @@ namespace Client
             return (float)(x * (double)x + y * (double)y + z * (double)z);
         }
 
-        internal static float bxe(Vector3* a)
+        internal static float Vector3Length(Vector3* a)
         {
             var z = a->z;
             double x = a->x;
@@ -589,7 +590,7 @@ namespace Client
         /// <summary>
         /// Squared length of the xy part only; z is ignored.
         /// </summary>
-        internal static float bxf(Vector3* a)
+        internal static float Vector3SquaredLengthXY(Vector3* a)
         {
             var y = a->y;
             var x = (double)a->x;
@@ -600,7 +601,7 @@ namespace Client
         /// Rotates in the xy plane by r radians, leaving z unchanged; for example, (1, 0) at pi/2
         /// becomes (0, 1).
         /// </summary>
-        internal static void bxg(Vector3* a, float r)
+        internal static void RotateVector3XY(Vector3* a, float r)
         {
             var c = (float)Math.Cos(r);
             var s = (float)Math.Sin(r);
@@ -610,7 +611,7 @@ namespace Client
             a->y = y;
         }
 
-        internal static Vector2* bxh(Vector2* a, float v)
+        internal static Vector2* ScaleVector2(Vector2* a, float v)
         {
             a->x = v * a->x;
             a->y = a->y * v;
@@ -620,7 +621,7 @@ namespace Client
         /// <summary>
         /// A zero vector gives NaN components here as well.
         /// </summary>
-        internal static Vector2* bxi(Vector2* a)
+        internal static Vector2* NormalizeVector2(Vector2* a)
         {
             double y = a->y;
             var x = (double)a->x;
@@ -630,7 +631,7 @@ namespace Client
             return a;
         }
 
-        internal static void bxj(Vector2* a, float r)
+        internal static void RotateVector2(Vector2* a, float r)
         {
             var c = (float)Math.Cos(r);
             var s = (float)Math.Sin(r);
@@ -639,16 +640,16 @@ namespace Client
             a->y = y;
         }
 
-        internal static void bxl(ObjectArray* a, ObjectArray.Iterator* i)
+        internal static void IncrementObjectArrayIterator(ObjectArray* a, ObjectArray.Iterator* i)
         {
-            bxw(a, i);
+            IteratorNext(a, i);
         }
 
         /// <summary>
-        /// If the iterator's bucket or slot index is out of range, it is advanced with bxw and
-        /// checked once more. Failing again returns the end slot at byte 20 of the array.
+        /// If the iterator's bucket or slot index is out of range, it is advanced with IteratorNext
+        /// and checked once more. Failing again returns the end slot at byte 20 of the array.
         /// </summary>
-        internal static CUZObject** bvi(ObjectArray* a, ObjectArray.Iterator* i)
+        internal static CUZObject** ObjectArrayIteratorValue(ObjectArray* a, ObjectArray.Iterator* i)
         {
             var first = *(uint*)i;
             if (first < *(uint*)((byte*)a + 8))
@@ -660,7 +661,7 @@ namespace Client
                 if (second < *(uint*)((byte*)ptr + 8))
                     return (CUZObject**)((byte*)*(int*)((byte*)ptr + 4) + second * 8 + 4);
             }
-            bxw(a, i);
+            IteratorNext(a, i);
             first = *(uint*)i;
             if (first < *(uint*)((byte*)a + 8))
             {
@@ -672,16 +673,16 @@ namespace Client
             return (CUZObject**)((byte*)a + 20);
         }
 
-        internal static void bxr(HashArray* a, HashArray.Iterator* i)
+        internal static void IncrementHashArrayIterator(HashArray* a, HashArray.Iterator* i)
         {
-            bxx(a, i);
+            IteratorNext(a, i);
         }
 
         /// <summary>
-        /// Same walk as bvi, but the object pointer sits at offset 0 of each entry and the end slot
-        /// is at byte 24.
+        /// Same walk as ObjectArrayIteratorValue, but the object pointer sits at offset 0 of each
+        /// entry and the end slot is at byte 24.
         /// </summary>
-        internal static CUZObject** bxt(HashArray* a, HashArray.Iterator* i)
+        internal static CUZObject** HashArrayIteratorKey(HashArray* a, HashArray.Iterator* i)
         {
             var first = *(uint*)i;
             if (first < *(uint*)((byte*)a + 8))
@@ -691,7 +692,7 @@ namespace Client
                 if (second < *(uint*)((byte*)ptr + 8))
                     return (CUZObject**)((byte*)*(int*)((byte*)ptr + 4) + second * 8);
             }
-            bxx(a, i);
+            IteratorNext(a, i);
             first = *(uint*)i;
             if (first < *(uint*)((byte*)a + 8))
             {
@@ -703,16 +704,16 @@ namespace Client
             return (CUZObject**)((byte*)a + 24);
         }
 
-        internal static void bya(HashArray.MHashNode* a)
+        internal static void DestroyNode(HashArray.MHashNode* a)
         {
         }
 
-        internal static HashArray.MHashNode* byd(HashArray.MHashNode* a)
+        internal static HashArray.MHashNode* ConstructNode(HashArray.MHashNode* a)
         {
             return a;
         }
 
-        internal static MVisCamera* bye(MVisManager* p)
+        internal static MVisCamera* VisManagerGetCamera(MVisManager* p)
         {
             return (MVisCamera*)*(int*)((byte*)p + 56);
         }
@@ -720,7 +721,7 @@ namespace Client
         /// <summary>
         /// True only when the key state is nonzero and its count is zero.
         /// </summary>
-        internal static bool byh(MInput* a, uint k)
+        internal static bool KeyStaysDown(MInput* a, uint k)
         {
             return a->key[k] != 0 && a->keycount[k] == 0;
         }
@@ -729,7 +730,7 @@ namespace Client
         /// All three words are zeroed after freeing, so a second call finds a null buffer and frees
         /// nothing.
         /// </summary>
-        internal static void byn(std.ValueStack* a)
+        internal static void TidyVector(std.ValueStack* a)
         {
             if (*(int*)a != 0)
             {
@@ -753,11 +754,11 @@ namespace Client
             *(int*)((byte*)a + 8) = 0;
         }
 
-        internal static void byr(std.ValueNode* a)
+        internal static void DestroyNode(std.ValueNode* a)
         {
         }
 
-        internal static void byv(std.ListQueue* a)
+        internal static void TidyVector(std.ListQueue* a)
         {
             if (*(int*)a != 0)
             {
@@ -769,21 +770,21 @@ namespace Client
             *(int*)((byte*)a + 8) = 0;
         }
 
-        internal static void byx(ObjectMap.MHashNode* a)
+        internal static void DestroyNode(ObjectMap.MHashNode* a)
         {
         }
 
-        internal static void bzb(std.pvector* a)
+        internal static void DeallocateVector(std.pvector* a)
         {
             delete((void*)*(int*)a);
         }
 
-        internal static void bze(std.PointerAllocator* a, std.Entry* _Ptr, uint count)
+        internal static void AllocatorDeallocate(std.PointerAllocator* a, std.Entry* _Ptr, uint count)
         {
             delete((void*)_Ptr);
         }
 
-        internal static uint bzh(std.ListQueue* a, uint _Count)
+        internal static uint ListQueueGrowTo(std.ListQueue* a, uint _Count)
         {
             var num = (uint)(*((int*)a + 2) - *(int*)a >> 2);
             var num2 = num >> 1;
@@ -794,18 +795,18 @@ namespace Client
             return grown < _Count ? _Count : grown;
         }
 
-        internal static std.Entry* bzi(std.ListQueue* listQueue, std.Entry* _Ptr, uint _Count, std.Entry* _Pval)
+        internal static std.Entry* ListQueueUninitializedFill(std.ListQueue* listQueue, std.Entry* _Ptr, uint _Count, std.Entry* _Pval)
         {
             std._Nonscalar_ptr_iterator_tag tag = new std._Nonscalar_ptr_iterator_tag();
-            bzm(_Ptr, _Count, _Pval, (std.PointerAllocator*)((byte*)listQueue + 12), 0, tag);
+            UninitializedFill(_Ptr, _Count, _Pval, (std.PointerAllocator*)((byte*)listQueue + 12), 0, tag);
             // Entries are 4 bytes, so this points just past the _Count filled entries.
             return (std.Entry*)((byte*)_Ptr + _Count * 4);
         }
 
-        internal static std.Entry* bzj(std.ListQueue* _this, std.Entry* _First, std.Entry* _Last, std.Entry* _Ptr)
+        internal static std.Entry* ListQueueUninitializedCopy(std.ListQueue* _this, std.Entry* _First, std.Entry* _Last, std.Entry* _Ptr)
         {
             std._Nonscalar_ptr_iterator_tag tag = new std._Nonscalar_ptr_iterator_tag();
-            return bzn(_First, _Last, _Ptr, (std.PointerAllocator*)((byte*)_this + 12), 0, tag);
+            return UninitializedCopy(_First, _Last, _Ptr, (std.PointerAllocator*)((byte*)_this + 12), 0, tag);
         }
 
         /// <summary>
@@ -825,9 +826,9 @@ namespace Client
 
         /// <summary>
         /// The physics world and synced resources are torn down before the configs are deleted, and
-        /// the base cleanup in cae runs last. Either config pointer may be null.
+        /// the base cleanup in GameCentralDestroy runs last. Either config pointer may be null.
         /// </summary>
-        internal static int caf(ClientGameCentral* central)
+        internal static int ClientGameCentralDestroy(ClientGameCentral* central)
         {
             MResRSyncDestroy();
             NewtonDestroy(mnewtonpermanentworld);
@@ -846,15 +847,15 @@ namespace Client
                 delete((void*)clientGameCentralConfig);
             }
 
-            return cae((MGameCentral*)central);
+            return GameCentralDestroy((MGameCentral*)central);
         }
 
-        internal static void cap(Queue* a)
+        internal static void QueueNoteInsert(Queue* a)
         {
             var capacity = (uint)a->cap;
             if ((uint)a->size >= capacity)
             {
-                cao(a, capacity << 1);
+                Resize(a, capacity << 1);
                 a->last = 0;
             }
             ++a->size;
@@ -864,7 +865,7 @@ namespace Client
             {
                 if (a->last == a->growStep)
                 {
-                    cao(a, half);
+                    Resize(a, half);
                     a->last = 0;
                 }
                 if ((uint)a->size < (uint)a->cap >> 1)

@@ -15,7 +15,7 @@ namespace Client
     /// </summary>
     class WindowGameBackgroundImplementation
     {
-        internal WalkoverMan.WindowGameBackground o;
+        internal WalkoverMan.WindowGameBackground window;
         internal ClientGSPlay clientgsplay;
 
         internal void Button_StartGame(object sender, RoutedEventArgs e)
@@ -29,7 +29,7 @@ namespace Client
     /// </summary>
     class WindowMainMenuImplementation
     {
-        internal WalkoverMan.WindowMainMenu o;
+        internal WalkoverMan.WindowMainMenu window;
         internal ClientGSPlay clientgsplay;
 
         internal void WindowMainMenu_Closing(object sender, System.ComponentModel.CancelEventArgs e)
@@ -46,24 +46,24 @@ namespace WalkoverMan
     /// </summary>
     class WindowGameBackground : Window
     {
-        internal Client.WindowGameBackgroundImplementation oi;
+        internal Client.WindowGameBackgroundImplementation implementation;
         internal Label LabelTitle = new Label();
 
         public WindowGameBackground()
         {
             var start = new Button { Content = "Start Game" };
-            start.Click += (sender, e) => oi.Button_StartGame(sender, e);
+            start.Click += (sender, e) => implementation.Button_StartGame(sender, e);
             Content = new StackPanel { Children = { LabelTitle, start } };
         }
     }
 
     class WindowMainMenu : Window
     {
-        internal Client.WindowMainMenuImplementation oi;
+        internal Client.WindowMainMenuImplementation implementation;
 
         public WindowMainMenu()
         {
-            Closing += (sender, e) => oi.WindowMainMenu_Closing(sender, e);
+            Closing += (sender, e) => implementation.WindowMainMenu_Closing(sender, e);
         }
     }
 

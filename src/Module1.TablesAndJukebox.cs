@@ -71,21 +71,21 @@ internal unsafe partial class Module1
         *(uint*)((byte*)array + 12) = capacity;
     }
 
-    internal static void Resize(ResourceIdList* a, uint capacity) { ResizeRecords(a, capacity, 72); }
-    internal static void Resize(ResourceBucket* a, uint capacity) { ResizeRecords(a, capacity, 80); }
-    internal static void Resize(Message* a, uint capacity) { ResizeRecords(a, capacity, 8); }
-    internal static void Resize(Tree* a, uint capacity) { ResizeRecords(a, capacity, 8); }
-    internal static void Resize(BitArray* a, uint capacity) { ResizeRecords(a, capacity, 4); }
-    internal static void Resize(ObjectBucket* a, uint capacity) { ResizeRecords(a, capacity, 8); }
-    internal static void Resize(SoundBufferBucket* a, uint capacity) { ResizeRecords(a, capacity, 524); }
-    internal static void Resize(SoundBucket* a, uint capacity) { ResizeRecords(a, capacity, 8); }
-    internal static void Resize(MusicBucket* a, uint capacity) { ResizeRecords(a, capacity, 8); }
-    internal static void Resize(JukeboxBucket* a, uint capacity) { ResizeRecords(a, capacity, 8); }
-    internal static void Resize(SceneNodeBucket* a, uint capacity) { ResizeRecords(a, capacity, 16); }
-    internal static void Resize(he* a, uint capacity) { ResizeRecords(a, capacity, 16); }
-    internal static void Resize(Queue* a, uint capacity) { ResizeRecords(a, capacity, 4); }
-    internal static void Resize(JobBucket* a, uint capacity) { ResizeRecords(a, capacity, 16); }
-    internal static void Resize(HashBucket* a, uint capacity) { ResizeRecords(a, capacity, 8); }
+    internal static void Resize(ResourceIdList* array, uint capacity) { ResizeRecords(array, capacity, 72); }
+    internal static void Resize(ResourceBucket* array, uint capacity) { ResizeRecords(array, capacity, 80); }
+    internal static void Resize(Message* array, uint capacity) { ResizeRecords(array, capacity, 8); }
+    internal static void Resize(Tree* array, uint capacity) { ResizeRecords(array, capacity, 8); }
+    internal static void Resize(BitArray* array, uint capacity) { ResizeRecords(array, capacity, 4); }
+    internal static void Resize(ObjectBucket* array, uint capacity) { ResizeRecords(array, capacity, 8); }
+    internal static void Resize(SoundBufferBucket* array, uint capacity) { ResizeRecords(array, capacity, 524); }
+    internal static void Resize(SoundBucket* array, uint capacity) { ResizeRecords(array, capacity, 8); }
+    internal static void Resize(MusicBucket* array, uint capacity) { ResizeRecords(array, capacity, 8); }
+    internal static void Resize(JukeboxBucket* array, uint capacity) { ResizeRecords(array, capacity, 8); }
+    internal static void Resize(SceneNodeBucket* array, uint capacity) { ResizeRecords(array, capacity, 16); }
+    internal static void Resize(he* array, uint capacity) { ResizeRecords(array, capacity, 16); }
+    internal static void Resize(Queue* array, uint capacity) { ResizeRecords(array, capacity, 4); }
+    internal static void Resize(JobBucket* array, uint capacity) { ResizeRecords(array, capacity, 16); }
+    internal static void Resize(HashBucket* array, uint capacity) { ResizeRecords(array, capacity, 8); }
 
     /// <summary>
     /// Moves an iterator (bucket index +0, entry index +4) on to the next entry that exists, or to

@@ -16,195 +16,195 @@ namespace Client
         /// The handle starts with a null target and is kept in the first 4 bytes of the root. That
         /// only fits a 32-bit handle value.
         /// </summary>
-        internal static MainMenuRoot* MainMenuRootConstruct(MainMenuRoot* a)
+        internal static MainMenuRoot* MainMenuRootConstruct(MainMenuRoot* root)
         {
             IntPtr handle = (IntPtr)GCHandle.Alloc(null);
-            *(int*)a = handle.ToInt32();
-            return a;
+            *(int*)root = handle.ToInt32();
+            return root;
         }
 
         /// <summary>
         /// Each handle must be freed exactly once. The stored int is zeroed so the root no longer
         /// refers to the freed handle.
         /// </summary>
-        internal static void MainMenuRootDestruct(MainMenuRoot* a)
+        internal static void MainMenuRootDestruct(MainMenuRoot* root)
         {
-            GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
-            gCHandle.Free();
-            *(int*)a = 0;
+            GCHandle handle = (GCHandle)new IntPtr(*(int*)root);
+            handle.Free();
+            *(int*)root = 0;
         }
 
         /// <summary>
         /// The handle keeps the window alive until MainMenuRootDestruct frees it.
         /// </summary>
-        internal static MainMenuRoot* MainMenuRootSet(MainMenuRoot* a, WindowMainMenu t)
+        internal static MainMenuRoot* MainMenuRootSet(MainMenuRoot* root, WindowMainMenu window)
         {
-            GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
-            gCHandle.Target = t;
-            return a;
+            GCHandle handle = (GCHandle)new IntPtr(*(int*)root);
+            handle.Target = window;
+            return root;
         }
 
         /// <summary>
         /// Returns null until MainMenuRootSet has set a target.
         /// </summary>
-        internal static WindowMainMenu MainMenuRootValue(MainMenuRoot* a)
+        internal static WindowMainMenu MainMenuRootValue(MainMenuRoot* root)
         {
-            GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
-            return (WindowMainMenu)gCHandle.Target;
+            GCHandle handle = (GCHandle)new IntPtr(*(int*)root);
+            return (WindowMainMenu)handle.Target;
         }
 
-        internal static WindowMainMenu MainMenuRootMember(MainMenuRoot* a)
+        internal static WindowMainMenu MainMenuRootMember(MainMenuRoot* root)
         {
-            GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
-            return (WindowMainMenu)gCHandle.Target;
+            GCHandle handle = (GCHandle)new IntPtr(*(int*)root);
+            return (WindowMainMenu)handle.Target;
         }
 
-        internal static WindowsLogoRoot* WindowsLogoRootConstruct(WindowsLogoRoot* a)
+        internal static WindowsLogoRoot* WindowsLogoRootConstruct(WindowsLogoRoot* root)
         {
             IntPtr handle = (IntPtr)GCHandle.Alloc(null);
-            *(int*)a = handle.ToInt32();
-            return a;
+            *(int*)root = handle.ToInt32();
+            return root;
         }
 
-        internal static void WindowsLogoRootDestruct(WindowsLogoRoot* a)
+        internal static void WindowsLogoRootDestruct(WindowsLogoRoot* root)
         {
-            GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
-            gCHandle.Free();
-            *(int*)a = 0;
+            GCHandle handle = (GCHandle)new IntPtr(*(int*)root);
+            handle.Free();
+            *(int*)root = 0;
         }
 
-        internal static LogoRoot* LogoRootConstruct(LogoRoot* a)
-        {
-            IntPtr handle = (IntPtr)GCHandle.Alloc(null);
-            *(int*)a = handle.ToInt32();
-            return a;
-        }
-
-        internal static void LogoRootDestruct(LogoRoot* a)
-        {
-            GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
-            gCHandle.Free();
-            *(int*)a = 0;
-        }
-
-        internal static LevelNumberRoot* LevelNumberRootConstruct(LevelNumberRoot* a)
+        internal static LogoRoot* LogoRootConstruct(LogoRoot* root)
         {
             IntPtr handle = (IntPtr)GCHandle.Alloc(null);
-            *(int*)a = handle.ToInt32();
-            return a;
+            *(int*)root = handle.ToInt32();
+            return root;
         }
 
-        internal static void LevelNumberRootDestruct(LevelNumberRoot* a)
+        internal static void LogoRootDestruct(LogoRoot* root)
         {
-            GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
-            gCHandle.Free();
-            *(int*)a = 0;
+            GCHandle handle = (GCHandle)new IntPtr(*(int*)root);
+            handle.Free();
+            *(int*)root = 0;
         }
 
-        internal static MenuRoot* MenuRootConstruct(MenuRoot* a)
-        {
-            IntPtr handle = (IntPtr)GCHandle.Alloc(null);
-            *(int*)a = handle.ToInt32();
-            return a;
-        }
-
-        internal static void MenuRootDestruct(MenuRoot* a)
-        {
-            GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
-            gCHandle.Free();
-            *(int*)a = 0;
-        }
-
-        internal static TitleLogoRoot* TitleLogoRootConstruct(TitleLogoRoot* a)
+        internal static LevelNumberRoot* LevelNumberRootConstruct(LevelNumberRoot* root)
         {
             IntPtr handle = (IntPtr)GCHandle.Alloc(null);
-            *(int*)a = handle.ToInt32();
-            return a;
+            *(int*)root = handle.ToInt32();
+            return root;
         }
 
-        internal static void TitleLogoRootDestruct(TitleLogoRoot* a)
+        internal static void LevelNumberRootDestruct(LevelNumberRoot* root)
         {
-            GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
-            gCHandle.Free();
-            *(int*)a = 0;
+            GCHandle handle = (GCHandle)new IntPtr(*(int*)root);
+            handle.Free();
+            *(int*)root = 0;
         }
 
-        internal static StartLogoRoot* StartLogoRootConstruct(StartLogoRoot* a)
-        {
-            IntPtr handle = (IntPtr)GCHandle.Alloc(null);
-            *(int*)a = handle.ToInt32();
-            return a;
-        }
-
-        internal static void StartLogoRootDestruct(StartLogoRoot* a)
-        {
-            GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
-            gCHandle.Free();
-            *(int*)a = 0;
-        }
-
-        internal static SystemLogoRoot* SystemLogoRootConstruct(SystemLogoRoot* a)
+        internal static MenuRoot* MenuRootConstruct(MenuRoot* root)
         {
             IntPtr handle = (IntPtr)GCHandle.Alloc(null);
-            *(int*)a = handle.ToInt32();
-            return a;
+            *(int*)root = handle.ToInt32();
+            return root;
         }
 
-        internal static void SystemLogoRootDestruct(SystemLogoRoot* a)
+        internal static void MenuRootDestruct(MenuRoot* root)
         {
-            GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
-            gCHandle.Free();
-            *(int*)a = 0;
+            GCHandle handle = (GCHandle)new IntPtr(*(int*)root);
+            handle.Free();
+            *(int*)root = 0;
         }
 
-        internal static LevelListMenuRoot* LevelListMenuRootConstruct(LevelListMenuRoot* a)
+        internal static TitleLogoRoot* TitleLogoRootConstruct(TitleLogoRoot* root)
         {
             IntPtr handle = (IntPtr)GCHandle.Alloc(null);
-            *(int*)a = handle.ToInt32();
-            return a;
+            *(int*)root = handle.ToInt32();
+            return root;
         }
 
-        internal static void LevelListMenuRootDestruct(LevelListMenuRoot* a)
+        internal static void TitleLogoRootDestruct(TitleLogoRoot* root)
         {
-            GCHandle gCHandle = (GCHandle)new IntPtr(*(int*)a);
-            gCHandle.Free();
-            *(int*)a = 0;
+            GCHandle handle = (GCHandle)new IntPtr(*(int*)root);
+            handle.Free();
+            *(int*)root = 0;
+        }
+
+        internal static StartLogoRoot* StartLogoRootConstruct(StartLogoRoot* root)
+        {
+            IntPtr handle = (IntPtr)GCHandle.Alloc(null);
+            *(int*)root = handle.ToInt32();
+            return root;
+        }
+
+        internal static void StartLogoRootDestruct(StartLogoRoot* root)
+        {
+            GCHandle handle = (GCHandle)new IntPtr(*(int*)root);
+            handle.Free();
+            *(int*)root = 0;
+        }
+
+        internal static SystemLogoRoot* SystemLogoRootConstruct(SystemLogoRoot* root)
+        {
+            IntPtr handle = (IntPtr)GCHandle.Alloc(null);
+            *(int*)root = handle.ToInt32();
+            return root;
+        }
+
+        internal static void SystemLogoRootDestruct(SystemLogoRoot* root)
+        {
+            GCHandle handle = (GCHandle)new IntPtr(*(int*)root);
+            handle.Free();
+            *(int*)root = 0;
+        }
+
+        internal static LevelListMenuRoot* LevelListMenuRootConstruct(LevelListMenuRoot* root)
+        {
+            IntPtr handle = (IntPtr)GCHandle.Alloc(null);
+            *(int*)root = handle.ToInt32();
+            return root;
+        }
+
+        internal static void LevelListMenuRootDestruct(LevelListMenuRoot* root)
+        {
+            GCHandle handle = (GCHandle)new IntPtr(*(int*)root);
+            handle.Free();
+            *(int*)root = 0;
         }
 
         /// <summary>
         /// True only when both the key state and its count are zero.
         /// </summary>
-        internal static bool KeyStaysUp(MInput* a, uint k)
+        internal static bool KeyStaysUp(MInput* input, uint code)
         {
-            return a->key[k] == 0 && a->keycount[k] == 0;
+            return input->key[code] == 0 && input->keycount[code] == 0;
         }
 
-        internal static void MessageNoteInsert(Message* a)
+        internal static void MessageNoteInsert(Message* message)
         {
             // When count reaches the capacity, the store is resized to double, e.g. 8 to 16,
             // before count is raised.
-            var size = (uint)a->sizex;
-            if ((uint)a->count >= size)
+            var size = (uint)message->sizex;
+            if ((uint)message->count >= size)
             {
-                Resize(a, size << 1);
-                a->last = 0;
+                Resize(message, size << 1);
+                message->last = 0;
             }
-            ++a->count;
+            ++message->count;
 
             // The half is re-read after any resize, so it reflects the capacity now in effect.
-            var sizeOver2 = (uint)a->sizex >> 1;
-            if (sizeOver2 > 0)
+            var half = (uint)message->sizex >> 1;
+            if (half > 0)
             {
                 // Each time last reaches the step value, the resize routine is called with half
                 // the capacity and last starts over. Last only advances while count is below half
                 // the capacity.
-                if (a->last == a->syncx)
+                if (message->last == message->syncx)
                 {
-                    Resize(a, sizeOver2);
-                    a->last = 0;
+                    Resize(message, half);
+                    message->last = 0;
                 }
-                if ((uint)a->count < (uint)a->sizex >> 1)
-                    ++a->last;
+                if ((uint)message->count < (uint)message->sizex >> 1)
+                    ++message->last;
             }
         }
 
@@ -235,13 +235,13 @@ namespace Client
             float _yr;
             float _zr;
             float _wq;
-            var num = quat->vector[1] * 2f;
+            var _zq = quat->vector[1] * 2f;
             _yq = quat->vector[2] * 2f;
             _xq = quat->vector[3] * 2f;
-            _s = num * quat->scalar;
+            _s = _zq * quat->scalar;
             _r = _yq * quat->scalar;
             _t = _xq * quat->scalar;
-            _xs = num * quat->vector[1];
+            _xs = _zq * quat->vector[1];
             _ys = _yq * quat->vector[1];
             _zs = _xq * quat->vector[1];
             _yr = _yq * quat->vector[2];
@@ -258,7 +258,7 @@ namespace Client
             m->matrix[9] = 1f - (_yr + _xs);
         }
 
-        internal static bool btu(CUZBall* pthis, float ap)
+        internal static bool btu(CUZBall* ball, float ap)
         {
             return false;
         }
@@ -280,57 +280,57 @@ namespace Client
             VisManagerReleaseObject(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)ball + 136));
         }
 
-        internal static void TreeNoteInsert(Tree* a)
+        internal static void TreeNoteInsert(Tree* tree)
         {
-            var cap = (uint)a->cap;
-            if ((uint)a->size >= cap)
+            var cap = (uint)tree->cap;
+            if ((uint)tree->size >= cap)
             {
-                Resize(a, cap << 1);
-                a->last = 0;
+                Resize(tree, cap << 1);
+                tree->last = 0;
             }
-            ++a->size;
+            ++tree->size;
 
-            var half = (uint)a->cap >> 1;
+            var half = (uint)tree->cap >> 1;
             if (half > 0)
             {
-                if (a->last == a->growStep)
+                if (tree->last == tree->growStep)
                 {
-                    Resize(a, half);
-                    a->last = 0;
+                    Resize(tree, half);
+                    tree->last = 0;
                 }
-                if ((uint)a->size < (uint)a->cap >> 1)
-                    ++a->last;
+                if ((uint)tree->size < (uint)tree->cap >> 1)
+                    ++tree->last;
             }
         }
 
-        internal static Vector3* ConstructVector3(Vector3* a, float* v0, float* v1, float* v2)
+        internal static Vector3* ConstructVector3(Vector3* vector, float* v0, float* v1, float* v2)
         {
-            a->x = *v0;
-            a->y = *v1;
-            a->z = *v2;
-            return a;
+            vector->x = *v0;
+            vector->y = *v1;
+            vector->z = *v2;
+            return vector;
         }
 
-        internal static void BitArrayNoteInsert(BitArray* a)
+        internal static void BitArrayNoteInsert(BitArray* array)
         {
-            var capacity = (uint)a->capacity;
-            if ((uint)a->count >= capacity)
+            var capacity = (uint)array->capacity;
+            if ((uint)array->count >= capacity)
             {
-                Resize(a, capacity << 1);
-                a->last = 0;
+                Resize(array, capacity << 1);
+                array->last = 0;
             }
-            ++a->count;
+            ++array->count;
 
-            var half = (uint)a->capacity >> 1;
+            var half = (uint)array->capacity >> 1;
             if (half > 0)
             {
-                if (a->last == a->syncunit)
+                if (array->last == array->syncunit)
                 {
-                    Resize(a, half);
-                    a->last = 0;
+                    Resize(array, half);
+                    array->last = 0;
                 }
-                if ((uint)a->count < (uint)a->capacity >> 1)
-                    ++a->last;
+                if ((uint)array->count < (uint)array->capacity >> 1)
+                    ++array->last;
             }
         }
 
@@ -339,22 +339,22 @@ namespace Client
         /// PhysicsApplyForceAndTorque_ZBox passes to NewtonBodyAddForce, so this sets the box's
         /// gravity along -z.
         /// </summary>
-        internal static void CUZBoxUpdateForce(CUZBox* a)
+        internal static void CUZBoxUpdateForce(CUZBox* box)
         {
             // Any position coordinate outside (-100, 100) raises the flag at byte 12. A NaN
             // coordinate fails both comparisons and raises it too.
-            if (!(-100.0 < *((float*)a + 5) && *((float*)a + 5) < 100.0)
-                || !(-100.0 < *((float*)a + 6) && *((float*)a + 6) < 100.0)
-                || !(-100.0 < *((float*)a + 7) && *((float*)a + 7) < 100.0))
+            if (!(-100.0 < *((float*)box + 5) && *((float*)box + 5) < 100.0)
+                || !(-100.0 < *((float*)box + 6) && *((float*)box + 6) < 100.0)
+                || !(-100.0 < *((float*)box + 7) && *((float*)box + 7) < 100.0))
             {
-                *((sbyte*)a + 12) = 1;
+                *((sbyte*)box + 12) = 1;
             }
-            *((float*)a + 17) = 0f;
-            *((float*)a + 18) = 0f;
-            *((float*)a + 19) = -9.8173f;
+            *((float*)box + 17) = 0f;
+            *((float*)box + 18) = 0f;
+            *((float*)box + 19) = -9.8173f;
         }
 
-        internal static bool buy(CUZBox* a, float ap)
+        internal static bool buy(CUZBox* box, float ap)
         {
             return false;
         }
@@ -365,127 +365,127 @@ namespace Client
             NewtonBodyAddForce(body, (float*)((byte*)box + 68));
         }
 
-        internal static void CUZBoxDestroyBody(CUZBox* vizModel)
+        internal static void CUZBoxDestroyBody(CUZBox* box)
         {
-            NewtonDestroyBody((NewtonWorld*)*(int*)((byte*)windowregionwalkover + 128), (NewtonBody*)*(int*)((byte*)vizModel + 84));
+            NewtonDestroyBody((NewtonWorld*)*(int*)((byte*)windowregionwalkover + 128), (NewtonBody*)*(int*)((byte*)box + 84));
         }
 
-        internal static void CUZBoxReleaseVisual(CUZBox* a)
+        internal static void CUZBoxReleaseVisual(CUZBox* box)
         {
-            VisManagerReleaseObject(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)a + 96));
+            VisManagerReleaseObject(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)box + 96));
         }
 
-        internal static void CUZBoxPlaceVisual(CUZBox* a)
+        internal static void CUZBoxPlaceVisual(CUZBox* box)
         {
             // The position comes from the same floats 5..7 checked in CUZBoxUpdateForce. The angle
             // at byte 80 is turned back a quarter turn (pi/2 as a float) before it is handed to the
             // visual.
-            VisManagerPlaceObject(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)a + 96),
-                *(float*)((byte*)a + 20), *(float*)((byte*)a + 24), *(float*)((byte*)a + 28),
-                0f, 0f, (float)(*(float*)((byte*)a + 80) - 1.5707963705062866));
+            VisManagerPlaceObject(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)box + 96),
+                *(float*)((byte*)box + 20), *(float*)((byte*)box + 24), *(float*)((byte*)box + 28),
+                0f, 0f, (float)(*(float*)((byte*)box + 80) - 1.5707963705062866));
         }
 
-        internal static Vector3* AddVector3(Vector3* a, Vector3* v)
+        internal static Vector3* AddVector3(Vector3* vector, Vector3* other)
         {
-            a->x += v->x;
-            a->y += v->y;
-            a->z += v->z;
-            return a;
+            vector->x += other->x;
+            vector->y += other->y;
+            vector->z += other->z;
+            return vector;
         }
 
-        internal static void ObjectBucketNoteInsert(ObjectBucket* a)
+        internal static void ObjectBucketNoteInsert(ObjectBucket* bucket)
         {
-            var capacity = (uint)a->capacity;
-            if ((uint)a->count >= capacity)
+            var capacity = (uint)bucket->capacity;
+            if ((uint)bucket->count >= capacity)
             {
-                Resize(a, capacity << 1);
-                a->last = 0;
+                Resize(bucket, capacity << 1);
+                bucket->last = 0;
             }
-            ++a->count;
+            ++bucket->count;
 
-            var half = (uint)a->capacity >> 1;
+            var half = (uint)bucket->capacity >> 1;
             if (half > 0)
             {
-                if (a->last == a->syncunit)
+                if (bucket->last == bucket->syncunit)
                 {
-                    Resize(a, half);
-                    a->last = 0;
+                    Resize(bucket, half);
+                    bucket->last = 0;
                 }
-                if ((uint)a->count < (uint)a->capacity >> 1)
-                    ++a->last;
+                if ((uint)bucket->count < (uint)bucket->capacity >> 1)
+                    ++bucket->last;
             }
         }
 
-        internal static void DestroyNode(ObjectArray.MHashNode* a)
+        internal static void DestroyNode(ObjectArray.MHashNode* node)
         {
         }
 
-        internal static ObjectArray.MHashNode* ConstructNode(ObjectArray.MHashNode* a)
+        internal static ObjectArray.MHashNode* ConstructNode(ObjectArray.MHashNode* node)
         {
-            return a;
+            return node;
         }
 
-        internal static float NextRandomFloat(MRand* a, float valuemin, float valuemax)
+        internal static float NextRandomFloat(MRand* random, float valuemin, float valuemax)
         {
             // The product is taken in 64 bits so that state times 16807 cannot overflow before the
             // modulo by 2147483647. The result is below 2^31, so it fits back into the uint state.
             // A state of 0 stays 0 on every call.
-            var num = (uint)(*(uint*)a * 16807UL % 2147483647UL);
-            *(uint*)a = num;
+            var seed = (uint)(*(uint*)random * 16807UL % 2147483647UL);
+            *(uint*)random = seed;
             // Only the low 16 bits are used, and 1.52587890625E-05 is 1/65536, so the fraction
             // lies in [0, 1). For example, with min 2, max 10 and low bits 32768, the result is 2
             // + 8 * 0.5 = 6.
-            return (float)((float)((valuemax - valuemin) * (double)(num & 65535U) * 1.52587890625E-05) + (double)valuemin);
+            return (float)((float)((valuemax - valuemin) * (double)(seed & 65535U) * 1.52587890625E-05) + (double)valuemin);
         }
 
-        internal static float NextRandomFloat(MRand* a, float valuemax)
+        internal static float NextRandomFloat(MRand* random, float valuemax)
         {
-            var num = (uint)(*(uint*)a * 16807UL % 2147483647UL);
-            *(uint*)a = num;
-            return (float)((double)(num & 65535U) * valuemax * 1.52587890625E-05);
+            var seed = (uint)(*(uint*)random * 16807UL % 2147483647UL);
+            *(uint*)random = seed;
+            return (float)((double)(seed & 65535U) * valuemax * 1.52587890625E-05);
         }
 
-        internal static Vector3* AssignVector3(Vector3* a, Vector3* v)
+        internal static Vector3* AssignVector3(Vector3* vector, Vector3* other)
         {
-            a->x = v->x;
-            a->y = v->y;
-            a->z = v->z;
-            return a;
+            vector->x = other->x;
+            vector->y = other->y;
+            vector->z = other->z;
+            return vector;
         }
 
-        internal static void bvx(CUZShot* a)
-        {
-        }
-
-        internal static void bvy(CUZShot* a)
+        internal static void bvx(CUZShot* shot)
         {
         }
 
-        internal static void bvz(CUZShot* a)
+        internal static void bvy(CUZShot* shot)
         {
         }
 
-        internal static void bwa(CUZShot* a)
+        internal static void bvz(CUZShot* shot)
         {
         }
 
-        internal static void CUZShotReleaseVisual(CUZShot* a)
+        internal static void bwa(CUZShot* shot)
         {
-            VisManagerReleaseObject(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)a + 112));
         }
 
-        internal static void CUZShotPlaceVisual(CUZShot* a)
+        internal static void CUZShotReleaseVisual(CUZShot* shot)
         {
-            VisManagerPlaceObject(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)a + 112),
-                *(float*)((byte*)a + 20), *(float*)((byte*)a + 24), *(float*)((byte*)a + 28),
+            VisManagerReleaseObject(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)shot + 112));
+        }
+
+        internal static void CUZShotPlaceVisual(CUZShot* shot)
+        {
+            VisManagerPlaceObject(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)shot + 112),
+                *(float*)((byte*)shot + 20), *(float*)((byte*)shot + 24), *(float*)((byte*)shot + 28),
                 0f, 0f, 0f);
         }
 
-        internal static void SerializeModel2(Model2* a, MSerializeBuffer* b)
+        internal static void SerializeModel2(Model2* model, MSerializeBuffer* buffer)
         {
-            SerializeInt(b, a->iCmdCnt);
-            SerializeInt(b, a->iCmdCnt2);
-            SerializeInt(b, a->iCmdCnt3);
+            SerializeInt(buffer, model->iCmdCnt);
+            SerializeInt(buffer, model->iCmdCnt2);
+            SerializeInt(buffer, model->iCmdCnt3);
         }
 
         /// <summary>
@@ -542,58 +542,58 @@ namespace Client
             NewtonBodyAddForce(body, (float*)((byte*)unit + 104));
         }
 
-        internal static void CUZUnitDestroyBody(CUZUnit* a)
+        internal static void CUZUnitDestroyBody(CUZUnit* unit)
         {
-            NewtonDestroyBody((NewtonWorld*)*(int*)((byte*)windowregionwalkover + 128), (NewtonBody*)*(int*)((byte*)a + 128));
+            NewtonDestroyBody((NewtonWorld*)*(int*)((byte*)windowregionwalkover + 128), (NewtonBody*)*(int*)((byte*)unit + 128));
         }
 
-        internal static void CUZUnitReleaseVisuals(CUZUnit* a)
+        internal static void CUZUnitReleaseVisuals(CUZUnit* unit)
         {
-            VisManagerReleaseObject(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)a + 280));
-            VisManagerReleaseObject(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)a + 264));
+            VisManagerReleaseObject(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)unit + 280));
+            VisManagerReleaseObject(*(int*)((byte*)windowregionwalkover + 152), (ulong)*(long*)((byte*)unit + 264));
             // The third visual is optional and is released only when its id is nonzero; the other
             // two are always released.
-            var viz3 = (ulong)*(long*)((byte*)a + 272);
+            var viz3 = (ulong)*(long*)((byte*)unit + 272);
             if (viz3 != 0)
                 VisManagerReleaseObject(*(int*)((byte*)windowregionwalkover + 152), viz3);
         }
 
-        internal static Vector3* NormalizeVector3(Vector3* a)
+        internal static Vector3* NormalizeVector3(Vector3* vector)
         {
-            double y = a->y;
-            double x = a->x;
-            double z = a->z;
+            double y = vector->y;
+            double x = vector->x;
+            double z = vector->z;
             // A zero vector gives an infinite reciprocal, which turns the components into NaN.
             var length = (float)(1.0 / (float)Math.Sqrt((float)(x * x + y * y + z * z)));
-            a->x *= length;
-            a->y = length * a->y;
-            a->z *= length;
-            return a;
+            vector->x *= length;
+            vector->y = length * vector->y;
+            vector->z *= length;
+            return vector;
         }
 
-        internal static float Vector3SquaredLength(Vector3* a)
+        internal static float Vector3SquaredLength(Vector3* vector)
         {
-            var z = a->z;
-            double x = a->x;
-            var y = a->y;
+            var z = vector->z;
+            double x = vector->x;
+            var y = vector->y;
             return (float)(x * (double)x + y * (double)y + z * (double)z);
         }
 
-        internal static float Vector3Length(Vector3* a)
+        internal static float Vector3Length(Vector3* vector)
         {
-            var z = a->z;
-            double x = a->x;
-            var y = a->y;
+            var z = vector->z;
+            double x = vector->x;
+            var y = vector->y;
             return (float)Math.Sqrt((float)(x * (double)x + y * (double)y + z * (double)z));
         }
 
         /// <summary>
         /// Squared length of the xy part only; z is ignored.
         /// </summary>
-        internal static float Vector3SquaredLengthXY(Vector3* a)
+        internal static float Vector3SquaredLengthXY(Vector3* vector)
         {
-            var y = a->y;
-            var x = (double)a->x;
+            var y = vector->y;
+            var x = (double)vector->x;
             return (float)(x * x + y * (double)y);
         }
 
@@ -601,197 +601,185 @@ namespace Client
         /// Rotates in the xy plane by r radians, leaving z unchanged; for example, (1, 0) at pi/2
         /// becomes (0, 1).
         /// </summary>
-        internal static void RotateVector3XY(Vector3* a, float r)
+        internal static void RotateVector3XY(Vector3* vector, float r)
         {
             var c = (float)Math.Cos(r);
             var s = (float)Math.Sin(r);
             // The new y is computed first because x is overwritten on the next line.
-            var y = (float)(a->y * (double)c + a->x * (double)s);
-            a->x = (float)(a->x * (double)c - a->y * (double)s);
-            a->y = y;
+            var y = (float)(vector->y * (double)c + vector->x * (double)s);
+            vector->x = (float)(vector->x * (double)c - vector->y * (double)s);
+            vector->y = y;
         }
 
-        internal static Vector2* ScaleVector2(Vector2* a, float v)
+        internal static Vector2* ScaleVector2(Vector2* vector, float factor)
         {
-            a->x = v * a->x;
-            a->y = a->y * v;
-            return a;
+            vector->x = factor * vector->x;
+            vector->y = vector->y * factor;
+            return vector;
         }
 
         /// <summary>
         /// A zero vector gives NaN components here as well.
         /// </summary>
-        internal static Vector2* NormalizeVector2(Vector2* a)
+        internal static Vector2* NormalizeVector2(Vector2* vector)
         {
-            double y = a->y;
-            var x = (double)a->x;
+            double y = vector->y;
+            var x = (double)vector->x;
             var length = (float)(1.0 / (float)Math.Sqrt((float)(x * x + y * y)));
-            a->x *= length;
-            a->y = length * a->y;
-            return a;
+            vector->x *= length;
+            vector->y = length * vector->y;
+            return vector;
         }
 
-        internal static void RotateVector2(Vector2* a, float r)
+        internal static void RotateVector2(Vector2* vector, float r)
         {
             var c = (float)Math.Cos(r);
             var s = (float)Math.Sin(r);
-            var y = (float)(a->y * (double)c + a->x * (double)s);
-            a->x = (float)(a->x * (double)c - a->y * (double)s);
-            a->y = y;
+            var y = (float)(vector->y * (double)c + vector->x * (double)s);
+            vector->x = (float)(vector->x * (double)c - vector->y * (double)s);
+            vector->y = y;
         }
 
-        internal static void IncrementObjectArrayIterator(ObjectArray* a, ObjectArray.Iterator* i)
+        internal static void IncrementObjectArrayIterator(ObjectArray* array, ObjectArray.Iterator* iterator)
         {
-            IteratorNext(a, i);
+            IteratorNext(array, iterator);
         }
 
         /// <summary>
         /// If the iterator's bucket or slot index is out of range, it is advanced with IteratorNext
         /// and checked once more. Failing again returns the end slot at byte 20 of the array.
         /// </summary>
-        internal static CUZObject** ObjectArrayIteratorValue(ObjectArray* a, ObjectArray.Iterator* i)
+        internal static CUZObject** ObjectArrayIteratorValue(ObjectArray* array, ObjectArray.Iterator* iterator)
         {
-            var first = *(uint*)i;
-            if (first < *(uint*)((byte*)a + 8))
+            var bucketIndex = *(uint*)iterator;
+            if (bucketIndex < *(uint*)((byte*)array + 8))
             {
                 // Buckets are 24 bytes apart and entries 8 bytes, with the object pointer at
                 // offset 4 of each entry.
-                var ptr = (ObjectBucket*)((byte*)*(int*)((byte*)a + 4) + first * 24);
-                var second = *(uint*)((byte*)i + 4);
-                if (second < *(uint*)((byte*)ptr + 8))
-                    return (CUZObject**)((byte*)*(int*)((byte*)ptr + 4) + second * 8 + 4);
+                var bucket = (ObjectBucket*)((byte*)*(int*)((byte*)array + 4) + bucketIndex * 24);
+                var entryIndex = *(uint*)((byte*)iterator + 4);
+                if (entryIndex < *(uint*)((byte*)bucket + 8))
+                    return (CUZObject**)((byte*)*(int*)((byte*)bucket + 4) + entryIndex * 8 + 4);
             }
-            IteratorNext(a, i);
-            first = *(uint*)i;
-            if (first < *(uint*)((byte*)a + 8))
+            IteratorNext(array, iterator);
+            bucketIndex = *(uint*)iterator;
+            if (bucketIndex < *(uint*)((byte*)array + 8))
             {
-                var i2 = (ObjectBucket*)((byte*)*(int*)((byte*)a + 4) + first * 24);
-                var second2 = *(uint*)((byte*)i + 4);
-                if (second2 < *(uint*)((byte*)i2 + 8))
-                    return (CUZObject**)((byte*)*(int*)((byte*)i2 + 4) + second2 * 8 + 4);
+                var retryBucket = (ObjectBucket*)((byte*)*(int*)((byte*)array + 4) + bucketIndex * 24);
+                var retryEntryIndex = *(uint*)((byte*)iterator + 4);
+                if (retryEntryIndex < *(uint*)((byte*)retryBucket + 8))
+                    return (CUZObject**)((byte*)*(int*)((byte*)retryBucket + 4) + retryEntryIndex * 8 + 4);
             }
-            return (CUZObject**)((byte*)a + 20);
+            return (CUZObject**)((byte*)array + 20);
         }
 
-        internal static void IncrementHashArrayIterator(HashArray* a, HashArray.Iterator* i)
+        internal static void IncrementHashArrayIterator(HashArray* array, HashArray.Iterator* iterator)
         {
-            IteratorNext(a, i);
+            IteratorNext(array, iterator);
         }
 
         /// <summary>
         /// Same walk as ObjectArrayIteratorValue, but the object pointer sits at offset 0 of each
         /// entry and the end slot is at byte 24.
         /// </summary>
-        internal static CUZObject** HashArrayIteratorKey(HashArray* a, HashArray.Iterator* i)
+        internal static CUZObject** HashArrayIteratorKey(HashArray* array, HashArray.Iterator* iterator)
         {
-            var first = *(uint*)i;
-            if (first < *(uint*)((byte*)a + 8))
+            var bucketIndex = *(uint*)iterator;
+            if (bucketIndex < *(uint*)((byte*)array + 8))
             {
-                var ptr = (HashBucket*)((byte*)*(int*)((byte*)a + 4) + first * 24);
-                var second = *(uint*)((byte*)i + 4);
-                if (second < *(uint*)((byte*)ptr + 8))
-                    return (CUZObject**)((byte*)*(int*)((byte*)ptr + 4) + second * 8);
+                var bucket = (HashBucket*)((byte*)*(int*)((byte*)array + 4) + bucketIndex * 24);
+                var entryIndex = *(uint*)((byte*)iterator + 4);
+                if (entryIndex < *(uint*)((byte*)bucket + 8))
+                    return (CUZObject**)((byte*)*(int*)((byte*)bucket + 4) + entryIndex * 8);
             }
-            IteratorNext(a, i);
-            first = *(uint*)i;
-            if (first < *(uint*)((byte*)a + 8))
+            IteratorNext(array, iterator);
+            bucketIndex = *(uint*)iterator;
+            if (bucketIndex < *(uint*)((byte*)array + 8))
             {
-                var i2 = (HashBucket*)((byte*)*(int*)((byte*)a + 4) + first * 24);
-                var second2 = *(uint*)((byte*)i + 4);
-                if (second2 < *(uint*)((byte*)i2 + 8))
-                    return (CUZObject**)((byte*)*(int*)((byte*)i2 + 4) + second2 * 8);
+                var retryBucket = (HashBucket*)((byte*)*(int*)((byte*)array + 4) + bucketIndex * 24);
+                var retryEntryIndex = *(uint*)((byte*)iterator + 4);
+                if (retryEntryIndex < *(uint*)((byte*)retryBucket + 8))
+                    return (CUZObject**)((byte*)*(int*)((byte*)retryBucket + 4) + retryEntryIndex * 8);
             }
-            return (CUZObject**)((byte*)a + 24);
+            return (CUZObject**)((byte*)array + 24);
         }
 
-        internal static void DestroyNode(HashArray.MHashNode* a)
+        internal static void DestroyNode(HashArray.MHashNode* node)
         {
         }
 
-        internal static HashArray.MHashNode* ConstructNode(HashArray.MHashNode* a)
+        internal static HashArray.MHashNode* ConstructNode(HashArray.MHashNode* node)
         {
-            return a;
+            return node;
         }
 
-        internal static MVisCamera* VisManagerGetCamera(MVisManager* p)
+        internal static MVisCamera* VisManagerGetCamera(MVisManager* manager)
         {
-            return (MVisCamera*)*(int*)((byte*)p + 56);
+            return (MVisCamera*)*(int*)((byte*)manager + 56);
         }
 
         /// <summary>
         /// True only when the key state is nonzero and its count is zero.
         /// </summary>
-        internal static bool KeyStaysDown(MInput* a, uint k)
+        internal static bool KeyStaysDown(MInput* input, uint code)
         {
-            return a->key[k] != 0 && a->keycount[k] == 0;
+            return input->key[code] != 0 && input->keycount[code] == 0;
         }
 
         /// <summary>
         /// All three words are zeroed after freeing, so a second call finds a null buffer and frees
         /// nothing.
         /// </summary>
-        internal static void TidyVector(std.ValueStack* a)
+        internal static void TidyVector(std.ValueStack* vector)
         {
-            if (*(int*)a != 0)
+            if (*(int*)vector != 0)
             {
-                ContainerOrphanAll((std._Container_base0*)a);
-                delete((void*)*(int*)a);
+                ContainerOrphanAll((std._Container_base0*)vector);
+                delete((void*)*(int*)vector);
             }
-            *(int*)a = 0;
-            *(int*)((byte*)a + 4) = 0;
-            *(int*)((byte*)a + 8) = 0;
+            *(int*)vector = 0;
+            *(int*)((byte*)vector + 4) = 0;
+            *(int*)((byte*)vector + 8) = 0;
         }
 
-        internal static void byq(std.ValueStack* a)
+        internal static void DestroyNode(std.ValueNode* node)
         {
-            if (*(int*)a != 0)
+        }
+
+        internal static void TidyVector(std.ListQueue* vector)
+        {
+            if (*(int*)vector != 0)
             {
-                ContainerOrphanAll((std._Container_base0*)a);
-                delete((void*)*(int*)a);
+                ContainerOrphanAll((std._Container_base0*)vector);
+                delete((void*)*(int*)vector);
             }
-            *(int*)a = 0;
-            *(int*)((byte*)a + 4) = 0;
-            *(int*)((byte*)a + 8) = 0;
+            *(int*)vector = 0;
+            *(int*)((byte*)vector + 4) = 0;
+            *(int*)((byte*)vector + 8) = 0;
         }
 
-        internal static void DestroyNode(std.ValueNode* a)
+        internal static void DestroyNode(ObjectMap.MHashNode* node)
         {
         }
 
-        internal static void TidyVector(std.ListQueue* a)
+        internal static void DeallocateVector(std.pvector* vector)
         {
-            if (*(int*)a != 0)
-            {
-                ContainerOrphanAll((std._Container_base0*)a);
-                delete((void*)*(int*)a);
-            }
-            *(int*)a = 0;
-            *(int*)((byte*)a + 4) = 0;
-            *(int*)((byte*)a + 8) = 0;
+            delete((void*)*(int*)vector);
         }
 
-        internal static void DestroyNode(ObjectMap.MHashNode* a)
-        {
-        }
-
-        internal static void DeallocateVector(std.pvector* a)
-        {
-            delete((void*)*(int*)a);
-        }
-
-        internal static void AllocatorDeallocate(std.PointerAllocator* a, std.Entry* _Ptr, uint count)
+        internal static void AllocatorDeallocate(std.PointerAllocator* allocator, std.Entry* _Ptr, uint count)
         {
             delete((void*)_Ptr);
         }
 
-        internal static uint ListQueueGrowTo(std.ListQueue* a, uint _Count)
+        internal static uint ListQueueGrowTo(std.ListQueue* listQueue, uint _Count)
         {
-            var num = (uint)(*((int*)a + 2) - *(int*)a >> 2);
-            var num2 = num >> 1;
+            var capacity = (uint)(*((int*)listQueue + 2) - *(int*)listQueue >> 2);
+            var half = capacity >> 1;
             // Growth is one and a half times the current element count, e.g. 10 to 15. If that
             // would pass 1073741823 the growth is 0, and the requested count is returned instead
             // whenever it is larger.
-            var grown = 1073741823U - num2 < num ? 0U : num2 + num;
+            var grown = 1073741823U - half < capacity ? 0U : half + capacity;
             return grown < _Count ? _Count : grown;
         }
 
@@ -850,26 +838,26 @@ namespace Client
             return GameCentralDestroy((MGameCentral*)central);
         }
 
-        internal static void QueueNoteInsert(Queue* a)
+        internal static void QueueNoteInsert(Queue* queue)
         {
-            var capacity = (uint)a->cap;
-            if ((uint)a->size >= capacity)
+            var capacity = (uint)queue->cap;
+            if ((uint)queue->size >= capacity)
             {
-                Resize(a, capacity << 1);
-                a->last = 0;
+                Resize(queue, capacity << 1);
+                queue->last = 0;
             }
-            ++a->size;
+            ++queue->size;
 
-            var half = (uint)a->cap >> 1;
+            var half = (uint)queue->cap >> 1;
             if (half > 0)
             {
-                if (a->last == a->growStep)
+                if (queue->last == queue->growStep)
                 {
-                    Resize(a, half);
-                    a->last = 0;
+                    Resize(queue, half);
+                    queue->last = 0;
                 }
-                if ((uint)a->size < (uint)a->cap >> 1)
-                    ++a->last;
+                if ((uint)queue->size < (uint)queue->cap >> 1)
+                    ++queue->last;
             }
         }
     }

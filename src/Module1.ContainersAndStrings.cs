@@ -577,7 +577,7 @@ internal partial class Module1
 
 	internal unsafe static std.tree_iterator* IncrementTreeIterator(std.tree_iterator* iterator)
 	{
-		TreeIteratorNext((std.tree_iterator*)iterator);
+		TreeIteratorNext(iterator);
 		return iterator;
 	}
 

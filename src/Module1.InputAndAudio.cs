@@ -27,10 +27,10 @@ internal partial class Module1{
     /// result must not be vector, because result.x is written before vector.x is read again.
     /// </summary>
     internal static unsafe dVector *RotateVector (dMatrix *matrix, dVector *result, dVector *vector){
-        *((float*)result) = (float)(*((float*)((byte*)matrix + 16)) * *((float*)((byte*)vector + 4)) + *((float*)vector) * *((float*)matrix) + *((float*)((byte*)matrix + 32)) * *((float*)((byte*)vector + 8)));
-        *((float*)((byte*)result + 4)) = (float)(*((float*)((byte*)matrix + 4)) * *((float*)vector) + *((float*)((byte*)matrix + 20)) * *((float*)((byte*)vector + 4)) + *((float*)((byte*)matrix + 36)) * *((float*)((byte*)vector + 8)));
-        *((float*)((byte*)result + 8)) = (float)(*((float*)((byte*)matrix + 8)) * *((float*)vector) + *((float*)((byte*)matrix + 24)) * *((float*)((byte*)vector + 4)) + *((float*)((byte*)matrix + 40)) * *((float*)((byte*)vector + 8)));
-        *((float*)((byte*)result + 12)) = (float)1;
+        *((float*)result) = *((float*)((byte*)matrix + 16)) * *((float*)((byte*)vector + 4)) + *((float*)vector) * *((float*)matrix) + *((float*)((byte*)matrix + 32)) * *((float*)((byte*)vector + 8));
+        *((float*)((byte*)result + 4)) = *((float*)((byte*)matrix + 4)) * *((float*)vector) + *((float*)((byte*)matrix + 20)) * *((float*)((byte*)vector + 4)) + *((float*)((byte*)matrix + 36)) * *((float*)((byte*)vector + 8));
+        *((float*)((byte*)result + 8)) = *((float*)((byte*)matrix + 8)) * *((float*)vector) + *((float*)((byte*)matrix + 24)) * *((float*)((byte*)vector + 4)) + *((float*)((byte*)matrix + 40)) * *((float*)((byte*)vector + 8));
+        *((float*)((byte*)result + 12)) = 1;
         return result;
     }
     /// <summary>
@@ -46,9 +46,9 @@ internal partial class Module1{
     /// </summary>
     internal static unsafe dVector *CrossProduct (dVector *vector, dVector *result, dVector *other){
         float w = *((float*)((byte*)vector + 12));
-        *((float*)result) = (float)(*((float*)((byte*)other + 8)) * *((float*)((byte*)vector + 4)) - *((float*)((byte*)other + 4)) * *((float*)((byte*)vector + 8)));
-        *((float*)((byte*)result + 4)) = (float)(*((float*)other) * *((float*)((byte*)vector + 8)) - *((float*)((byte*)other + 8)) * *((float*)vector));
-        *((float*)((byte*)result + 8)) = (float)(*((float*)vector) * *((float*)((byte*)other + 4)) - *((float*)((byte*)vector + 4)) * *((float*)other));
+        *((float*)result) = *((float*)((byte*)other + 8)) * *((float*)((byte*)vector + 4)) - *((float*)((byte*)other + 4)) * *((float*)((byte*)vector + 8));
+        *((float*)((byte*)result + 4)) = *((float*)other) * *((float*)((byte*)vector + 8)) - *((float*)((byte*)other + 8)) * *((float*)vector);
+        *((float*)((byte*)result + 8)) = *((float*)vector) * *((float*)((byte*)other + 4)) - *((float*)((byte*)vector + 4)) * *((float*)other);
         *((float*)((byte*)result + 12)) = w;
         return result;
     }

@@ -153,15 +153,7 @@ internal unsafe partial class Module1 {
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool WindowRegionWalkoverIsVisible(WindowRegionWalkover* window) {
-        byte visibleFlag;
-        if (IsWindowVisible(*(HWND__**)((nint)window + 84)) == 0) {
-            visibleFlag = 0;
-        }
-        else {
-            visibleFlag = 1;
-        }
-        byte visible = visibleFlag;
-        return visible != 0;
+        return IsWindowVisible(*(HWND__**)((nint)window + 84)) != 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -218,7 +210,7 @@ internal unsafe partial class Module1 {
     internal static PauseRoot* PauseRootSet(PauseRoot* root, WalkoverMan.WindowPause value) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
-        gcHandle.Target = (object)value;
+        gcHandle.Target = value;
         return root;
     }
 
@@ -241,7 +233,7 @@ internal unsafe partial class Module1 {
     internal static QuickItemsRoot* QuickItemsRootSet(QuickItemsRoot* root, WalkoverMan.WindowQuickItems value) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
-        gcHandle.Target = (object)value;
+        gcHandle.Target = value;
         return root;
     }
 
@@ -264,7 +256,7 @@ internal unsafe partial class Module1 {
     internal static ScoreRoot* ScoreRootSet(ScoreRoot* root, WalkoverMan.WindowScore value) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
-        gcHandle.Target = (object)value;
+        gcHandle.Target = value;
         return root;
     }
 
@@ -287,7 +279,7 @@ internal unsafe partial class Module1 {
     internal static ArrowLeftRoot* ArrowLeftRootSet(ArrowLeftRoot* root, WalkoverMan.WindowArrowLeft value) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
-        gcHandle.Target = (object)value;
+        gcHandle.Target = value;
         return root;
     }
 
@@ -310,7 +302,7 @@ internal unsafe partial class Module1 {
     internal static ArrowRightRoot* ArrowRightRootSet(ArrowRightRoot* root, WalkoverMan.WindowArrowRight value) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
-        gcHandle.Target = (object)value;
+        gcHandle.Target = value;
         return root;
     }
 
@@ -333,7 +325,7 @@ internal unsafe partial class Module1 {
     internal static BallNearbyRoot* BallNearbyRootSet(BallNearbyRoot* root, WalkoverMan.WindowBallNearby value) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
-        gcHandle.Target = (object)value;
+        gcHandle.Target = value;
         return root;
     }
 
@@ -356,7 +348,7 @@ internal unsafe partial class Module1 {
     internal static GameOverRoot* GameOverRootSet(GameOverRoot* root, WalkoverMan.WindowGameOver value) {
         nint handle = new System.IntPtr(*(int*)root);
         System.Runtime.InteropServices.GCHandle gcHandle = (System.Runtime.InteropServices.GCHandle)handle;
-        gcHandle.Target = (object)value;
+        gcHandle.Target = value;
         return root;
     }
 
@@ -380,23 +372,12 @@ internal unsafe partial class Module1 {
     /// is always 0.
     /// </summary>
     internal static int PhysicsWorldInitialize(PhysicsWorld* physics, float* worldbb) {
-        float maxZ;
-        float maxY;
-        float maxX;
-        float minZ;
-        float minY;
-        float minX = *worldbb;
-        minY = *(float*)((nint)worldbb + 4);
-        minZ = *(float*)((nint)worldbb + 8);
-        maxX = *(float*)((nint)worldbb + 12);
-        maxY = *(float*)((nint)worldbb + 16);
-        maxZ = *(float*)((nint)worldbb + 20);
-        *(float*)physics = minX;
-        *(float*)((nint)physics + 4) = minY;
-        *(float*)((nint)physics + 8) = minZ;
-        *(float*)((nint)physics + 12) = maxX;
-        *(float*)((nint)physics + 16) = maxY;
-        *(float*)((nint)physics + 20) = maxZ;
+        *(float*)physics = *worldbb;
+        *(float*)((nint)physics + 4) = *(float*)((nint)worldbb + 4);
+        *(float*)((nint)physics + 8) = *(float*)((nint)worldbb + 8);
+        *(float*)((nint)physics + 12) = *(float*)((nint)worldbb + 12);
+        *(float*)((nint)physics + 16) = *(float*)((nint)worldbb + 16);
+        *(float*)((nint)physics + 20) = *(float*)((nint)worldbb + 20);
         PhysicsWorldCreate(physics);
         return 0;
     }
@@ -468,8 +449,6 @@ internal unsafe partial class Module1 {
     /// +23 must already be filled, since they are handed to NewtonSetWorldSize.
     /// </summary>
     internal static void PhysicsWorldCreate(PhysicsWorld* physics) {
-        int aabbOverlapCallback;
-        int contactsProcessCallback;
         NewtonWorld* world = NewtonCreate();
         *(NewtonWorld**)((nint)physics + 24) = world;
         NewtonSetThreadsCount(world, 1);
@@ -480,23 +459,20 @@ internal unsafe partial class Module1 {
         NewtonSetWorldSize(*(NewtonWorld**)((nint)physics + 24), (float*)physics, (float*)((nint)physics + 12));
         // The physics object is set as the world's user data, so code holding only the NewtonWorld
         // can reach it.
-        NewtonWorldSetUserData(*(NewtonWorld**)((nint)physics + 24), (void*)physics);
+        NewtonWorldSetUserData(*(NewtonWorld**)((nint)physics + 24), physics);
         *(int*)((nint)physics + 28) = NewtonMaterialCreateGroupID(*(NewtonWorld**)((nint)physics + 24));
         *(int*)((nint)physics + 32) = NewtonMaterialCreateGroupID(*(NewtonWorld**)((nint)physics + 24));
-        int secondGroup;
         // Bodies in the same group never collide with each other. Only pairs across the two groups
         // do.
         int firstGroup = *(int*)((nint)physics + 28);
         NewtonMaterialSetDefaultCollidable(*(NewtonWorld**)((nint)physics + 24), firstGroup, firstGroup, 0);
-        secondGroup = *(int*)((nint)physics + 32);
+        int secondGroup = *(int*)((nint)physics + 32);
         NewtonMaterialSetDefaultCollidable(*(NewtonWorld**)((nint)physics + 24), secondGroup, secondGroup, 0);
         NewtonMaterialSetDefaultCollidable(*(NewtonWorld**)((nint)physics + 24), *(int*)((nint)physics + 28), *(int*)((nint)physics + 32), 1);
-        contactsProcessCallback = contactsProcessTerrainUnitsCallback;
-        aabbOverlapCallback = aabbOverlapTerrainUnitsCallback;
         // Newton looks callbacks up by ordered group pair, so the pair is registered in both
         // orders with the same callbacks and user data.
-        NewtonMaterialSetCollisionCallback(*(NewtonWorld**)((nint)physics + 24), *(int*)((nint)physics + 28), *(int*)((nint)physics + 32), (void*)physics, aabbOverlapCallback, contactsProcessCallback);
-        NewtonMaterialSetCollisionCallback(*(NewtonWorld**)((nint)physics + 24), *(int*)((nint)physics + 32), *(int*)((nint)physics + 28), (void*)physics, aabbOverlapCallback, contactsProcessCallback);
+        NewtonMaterialSetCollisionCallback(*(NewtonWorld**)((nint)physics + 24), *(int*)((nint)physics + 28), *(int*)((nint)physics + 32), physics, aabbOverlapTerrainUnitsCallback, contactsProcessTerrainUnitsCallback);
+        NewtonMaterialSetCollisionCallback(*(NewtonWorld**)((nint)physics + 24), *(int*)((nint)physics + 32), *(int*)((nint)physics + 28), physics, aabbOverlapTerrainUnitsCallback, contactsProcessTerrainUnitsCallback);
     }
 
     /// <summary>
@@ -601,34 +577,13 @@ internal unsafe partial class Module1 {
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsSafeForManagedCode() {
-        int inDllMain;
         if (__native_dllmain_reason == uint.MaxValue) {
-            inDllMain = 0;
-        }
-        else {
-            inDllMain = 1;
-        }
-        if ((byte)inDllMain == 0) {
             return true;
         }
-        int inVcclrit;
-        if (__native_vcclrit_reason == uint.MaxValue) {
-            inVcclrit = 0;
-        }
-        else {
-            inVcclrit = 1;
-        }
-        if ((byte)inVcclrit != 0) {
+        if (__native_vcclrit_reason != uint.MaxValue) {
             return true;
         }
-        int safe;
-        if ((byte)(__native_dllmain_reason == 1u ? 1 : 0) == 0 && (byte)(__native_dllmain_reason == 0u ? 1 : 0) == 0) {
-            safe = 1;
-        }
-        else {
-            safe = 0;
-        }
-        return (byte)safe != 0;
+        return __native_dllmain_reason != 1u && __native_dllmain_reason != 0u;
     }
 
     internal static void ThrowNestedModuleLoadException(System.Exception innerException, System.Exception nestedException) {
@@ -670,14 +625,7 @@ internal unsafe partial class Module1 {
     [System.Security.SecuritySafeCritical]
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool NeedsInitialization() {
-        int needed;
-        if ((InDefaultDomain() && !defaultDomainInitialized) || (InOtherDomain() && !nativeInitialized && __native_startup_state == __enative_startup_state.__uninitialized)) {
-            needed = 1;
-        }
-        else {
-            needed = 0;
-        }
-        return (byte)needed != 0;
+        return (InDefaultDomain() && !defaultDomainInitialized) || (InOtherDomain() && !nativeInitialized && __native_startup_state == __enative_startup_state.__uninitialized);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -759,8 +707,7 @@ internal unsafe partial class Module1 {
     [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
     internal static void OnDomainUnload(object source, System.EventArgs arguments) {
         if (moduleInitialized != 0 && System.Threading.Interlocked.Exchange(ref moduleUninitialized, 1) == 0) {
-            bool lastUser;
-            lastUser = (System.Threading.Interlocked.Decrement(ref domainCount) == 0);
+            bool lastUser = System.Threading.Interlocked.Decrement(ref domainCount) == 0;
             RunAppExitCallback();
             if (lastUser) {
                 UninitializeModule();
@@ -777,8 +724,7 @@ internal unsafe partial class Module1 {
     [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
     internal static void Cleanup(CrtImplementationDetails.LanguageSupport* support, System.Exception innerException) {
         try {
-            bool lastUser;
-            lastUser = (System.Threading.Interlocked.Decrement(ref domainCount) == 0);
+            bool lastUser = System.Threading.Interlocked.Decrement(ref domainCount) == 0;
             RunAppExitCallback();
             if (lastUser) {
                 UninitializeModule();
@@ -836,7 +782,7 @@ internal unsafe partial class Module1 {
             if (counted) {
                 Cleanup(support, null);
             }
-            ThrowModuleLoadException(MessageRootValue((MessageRoot*)support), (System.Exception)null);
+            ThrowModuleLoadException(MessageRootValue((MessageRoot*)support), null);
         }
     }
 
@@ -847,7 +793,7 @@ internal unsafe partial class Module1 {
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecuritySafeCritical]
     internal static MessageRoot* MessageRootConstruct(MessageRoot* root) {
-        System.IntPtr handle = (nint)System.Runtime.InteropServices.GCHandle.Alloc((object)null);
+        System.IntPtr handle = (nint)System.Runtime.InteropServices.GCHandle.Alloc(null);
         *(int*)root = (int)handle.ToPointer();
         return root;
     }

@@ -128,7 +128,7 @@ public unsafe class LibraryTests
         float* r = stackalloc float[4];
         M.RotateVector(&d, (dVector*)r, (dVector*)x);
         Near(new[] { 0f, 1f, 0f, 1f }, r[0], r[1], r[2], r[3]);
-        M.CrossProduct((dVector*)M.GetMatrixRow(&d, 0), (dVector*)r, (dVector*)M.GetMatrixRow(&d, 1));
+        M.CrossProduct(M.GetMatrixRow(&d, 0), (dVector*)r, M.GetMatrixRow(&d, 1));
         Near(new[] { 0f, 0f, 1f }, r[0], r[1], r[2]);
 
         float px = 9, py = -2, pz = 5;

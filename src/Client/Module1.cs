@@ -494,7 +494,7 @@ namespace Client
         /// </summary>
         internal static float NRayCallbackQueryRay(NewtonBody* body, float* hitNormal, int collisionID, void* userData, float intersetParam)
         {
-            if (intersetParam < (double)rayhitmindist)
+            if (intersetParam < rayhitmindist)
             {
                 var p = NewtonBodyGetUserData(body);
                 if (p != null)
@@ -517,20 +517,20 @@ namespace Client
         /// </summary>
         internal static void ClipPointToRectangle(Vector3* point, Vector3* bb0, Vector3* bb1)
         {
-            if (point->x < (double)bb0->x)
+            if (point->x < bb0->x)
             {
                 point->x = bb0->x;
             }
-            else if (point->x > (double)bb1->x)
+            else if (point->x > bb1->x)
             {
                 point->x = bb1->x;
             }
 
-            if (point->y < (double)bb0->y)
+            if (point->y < bb0->y)
             {
                 point->y = bb0->y;
             }
-            else if (point->y > (double)bb1->y)
+            else if (point->y > bb1->y)
             {
                 point->y = bb1->y;
             }

@@ -99,14 +99,14 @@ internal static partial class Module1
     internal static extern uint _wmainCRTStartup();
 
     /// <summary>
-    /// param4 is the buffer size in characters, not bytes. The result counts the characters copied,
+    /// nSize is the buffer size in characters, not bytes. The result counts the characters copied,
     /// without the terminator. A buffer that is too small truncates the value and returns size
     /// minus one. Example: size 8 and a 20-character value give 7 characters and a result of 7.
     /// </summary>
     [DllImport("KERNEL32.dll", EntryPoint = "GetPrivateProfileStringW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe uint GetPrivateProfileStringW([In] char* param0, [In] char* param1, [In] char* param2, [Out] char* param3, uint param4, [In] char* param5);
+    internal static extern unsafe uint GetPrivateProfileStringW([In] char* lpAppName, [In] char* lpKeyName, [In] char* lpDefault, [Out] char* lpReturnedString, uint nSize, [In] char* lpFileName);
 
     /// <summary>
     /// Returns 0 on success and -1 on failure; a missing file counts as a failure, not a no-op.
@@ -114,7 +114,7 @@ internal static partial class Module1
     [DllImport("MSVCR100.dll", EntryPoint = "_wunlink", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int _wunlink([In] char* param0);
+    internal static extern unsafe int _wunlink([In] char* filename);
 
     /// <summary>
     /// Each stream opened through _wfopen_s needs exactly one fclose, and the stream must not be
@@ -123,40 +123,40 @@ internal static partial class Module1
     [DllImport("MSVCR100.dll", EntryPoint = "fclose", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int fclose([In] _iobuf* param0);
+    internal static extern unsafe int fclose([In] _iobuf* stream);
 
     /// <summary>
-    /// Returns 0 on success, otherwise an errno value. The stream written through param0 is only
+    /// Returns 0 on success, otherwise an errno value. The stream written through pFile is only
     /// usable when the result is 0.
     /// </summary>
     [DllImport("MSVCR100.dll", EntryPoint = "_wfopen_s", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int _wfopen_s([Out] _iobuf** param0, [In] char* param1, [In] char* param2);
+    internal static extern unsafe int _wfopen_s([Out] _iobuf** pFile, [In] char* filename, [In] char* mode);
 
     /// <summary>
-    /// param1 is the buffer length in characters, including the terminator. A null result means the
+    /// maxlen is the buffer length in characters, including the terminator. A null result means the
     /// path did not fit or the call failed.
     /// </summary>
     [DllImport("MSVCR100.dll", EntryPoint = "_wgetcwd", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe char* _wgetcwd([Out] char* param0, int param1);
+    internal static extern unsafe char* _wgetcwd([Out] char* buffer, int maxlen);
 
     /// <summary>
-    /// param1 counts characters, including the terminator. If the source does not fit, the
+    /// destSize counts characters, including the terminator. If the source does not fit, the
     /// destination becomes empty and the invalid-parameter handler runs, rather than the text being
     /// truncated.
     /// </summary>
     [DllImport("MSVCR100.dll", EntryPoint = "wcscpy_s", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int wcscpy_s([Out] char* param0, uint param1, [In] char* param2);
+    internal static extern unsafe int wcscpy_s([Out] char* dest, uint destSize, [In] char* src);
 
     [DllImport("MSVCR100.dll", EntryPoint = "free", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void free([In] void* param0);
+    internal static extern unsafe void free([In] void* memblock);
 
     /// <summary>
     /// Sizes pass as 32-bit unsigned values, so one request cannot exceed 4 GiB. A null result
@@ -165,12 +165,12 @@ internal static partial class Module1
     [DllImport("MSVCR100.dll", EntryPoint = "malloc", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void* malloc(uint param0);
+    internal static extern unsafe void* malloc(uint size);
 
     [DllImport("MSVCR100.dll", EntryPoint = "__CxxUnregisterExceptionObject", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void __CxxUnregisterExceptionObject([In] void* param0, int param1);
+    internal static extern unsafe void __CxxUnregisterExceptionObject([In] void* pStorage, int bRethrow);
 
     [DllImport("MSVCR100.dll", EntryPoint = "__CxxQueryExceptionSize", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
@@ -180,17 +180,17 @@ internal static partial class Module1
     [DllImport("MSVCR100.dll", EntryPoint = "__CxxDetectRethrow", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int __CxxDetectRethrow([In] void* param0);
+    internal static extern unsafe int __CxxDetectRethrow([In] void* ppExcept);
 
     [DllImport("MSVCR100.dll", EntryPoint = "__CxxRegisterExceptionObject", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int __CxxRegisterExceptionObject([In] void* param0, [Out] void* param1);
+    internal static extern unsafe int __CxxRegisterExceptionObject([In] void* ppExcept, [Out] void* pStorage);
 
     [DllImport("MSVCR100.dll", EntryPoint = "__CxxExceptionFilter", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int __CxxExceptionFilter([In] void* param0, [In] void* param1, int param2, [In] void* param3);
+    internal static extern unsafe int __CxxExceptionFilter([In] void* ppExcept, [In] void* pType, int adjectives, [In] void* pBuildObj);
 
     /// <summary>
     /// Runs the destructor in place and leaves the storage itself to the caller.
@@ -198,7 +198,7 @@ internal static partial class Module1
     [DllImport("MSVCR100.dll", EntryPoint = "ExceptionDestruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void ExceptionDestruct([In] std.exception* param0);
+    internal static extern unsafe void ExceptionDestruct([In] std.exception* exception);
 
     /// <summary>
     /// Construct and Destruct entry points work on storage the caller provides. The caller supplies
@@ -208,27 +208,27 @@ internal static partial class Module1
     [DllImport("MSVCR100.dll", EntryPoint = "ExceptionConstruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe std.exception* ExceptionConstruct([Out] std.exception* param0, [In] std.exception* param1);
+    internal static extern unsafe std.exception* ExceptionConstruct([Out] std.exception* exception, [In] std.exception* right);
 
     /// <summary>
-    /// Call first with param2 null to get the needed size in *param3, then again with a buffer at
-    /// least that big. param4 is the size of RAWINPUTHEADER: 16 bytes in a 32-bit process, 24 in a
-    /// 64-bit one. A result of uint.MaxValue means failure.
+    /// Call first with pData null to get the needed size in *pcbSize, then again with a buffer at
+    /// least that big. cbSizeHeader is the size of RAWINPUTHEADER: 16 bytes in a 32-bit process, 24
+    /// in a 64-bit one. A result of uint.MaxValue means failure.
     /// </summary>
     [DllImport("USER32.dll", EntryPoint = "GetRawInputData", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe uint GetRawInputData(HRAWINPUT__* param0, uint param1, [Out] void* param2, [In, Out] uint* param3, uint param4);
+    internal static extern unsafe uint GetRawInputData(HRAWINPUT__* hRawInput, uint uiCommand, [Out] void* pData, [In, Out] uint* pcbSize, uint cbSizeHeader);
 
     /// <summary>
-    /// param2 is the size of RAWINPUTDEVICE: 12 bytes in a 32-bit process, 16 in a 64-bit one.
+    /// cbSize is the size of RAWINPUTDEVICE: 12 bytes in a 32-bit process, 16 in a 64-bit one.
     /// Returns 0 on failure. Registering the same usage page and usage again replaces the earlier
     /// registration.
     /// </summary>
     [DllImport("USER32.dll", EntryPoint = "RegisterRawInputDevices", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int RegisterRawInputDevices([In] tagRAWINPUTDEVICE* param0, uint param1, uint param2);
+    internal static extern unsafe int RegisterRawInputDevices([In] tagRAWINPUTDEVICE* pRawInputDevices, uint uiNumDevices, uint cbSize);
 
     /// <summary>
     /// Passing 0 returns the layout of the calling thread.
@@ -236,16 +236,16 @@ internal static partial class Module1
     [DllImport("USER32.dll", EntryPoint = "GetKeyboardLayout", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe HKL__* GetKeyboardLayout(uint param0);
+    internal static extern unsafe HKL__* GetKeyboardLayout(uint idThread);
 
     /// <summary>
-    /// Returns an HRESULT; any negative value is failure and leaves *param3 unusable. On success
+    /// Returns an HRESULT; any negative value is failure and leaves *ppvOut unusable. On success
     /// the interface holds one reference, which must be released.
     /// </summary>
     [DllImport("DINPUT8.dll", EntryPoint = "DirectInput8Create", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int DirectInput8Create(HINSTANCE__* param0, uint param1, [In] _GUID* param2, [Out] void** param3, [In] IUnknown* param4);
+    internal static extern unsafe int DirectInput8Create(HINSTANCE__* hinst, uint dwVersion, [In] _GUID* riidltf, [Out] void** ppvOut, [In] IUnknown* punkOuter);
 
     /// <summary>
     /// A 0 result can be a legitimate stored value, so on its own it does not mean failure.
@@ -253,7 +253,7 @@ internal static partial class Module1
     [DllImport("USER32.dll", EntryPoint = "GetWindowLongW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int GetWindowLongW(HWND__* param0, int param1);
+    internal static extern unsafe int GetWindowLongW(HWND__* hWnd, int nIndex);
 
     /// <summary>
     /// Fails while any window of the class still exists, so every such window is destroyed first.
@@ -261,7 +261,7 @@ internal static partial class Module1
     [DllImport("USER32.dll", EntryPoint = "UnregisterClassW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int UnregisterClassW([In] char* param0, [In] HINSTANCE__* param1);
+    internal static extern unsafe int UnregisterClassW([In] char* lpClassName, [In] HINSTANCE__* hInstance);
 
     /// <summary>
     /// Must run on the thread that created the window.
@@ -269,15 +269,15 @@ internal static partial class Module1
     [DllImport("USER32.dll", EntryPoint = "DestroyWindow", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int DestroyWindow([In] HWND__* param0);
+    internal static extern unsafe int DestroyWindow([In] HWND__* hWnd);
 
     /// <summary>
-    /// Returns null on failure. The class named by param1 must already be registered.
+    /// Returns null on failure. The class named by lpClassName must already be registered.
     /// </summary>
     [DllImport("USER32.dll", EntryPoint = "CreateWindowExW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe HWND__* CreateWindowExW(uint param0, [In] char* param1, [In] char* param2, uint param3, int param4, int param5, int param6, int param7, [In] HWND__* param8, [In] HMENU__* param9, [In] HINSTANCE__* param10, [In] void* param11);
+    internal static extern unsafe HWND__* CreateWindowExW(uint dwExStyle, [In] char* lpClassName, [In] char* lpWindowName, uint dwStyle, int x, int y, int nWidth, int nHeight, [In] HWND__* hWndParent, [In] HMENU__* hMenu, [In] HINSTANCE__* hInstance, [In] void* lpParam);
 
     /// <summary>
     /// The structure's size field must hold the structure's own size or registration fails. Returns
@@ -286,16 +286,16 @@ internal static partial class Module1
     [DllImport("USER32.dll", EntryPoint = "RegisterClassExW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe ushort RegisterClassExW([In] tagWNDCLASSEXW* param0);
+    internal static extern unsafe ushort RegisterClassExW([In] tagWNDCLASSEXW* lpwcx);
 
     /// <summary>
-    /// With a null instance, param1 is a system cursor ID carried in the pointer value, not a
+    /// With a null instance, lpCursorName is a system cursor ID carried in the pointer value, not a
     /// string.
     /// </summary>
     [DllImport("USER32.dll", EntryPoint = "LoadCursorW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe HICON__* LoadCursorW([In] HINSTANCE__* param0, [In] char* param1);
+    internal static extern unsafe HICON__* LoadCursorW([In] HINSTANCE__* hInstance, [In] char* lpCursorName);
 
     /// <summary>
     /// Same convention as LoadCursorW, for system icons.
@@ -303,7 +303,7 @@ internal static partial class Module1
     [DllImport("USER32.dll", EntryPoint = "LoadIconW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe HICON__* LoadIconW([In] HINSTANCE__* param0, [In] char* param1);
+    internal static extern unsafe HICON__* LoadIconW([In] HINSTANCE__* hInstance, [In] char* lpIconName);
 
     /// <summary>
     /// With null, returns the handle of the executable itself. That handle is not reference counted
@@ -312,7 +312,7 @@ internal static partial class Module1
     [DllImport("KERNEL32.dll", EntryPoint = "GetModuleHandleW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe HINSTANCE__* GetModuleHandleW([In] char* param0);
+    internal static extern unsafe HINSTANCE__* GetModuleHandleW([In] char* lpModuleName);
 
     /// <summary>
     /// Every message the window procedure does not handle must come here, otherwise default
@@ -321,7 +321,7 @@ internal static partial class Module1
     [DllImport("USER32.dll", EntryPoint = "DefWindowProcW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int DefWindowProcW([In] HWND__* param0, uint param1, uint param2, int param3);
+    internal static extern unsafe int DefWindowProcW([In] HWND__* hWnd, uint msg, uint wParam, int lParam);
 
     /// <summary>
     /// Pairs only with NewArray.
@@ -329,21 +329,21 @@ internal static partial class Module1
     [DllImport("MSVCR100.dll", EntryPoint = "DeleteArray", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void DeleteArray([In] void* param0);
+    internal static extern unsafe void DeleteArray([In] void* ptr);
 
     [DllImport("MSVCR100.dll", EntryPoint = "delete", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void delete([In] void* param0);
+    internal static extern unsafe void delete([In] void* ptr);
 
     /// <summary>
-    /// Returns the number of whole items read. The count is below param2 at end of file or on
+    /// Returns the number of whole items read. The result is below count at end of file or on
     /// error, and a partial last item is not counted.
     /// </summary>
     [DllImport("MSVCR100.dll", EntryPoint = "fread", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe uint fread([In] void* param0, uint param1, uint param2, [In] _iobuf* param3);
+    internal static extern unsafe uint fread([In] void* buffer, uint size, uint count, [In] _iobuf* stream);
 
     /// <summary>
     /// NewtonCreateBody keeps its own reference to the shape, so the creator's reference is
@@ -352,16 +352,16 @@ internal static partial class Module1
     [DllImport("newton.dll", EntryPoint = "NewtonReleaseCollision", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonReleaseCollision([In] NewtonWorld* param0, [In] NewtonCollision* param1);
+    internal static extern unsafe void NewtonReleaseCollision([In] NewtonWorld* world, [In] NewtonCollision* collision);
 
     /// <summary>
-    /// The three floats are radii along x, y and z. param4 is a shape ID, and param5 is an optional
-    /// 16-float offset matrix where null means no offset.
+    /// The three floats are radii along x, y and z. shapeID is a shape ID, and offsetMatrix is an
+    /// optional 16-float offset matrix where null means no offset.
     /// </summary>
     [DllImport("newton.dll", EntryPoint = "NewtonCreateSphere", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe NewtonCollision* NewtonCreateSphere([In] NewtonWorld* param0, float param1, float param2, float param3, int param4, [In] float* param5);
+    internal static extern unsafe NewtonCollision* NewtonCreateSphere([In] NewtonWorld* world, float radiusX, float radiusY, float radiusZ, int shapeID, [In] float* offsetMatrix);
 
     /// <summary>
     /// Sizes are full edge lengths, not half-extents: 2, 1, 2 gives a box reaching 1 unit either
@@ -370,7 +370,7 @@ internal static partial class Module1
     [DllImport("newton.dll", EntryPoint = "NewtonCreateBox", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe NewtonCollision* NewtonCreateBox([In] NewtonWorld* param0, float param1, float param2, float param3, int param4, [In] float* param5);
+    internal static extern unsafe NewtonCollision* NewtonCreateBox([In] NewtonWorld* world, float dx, float dy, float dz, int shapeID, [In] float* offsetMatrix);
 
     [DllImport("newton.dll", EntryPoint = "NewtonWorldGetVersion", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
@@ -384,7 +384,7 @@ internal static partial class Module1
     [DllImport("KERNEL32.dll", EntryPoint = "CreateFileW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void* CreateFileW([In] char* param0, uint param1, uint param2, [In] _SECURITY_ATTRIBUTES* param3, uint param4, uint param5, [In] void* param6);
+    internal static extern unsafe void* CreateFileW([In] char* lpFileName, uint dwDesiredAccess, uint dwShareMode, [In] _SECURITY_ATTRIBUTES* lpSecurityAttributes, uint dwCreationDisposition, uint dwFlagsAndAttributes, [In] void* hTemplateFile);
 
     /// <summary>
     /// Returns 0 on failure. The size is 64-bit, so files over 4 GiB are reported correctly.
@@ -392,12 +392,12 @@ internal static partial class Module1
     [DllImport("KERNEL32.dll", EntryPoint = "GetFileSizeEx", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int GetFileSizeEx([In] void* param0, [Out] _LARGE_INTEGER* param1);
+    internal static extern unsafe int GetFileSizeEx([In] void* hFile, [Out] _LARGE_INTEGER* lpFileSize);
 
     [DllImport("KERNEL32.dll", EntryPoint = "CloseHandle", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int CloseHandle([In] void* param0);
+    internal static extern unsafe int CloseHandle([In] void* hObject);
 
     /// <summary>
     /// Returns -1 when nothing matches. Any other result is a search handle that must be closed
@@ -406,12 +406,12 @@ internal static partial class Module1
     [DllImport("MSVCR100.dll", EntryPoint = "_wfindfirst64", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int _wfindfirst64([In] char* param0, [In] [Out] _wfinddata64_t* param1);
+    internal static extern unsafe int _wfindfirst64([In] char* filespec, [In] [Out] _wfinddata64_t* fileinfo);
 
     [DllImport("MSVCR100.dll", EntryPoint = "_findclose", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern int _findclose(int param0);
+    internal static extern int _findclose(int handle);
 
     /// <summary>
     /// Sleep(0) gives up the rest of the time slice. Other values are minimums, because waking is
@@ -420,50 +420,51 @@ internal static partial class Module1
     [DllImport("KERNEL32.dll", EntryPoint = "Sleep", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern void Sleep(uint param0);
+    internal static extern void Sleep(uint dwMilliseconds);
 
     /// <summary>
     /// Memory from here is released only with DeleteArray.
     /// </summary>
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-    internal static extern unsafe void* NewArray(uint param0);
+    internal static extern unsafe void* NewArray(uint size);
 
     /// <summary>
-    /// Also writes the result through param0 when param0 is not null.
+    /// Also writes the result through destTime when destTime is not null.
     /// </summary>
     [DllImport("MSVCR100.dll", EntryPoint = "_time64", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe long _time64([Out] long* param0);
+    internal static extern unsafe long _time64([Out] long* destTime);
 
     /// <summary>
-    /// param2 is the destination size in bytes. Returns uint.MaxValue when a character cannot be
+    /// count is the destination size in bytes. Returns uint.MaxValue when a character cannot be
     /// converted in the current locale, and writes no terminator when the output fills the buffer
     /// exactly.
     /// </summary>
     [DllImport("MSVCR100.dll", EntryPoint = "wcstombs", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe uint wcstombs([Out] sbyte* param0, [In] char* param1, uint param2);
+    internal static extern unsafe uint wcstombs([Out] sbyte* mbstr, [In] char* wcstr, uint count);
 
     /// <summary>
-    /// A param1 of 1 makes the exception non-continuable. param2 allows at most 15 arguments.
+    /// A dwExceptionFlags of 1 makes the exception non-continuable. nNumberOfArguments allows at
+    /// most 15 arguments.
     /// </summary>
     [DllImport("KERNEL32.dll", EntryPoint = "RaiseException", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void RaiseException(uint param0, uint param1, uint param2, [In] uint* param3);
+    internal static extern unsafe void RaiseException(uint dwExceptionCode, uint dwExceptionFlags, uint nNumberOfArguments, [In] uint* lpArguments);
 
     [DllImport("KERNEL32.dll", EntryPoint = "SemaphoreWait", CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-    internal static extern unsafe uint SemaphoreWait([In] MSemaphore* param0, uint param1);
+    internal static extern unsafe uint SemaphoreWait([In] MSemaphore* semaphore, uint timeout);
 
     [DllImport("KERNEL32.dll", EntryPoint = "SemaphoreRelease", CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-    internal static extern unsafe uint SemaphoreRelease([In] MSemaphore* param0);
+    internal static extern unsafe uint SemaphoreRelease([In] MSemaphore* semaphore);
 
     /// <summary>
     /// Elapsed seconds are (end - start) / frequency. With a frequency of 3,579,545 counts per
@@ -472,7 +473,7 @@ internal static partial class Module1
     [DllImport("KERNEL32.dll", EntryPoint = "QueryPerformanceCounter", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int QueryPerformanceCounter([Out] _LARGE_INTEGER* param0);
+    internal static extern unsafe int QueryPerformanceCounter([Out] _LARGE_INTEGER* lpPerformanceCount);
 
     /// <summary>
     /// Pairs only with delete.
@@ -480,37 +481,37 @@ internal static partial class Module1
     [DllImport("MSVCR100.dll", EntryPoint = "new", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void* @new(uint param0);
+    internal static extern unsafe void* @new(uint size);
 
     [DllImport("KERNEL32.dll", EntryPoint = "SemaphoreConstruct", CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-    internal static extern unsafe MSemaphore* SemaphoreConstruct([In] MSemaphore* param0, uint param1, uint param2);
+    internal static extern unsafe MSemaphore* SemaphoreConstruct([In] MSemaphore* semaphore, uint initialCount, uint maximumCount);
 
     [DllImport("sfml-audio-2.dll", EntryPoint = "SoundStreamGetStatus", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe sf.SoundSource.Status SoundStreamGetStatus([In] sf.SoundStream* param0);
+    internal static extern unsafe sf.SoundSource.Status SoundStreamGetStatus([In] sf.SoundStream* soundStream);
 
     [DllImport("sfml-audio-2.dll", EntryPoint = "SoundStreamStop", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void SoundStreamStop([In] sf.SoundStream* param0);
+    internal static extern unsafe void SoundStreamStop([In] sf.SoundStream* soundStream);
 
     [DllImport("sfml-audio-2.dll", EntryPoint = "MusicDestruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void MusicDestruct([In] sf.Music* param0);
+    internal static extern unsafe void MusicDestruct([In] sf.Music* music);
 
     [DllImport("sfml-audio-2.dll", EntryPoint = "MusicConstruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe sf.Music* MusicConstruct([Out] sf.Music* param0);
+    internal static extern unsafe sf.Music* MusicConstruct([Out] sf.Music* music);
 
     [DllImport("sfml-audio-2.dll", EntryPoint = "SoundStreamPlay", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void SoundStreamPlay([In] sf.SoundStream* param0);
+    internal static extern unsafe void SoundStreamPlay([In] sf.SoundStream* soundStream);
 
     /// <summary>
     /// C++ bool is one byte. U1 keeps the marshaler from treating it as a four-byte Win32 BOOL,
@@ -519,7 +520,7 @@ internal static partial class Module1
     [DllImport("sfml-audio-2.dll", EntryPoint = "SoundStreamSetLoop", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void SoundStreamSetLoop([In] sf.SoundStream* param0, [MarshalAs(UnmanagedType.U1)] bool param1);
+    internal static extern unsafe void SoundStreamSetLoop([In] sf.SoundStream* soundStream, [MarshalAs(UnmanagedType.U1)] bool loop);
 
     /// <summary>
     /// Music reads from the file for as long as it plays, so the file must stay available until it
@@ -529,32 +530,32 @@ internal static partial class Module1
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static extern unsafe bool MusicOpenFromFile([In] sf.Music* param0, [In] std.basic_string* param1);
+    internal static extern unsafe bool MusicOpenFromFile([In] sf.Music* music, [In] std.basic_string* filename);
 
     [DllImport("sfml-audio-2.dll", EntryPoint = "SoundPlay", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void SoundPlay([In] sf.Sound* param0);
+    internal static extern unsafe void SoundPlay([In] sf.Sound* sound);
 
     [DllImport("sfml-audio-2.dll", EntryPoint = "SoundGetStatus", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe sf.SoundSource.Status SoundGetStatus([In] sf.Sound* param0);
+    internal static extern unsafe sf.SoundSource.Status SoundGetStatus([In] sf.Sound* sound);
 
     [DllImport("sfml-audio-2.dll", EntryPoint = "SoundStop", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void SoundStop([In] sf.Sound* param0);
+    internal static extern unsafe void SoundStop([In] sf.Sound* sound);
 
     [DllImport("sfml-audio-2.dll", EntryPoint = "SoundConstruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe sf.Sound* SoundConstruct([Out] sf.Sound* param0);
+    internal static extern unsafe sf.Sound* SoundConstruct([Out] sf.Sound* sound);
 
     [DllImport("sfml-audio-2.dll", EntryPoint = "SoundDestruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void SoundDestruct([In] sf.Sound* param0);
+    internal static extern unsafe void SoundDestruct([In] sf.Sound* sound);
 
     /// <summary>
     /// Volume runs from 0 to 100, where 100 is full volume.
@@ -562,7 +563,7 @@ internal static partial class Module1
     [DllImport("sfml-audio-2.dll", EntryPoint = "SoundSourceSetVolume", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void SoundSourceSetVolume([In] sf.SoundSource* param0, float param1);
+    internal static extern unsafe void SoundSourceSetVolume([In] sf.SoundSource* soundSource, float volume);
 
     /// <summary>
     /// The buffer must outlive every sound that plays from it. Destroying it first leaves those
@@ -571,7 +572,7 @@ internal static partial class Module1
     [DllImport("sfml-audio-2.dll", EntryPoint = "SoundSetBuffer", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void SoundSetBuffer([In] sf.Sound* param0, [In] sf.SoundBuffer* param1);
+    internal static extern unsafe void SoundSetBuffer([In] sf.Sound* sound, [In] sf.SoundBuffer* buffer);
 
     /// <summary>
     /// Only after every sound using this buffer has been destructed or given another buffer.
@@ -579,30 +580,30 @@ internal static partial class Module1
     [DllImport("sfml-audio-2.dll", EntryPoint = "SoundBufferDestruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void SoundBufferDestruct([In] sf.SoundBuffer* param0);
+    internal static extern unsafe void SoundBufferDestruct([In] sf.SoundBuffer* soundBuffer);
 
     [DllImport("sfml-audio-2.dll", EntryPoint = "SoundBufferConstruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe sf.SoundBuffer* SoundBufferConstruct([Out] sf.SoundBuffer* param0);
+    internal static extern unsafe sf.SoundBuffer* SoundBufferConstruct([Out] sf.SoundBuffer* soundBuffer);
 
     [DllImport("MSVCP100.dll", EntryPoint = "ThrowLengthError", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void ThrowLengthError([In] sbyte* param0);
+    internal static extern unsafe void ThrowLengthError([In] sbyte* message);
 
     /// <summary>
-    /// Unlike memcpy, this handles overlapping source and destination. param2 counts bytes.
+    /// Unlike memcpy, this handles overlapping source and destination. count is in bytes.
     /// </summary>
     [DllImport("MSVCR100.dll", EntryPoint = "memmove", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void* memmove([In] void* param0, [In] void* param1, uint param2);
+    internal static extern unsafe void* memmove([In] void* dest, [In] void* src, uint count);
 
     [DllImport("MSVCP100.dll", EntryPoint = "ThrowOutOfRange", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void ThrowOutOfRange([In] sbyte* param0);
+    internal static extern unsafe void ThrowOutOfRange([In] sbyte* message);
 
     /// <summary>
     /// An overload: the argument types alone decide which native constructor runs.
@@ -610,18 +611,18 @@ internal static partial class Module1
     [DllImport("MSVCR100.dll", EntryPoint = "ExceptionConstruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe std.exception* ExceptionConstruct([Out] std.exception* param0, [In] sbyte** param1);
+    internal static extern unsafe std.exception* ExceptionConstruct([Out] std.exception* exception, [In] sbyte** what);
 
     [DllImport("MSVCR100.dll", EntryPoint = "_CxxThrowException", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void _CxxThrowException([In] [Out] void* param0, _s__ThrowInfo* param1);
+    internal static extern unsafe void _CxxThrowException([In] [Out] void* pExceptionObject, _s__ThrowInfo* pThrowInfo);
 
     [DllImport("sfml-audio-2.dll", EntryPoint = "SoundBufferLoadFromFile", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static extern unsafe bool SoundBufferLoadFromFile([In] sf.SoundBuffer* param0, [In] std.basic_string* param1);
+    internal static extern unsafe bool SoundBufferLoadFromFile([In] sf.SoundBuffer* soundBuffer, [In] std.basic_string* filename);
 
     /// <summary>
     /// The parameterless form leaves the components unset, so the vector is written before it is
@@ -630,31 +631,31 @@ internal static partial class Module1
     [DllImport("OgreMain.dll", EntryPoint = "Vector3Construct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe Ogre.Vector3* Vector3Construct([Out] Ogre.Vector3* param0);
+    internal static extern unsafe Ogre.Vector3* Vector3Construct([Out] Ogre.Vector3* vector);
 
     [DllImport("OgreMain.dll", EntryPoint = "Vector3Length", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe float Vector3Length([In] Ogre.Vector3* param0);
+    internal static extern unsafe float Vector3Length([In] Ogre.Vector3* vector);
 
     [DllImport("OgreMain.dll", EntryPoint = "Vector3Construct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe Ogre.Vector3* Vector3Construct([Out] Ogre.Vector3* param0, float param1, float param2, float param3);
+    internal static extern unsafe Ogre.Vector3* Vector3Construct([Out] Ogre.Vector3* vector, float x, float y, float z);
 
     /// <summary>
-    /// param2 and param3 are normalised screen coordinates from 0 to 1, with 0, 0 at the top-left.
-    /// For example, 0.5, 0.5 gives the ray through the centre of the view.
+    /// screenX and screenY are normalised screen coordinates from 0 to 1, with 0, 0 at the
+    /// top-left. For example, 0.5, 0.5 gives the ray through the centre of the view.
     /// </summary>
     [DllImport("OgreMain.dll", EntryPoint = "CameraGetViewportRay", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe Ogre.Ray* CameraGetViewportRay([In] Ogre.Camera* param0, [Out] Ogre.Ray* param1, float param2, float param3);
+    internal static extern unsafe Ogre.Ray* CameraGetViewportRay([In] Ogre.Camera* camera, [Out] Ogre.Ray* ray, float screenX, float screenY);
 
     [DllImport("MSVCP100.dll", EntryPoint = "ContainerOrphanAll", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void ContainerOrphanAll([In] [Out] std._Container_base0* param0);
+    internal static extern unsafe void ContainerOrphanAll([In] [Out] std._Container_base0* container);
 
     /// <summary>
     /// Returns null until a Root has been constructed.
@@ -671,12 +672,12 @@ internal static partial class Module1
     [DllImport("OgreMain.dll", EntryPoint = "DeallocateBytes", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void DeallocateBytes([In] void* param0);
+    internal static extern unsafe void DeallocateBytes([In] void* ptr);
 
     [DllImport("OgreMain.dll", EntryPoint = "AllocateBytes", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void* AllocateBytes(uint param0);
+    internal static extern unsafe void* AllocateBytes(uint count);
 
     [DllImport("OgreMain.dll", EntryPoint = "GetMaxAllocationSize", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
@@ -686,7 +687,7 @@ internal static partial class Module1
     [DllImport("MSVCR100.dll", EntryPoint = "memchr", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void* memchr([In] void* param0, int param1, uint param2);
+    internal static extern unsafe void* memchr([In] void* buffer, int c, uint count);
 
     /// <summary>
     /// The extra arguments identify the allocating source file, line and function for memory
@@ -695,17 +696,17 @@ internal static partial class Module1
     [DllImport("OgreMain.dll", EntryPoint = "AllocateBytesTracked", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void* AllocateBytesTracked(uint param0, [In] sbyte* param1, int param2, [In] sbyte* param3);
+    internal static extern unsafe void* AllocateBytesTracked(uint count, [In] sbyte* file, int line, [In] sbyte* func);
 
     [DllImport("OgreMain.dll", EntryPoint = "BillboardSetRotation", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void BillboardSetRotation([In] Ogre.Billboard* param0, [In] Ogre.Radian* param1);
+    internal static extern unsafe void BillboardSetRotation([In] Ogre.Billboard* billboard, [In] Ogre.Radian* rotation);
 
     [DllImport("OgreMain.dll", EntryPoint = "BillboardSetColour", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void BillboardSetColour([In] Ogre.Billboard* param0, [In] Ogre.ColourValue* param1);
+    internal static extern unsafe void BillboardSetColour([In] Ogre.Billboard* billboard, [In] Ogre.ColourValue* colour);
 
     /// <summary>
     /// Returns null when the set's pool is full and cannot grow.
@@ -713,7 +714,7 @@ internal static partial class Module1
     [DllImport("OgreMain.dll", EntryPoint = "BillboardSetCreateBillboard", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe Ogre.Billboard* BillboardSetCreateBillboard([In] Ogre.BillboardSet* param0, [In] Ogre.Vector3* param1, [In] Ogre.ColourValue* param2);
+    internal static extern unsafe Ogre.Billboard* BillboardSetCreateBillboard([In] Ogre.BillboardSet* billboardSet, [In] Ogre.Vector3* position, [In] Ogre.ColourValue* colour);
 
     /// <summary>
     /// Only directional and spot lights use a direction.
@@ -721,50 +722,50 @@ internal static partial class Module1
     [DllImport("OgreMain.dll", EntryPoint = "LightSetDirection", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void LightSetDirection([In] Ogre.Light* param0, [In] Ogre.Vector3* param1);
+    internal static extern unsafe void LightSetDirection([In] Ogre.Light* light, [In] Ogre.Vector3* direction);
 
     [DllImport("OgreMain.dll", EntryPoint = "LightSetDiffuseColour", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void LightSetDiffuseColour([In] Ogre.Light* param0, float param1, float param2, float param3);
+    internal static extern unsafe void LightSetDiffuseColour([In] Ogre.Light* light, float red, float green, float blue);
 
     [DllImport("OgreMain.dll", EntryPoint = "LightSetSpecularColour", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void LightSetSpecularColour([In] Ogre.Light* param0, float param1, float param2, float param3);
+    internal static extern unsafe void LightSetSpecularColour([In] Ogre.Light* light, float red, float green, float blue);
 
     [DllImport("OgreMain.dll", EntryPoint = "MovableObjectSetVisible", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void MovableObjectSetVisible([In] Ogre.MovableObject* param0, [MarshalAs(UnmanagedType.U1)] bool param1);
+    internal static extern unsafe void MovableObjectSetVisible([In] Ogre.MovableObject* movableObject, [MarshalAs(UnmanagedType.U1)] bool visible);
 
     /// <summary>
-    /// Light falls off as 1 / (constant + linear·d + quadratic·d²) out to param1, the range.
+    /// Light falls off as 1 / (constant + linear·d + quadratic·d²) out to range.
     /// Example: with 1, 0.045 and 0.0075 at d = 10, the result is 1 / (1 + 0.45 + 0.75) ≈ 0.45.
     /// </summary>
     [DllImport("OgreMain.dll", EntryPoint = "LightSetAttenuation", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void LightSetAttenuation([In] Ogre.Light* param0, float param1, float param2, float param3, float param4);
+    internal static extern unsafe void LightSetAttenuation([In] Ogre.Light* light, float range, float constant, float linear, float quadratic);
 
     /// <summary>
-    /// The inner angle must not exceed the outer one. param3 shapes the falloff between them, and
+    /// The inner angle must not exceed the outer one. falloff shapes the falloff between them, and
     /// 1.0 gives a linear falloff.
     /// </summary>
     [DllImport("OgreMain.dll", EntryPoint = "LightSetSpotlightRange", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void LightSetSpotlightRange([In] Ogre.Light* param0, [In] Ogre.Radian* param1, [In] Ogre.Radian* param2, float param3);
+    internal static extern unsafe void LightSetSpotlightRange([In] Ogre.Light* light, [In] Ogre.Radian* innerAngle, [In] Ogre.Radian* outerAngle, float falloff);
 
     [DllImport("OgreMain.dll", EntryPoint = "LightSetType", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void LightSetType([In] Ogre.Light* param0, Ogre.Light.LightTypes param1);
+    internal static extern unsafe void LightSetType([In] Ogre.Light* light, Ogre.Light.LightTypes type);
 
     [DllImport("OgreMain.dll", EntryPoint = "QuaternionConstruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe Ogre.Quaternion* QuaternionConstruct([Out] Ogre.Quaternion* param0, float param1, float param2, float param3, float param4);
+    internal static extern unsafe Ogre.Quaternion* QuaternionConstruct([Out] Ogre.Quaternion* quaternion, float w, float x, float y, float z);
 
     /// <summary>
     /// Returns false when a frame listener has asked rendering to stop, which is the signal to
@@ -774,12 +775,12 @@ internal static partial class Module1
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static extern unsafe bool RootRenderOneFrame([In] Ogre.Root* param0);
+    internal static extern unsafe bool RootRenderOneFrame([In] Ogre.Root* root);
 
     [DllImport("USER32.dll", EntryPoint = "IsWindowVisible", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int IsWindowVisible([In] HWND__* param0);
+    internal static extern unsafe int IsWindowVisible([In] HWND__* hWnd);
 
     /// <summary>
     /// Destroys everything the root owns. Pointers to scene managers, windows, overlays and
@@ -788,7 +789,7 @@ internal static partial class Module1
     [DllImport("OgreMain.dll", EntryPoint = "RootDestruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void RootDestruct([In] [Out] Ogre.Root* param0);
+    internal static extern unsafe void RootDestruct([In] [Out] Ogre.Root* root);
 
     /// <summary>
     /// Only once no thread owns the section and none will enter it again.
@@ -796,7 +797,7 @@ internal static partial class Module1
     [DllImport("KERNEL32.dll", EntryPoint = "DeleteCriticalSection", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void DeleteCriticalSection([In] _RTL_CRITICAL_SECTION* param0);
+    internal static extern unsafe void DeleteCriticalSection([In] _RTL_CRITICAL_SECTION* lpCriticalSection);
 
     /// <summary>
     /// Must run before any Enter or TryEnter on the section.
@@ -804,7 +805,7 @@ internal static partial class Module1
     [DllImport("KERNEL32.dll", EntryPoint = "InitializeCriticalSection", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void InitializeCriticalSection([Out] _RTL_CRITICAL_SECTION* param0);
+    internal static extern unsafe void InitializeCriticalSection([Out] _RTL_CRITICAL_SECTION* lpCriticalSection);
 
     /// <summary>
     /// An overlay draws nothing until it is shown, even after elements are added.
@@ -812,20 +813,20 @@ internal static partial class Module1
     [DllImport("OgreMain.dll", EntryPoint = "OverlayShow", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void OverlayShow([In] [Out] Ogre.Overlay* param0);
+    internal static extern unsafe void OverlayShow([In] [Out] Ogre.Overlay* overlay);
 
     [DllImport("OgreMain.dll", EntryPoint = "OverlayAdd2D", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void OverlayAdd2D([In] [Out] Ogre.Overlay* param0, [In] Ogre.OverlayContainer* param1);
+    internal static extern unsafe void OverlayAdd2D([In] [Out] Ogre.Overlay* overlay, [In] Ogre.OverlayContainer* container);
 
     /// <summary>
-    /// param3 true creates a template. A duplicate instance name throws.
+    /// isTemplate true creates a template. A duplicate instance name throws.
     /// </summary>
     [DllImport("OgreMain.dll", EntryPoint = "OverlayManagerCreateOverlayElement", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe Ogre.OverlayElement* OverlayManagerCreateOverlayElement([In] [Out] Ogre.OverlayManager* param0, [In] std.basic_string* param1, [In] std.basic_string* param2, [MarshalAs(UnmanagedType.U1)] bool param3);
+    internal static extern unsafe Ogre.OverlayElement* OverlayManagerCreateOverlayElement([In] [Out] Ogre.OverlayManager* overlayManager, [In] std.basic_string* typeName, [In] std.basic_string* instanceName, [MarshalAs(UnmanagedType.U1)] bool isTemplate);
 
     [DllImport("OgreMain.dll", EntryPoint = "OverlayManagerGetSingletonPtr", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
@@ -839,7 +840,7 @@ internal static partial class Module1
     [DllImport("OgreMain.dll", EntryPoint = "OverlayManagerCreate", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe Ogre.Overlay* OverlayManagerCreate([In] [Out] Ogre.OverlayManager* param0, [In] std.basic_string* param1);
+    internal static extern unsafe Ogre.Overlay* OverlayManagerCreate([In] [Out] Ogre.OverlayManager* overlayManager, [In] std.basic_string* name);
 
     /// <summary>
     /// Components run from 0 to 1, and the last is alpha.
@@ -847,12 +848,12 @@ internal static partial class Module1
     [DllImport("OgreMain.dll", EntryPoint = "ColourValueConstruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe Ogre.ColourValue* ColourValueConstruct([Out] Ogre.ColourValue* param0, float param1, float param2, float param3, float param4);
+    internal static extern unsafe Ogre.ColourValue* ColourValueConstruct([Out] Ogre.ColourValue* colourValue, float red, float green, float blue, float alpha);
 
     [DllImport("OgreMain.dll", EntryPoint = "SceneManagerSetAmbientLight", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void SceneManagerSetAmbientLight([In] [Out] Ogre.SceneManager* param0, [In] Ogre.ColourValue* param1);
+    internal static extern unsafe void SceneManagerSetAmbientLight([In] [Out] Ogre.SceneManager* sceneManager, [In] Ogre.ColourValue* colour);
 
     /// <summary>
     /// Must run after every resource location is added and after a render window exists. Locations
@@ -861,7 +862,7 @@ internal static partial class Module1
     [DllImport("OgreMain.dll", EntryPoint = "ResourceGroupManagerInitialiseAllResourceGroups", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void ResourceGroupManagerInitialiseAllResourceGroups([In] [Out] Ogre.ResourceGroupManager* param0);
+    internal static extern unsafe void ResourceGroupManagerInitialiseAllResourceGroups([In] [Out] Ogre.ResourceGroupManager* resourceGroupManager);
 
     [DllImport("OgreMain.dll", EntryPoint = "TextureManagerGetSingletonPtr", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
@@ -875,36 +876,36 @@ internal static partial class Module1
     [DllImport("OgreMain.dll", EntryPoint = "CameraSetFovY", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void CameraSetFovY([In] [Out] Ogre.Camera* param0, [In] Ogre.Radian* param1);
+    internal static extern unsafe void CameraSetFovY([In] [Out] Ogre.Camera* camera, [In] Ogre.Radian* fovY);
 
     [DllImport("OgreMain.dll", EntryPoint = "AngleUnitsToRadians", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe float AngleUnitsToRadians(float param0);
+    internal static extern unsafe float AngleUnitsToRadians(float units);
 
     [DllImport("OgreMain.dll", EntryPoint = "CameraYaw", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void CameraYaw([In] [Out] Ogre.Camera* param0, [In] Ogre.Radian* param1);
+    internal static extern unsafe void CameraYaw([In] [Out] Ogre.Camera* camera, [In] Ogre.Radian* angle);
 
     /// <summary>
-    /// With param1 true the camera yaws around param2 instead of its own up axis, so yawing and
-    /// pitching never roll it.
+    /// With useFixed true the camera yaws around fixedAxis instead of its own up axis, so yawing
+    /// and pitching never roll it.
     /// </summary>
     [DllImport("OgreMain.dll", EntryPoint = "CameraSetFixedYawAxis", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void CameraSetFixedYawAxis([In] [Out] Ogre.Camera* param0, [MarshalAs(UnmanagedType.U1)] bool param1, [In] Ogre.Vector3* param2);
+    internal static extern unsafe void CameraSetFixedYawAxis([In] [Out] Ogre.Camera* camera, [MarshalAs(UnmanagedType.U1)] bool useFixed, [In] Ogre.Vector3* fixedAxis);
 
     [DllImport("OgreMain.dll", EntryPoint = "CameraSetOrientation", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void CameraSetOrientation([In] [Out] Ogre.Camera* param0, [In] Ogre.Quaternion* param1);
+    internal static extern unsafe void CameraSetOrientation([In] [Out] Ogre.Camera* camera, [In] Ogre.Quaternion* orientation);
 
     [DllImport("OgreMain.dll", EntryPoint = "CameraSetPosition", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void CameraSetPosition([In] [Out] Ogre.Camera* param0, [In] Ogre.Vector3* param1);
+    internal static extern unsafe void CameraSetPosition([In] [Out] Ogre.Camera* camera, [In] Ogre.Vector3* position);
 
     /// <summary>
     /// Measured in pixels. The aspect ratio is width / height; for example, 1280 / 720 ≈ 1.78.
@@ -912,59 +913,59 @@ internal static partial class Module1
     [DllImport("OgreMain.dll", EntryPoint = "ViewportGetActualWidth", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int ViewportGetActualWidth([In] Ogre.Viewport* param0);
+    internal static extern unsafe int ViewportGetActualWidth([In] Ogre.Viewport* viewport);
 
     [DllImport("OgreMain.dll", EntryPoint = "ViewportGetActualHeight", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int ViewportGetActualHeight([In] Ogre.Viewport* param0);
+    internal static extern unsafe int ViewportGetActualHeight([In] Ogre.Viewport* viewport);
 
     [DllImport("OgreMain.dll", EntryPoint = "RootCreateSceneManager", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe Ogre.SceneManager* RootCreateSceneManager([In] [Out] Ogre.Root* param0, ushort param1, [In] std.basic_string* param2);
+    internal static extern unsafe Ogre.SceneManager* RootCreateSceneManager([In] [Out] Ogre.Root* root, ushort typeMask, [In] std.basic_string* instanceName);
 
     /// <summary>
-    /// Only valid after RootInitialise. param4 true requests fullscreen.
+    /// Only valid after RootInitialise. fullScreen true requests fullscreen.
     /// </summary>
     [DllImport("OgreMain.dll", EntryPoint = "RootCreateRenderWindow", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe Ogre.RenderWindow* RootCreateRenderWindow([In] [Out] Ogre.Root* param0, [In] std.basic_string* param1, uint param2, uint param3, [MarshalAs(UnmanagedType.U1)] bool param4, [In] std.map* param5);
+    internal static extern unsafe Ogre.RenderWindow* RootCreateRenderWindow([In] [Out] Ogre.Root* root, [In] std.basic_string* name, uint width, uint height, [MarshalAs(UnmanagedType.U1)] bool fullScreen, [In] std.map* miscParams);
 
     [DllImport("OgreMain.dll", EntryPoint = "StringConverterToString", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe std.basic_string* StringConverterToString([Out] std.basic_string* param0, [MarshalAs(UnmanagedType.U1)] bool param1, [MarshalAs(UnmanagedType.U1)] bool param2);
+    internal static extern unsafe std.basic_string* StringConverterToString([Out] std.basic_string* result, [MarshalAs(UnmanagedType.U1)] bool val, [MarshalAs(UnmanagedType.U1)] bool yesNo);
 
     [DllImport("OgreMain.dll", EntryPoint = "StringConverterToString", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe std.basic_string* StringConverterToString([Out] std.basic_string* param0, uint param1, ushort param2, sbyte param3, int param4);
+    internal static extern unsafe std.basic_string* StringConverterToString([Out] std.basic_string* result, uint val, ushort width, sbyte fill, int flags);
 
     /// <summary>
-    /// Needs a render system set first through RootSetRenderSystem. param1 true creates a window
-    /// immediately from the stored configuration.
+    /// Needs a render system set first through RootSetRenderSystem. autoCreateWindow true creates a
+    /// window immediately from the stored configuration.
     /// </summary>
     [DllImport("OgreMain.dll", EntryPoint = "RootInitialise", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe Ogre.RenderWindow* RootInitialise([In] [Out] Ogre.Root* param0, [MarshalAs(UnmanagedType.U1)] bool param1, [In] std.basic_string* param2, [In] std.basic_string* param3);
+    internal static extern unsafe Ogre.RenderWindow* RootInitialise([In] [Out] Ogre.Root* root, [MarshalAs(UnmanagedType.U1)] bool autoCreateWindow, [In] std.basic_string* windowTitle, [In] std.basic_string* customCapabilitiesConfig);
 
     [DllImport("OgreMain.dll", EntryPoint = "RootGetRenderSystem", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe Ogre.RenderSystem* RootGetRenderSystem([In] Ogre.Root* param0);
+    internal static extern unsafe Ogre.RenderSystem* RootGetRenderSystem([In] Ogre.Root* root);
 
     [DllImport("OgreMain.dll", EntryPoint = "RootSetRenderSystem", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void RootSetRenderSystem([In] [Out] Ogre.Root* param0, [In] Ogre.RenderSystem* param1);
+    internal static extern unsafe void RootSetRenderSystem([In] [Out] Ogre.Root* root, [In] Ogre.RenderSystem* system);
 
     [DllImport("OgreMain.dll", EntryPoint = "RootGetAvailableRenderers", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe std.vector* RootGetAvailableRenderers([In] Ogre.Root* param0);
+    internal static extern unsafe std.vector* RootGetAvailableRenderers([In] Ogre.Root* root);
 
     [DllImport("OgreMain.dll", EntryPoint = "ResourceGroupManagerGetSingletonPtr", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
@@ -972,18 +973,18 @@ internal static partial class Module1
     internal static extern unsafe Ogre.ResourceGroupManager* ResourceGroupManagerGetSingletonPtr();
 
     /// <summary>
-    /// Locations are only scanned when their group is initialised. param4 true also searches
+    /// Locations are only scanned when their group is initialised. recursive true also searches
     /// subdirectories.
     /// </summary>
     [DllImport("OgreMain.dll", EntryPoint = "ResourceGroupManagerAddResourceLocation", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void ResourceGroupManagerAddResourceLocation([In] [Out] Ogre.ResourceGroupManager* param0, [In] std.basic_string* param1, [In] std.basic_string* param2, [In] std.basic_string* param3, [MarshalAs(UnmanagedType.U1)] bool param4);
+    internal static extern unsafe void ResourceGroupManagerAddResourceLocation([In] [Out] Ogre.ResourceGroupManager* resourceGroupManager, [In] std.basic_string* name, [In] std.basic_string* locType, [In] std.basic_string* resGroup, [MarshalAs(UnmanagedType.U1)] bool recursive);
 
     [DllImport("OgreMain.dll", EntryPoint = "ConfigFileGetSectionIterator", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe Ogre.SectionIterator* ConfigFileGetSectionIterator([In] [Out] Ogre.ConfigFile* param0, [Out] Ogre.SectionIterator* param1);
+    internal static extern unsafe Ogre.SectionIterator* ConfigFileGetSectionIterator([In] [Out] Ogre.ConfigFile* configFile, [Out] Ogre.SectionIterator* result);
 
     /// <summary>
     /// The bool asks for whitespace around keys and values to be trimmed.
@@ -991,17 +992,17 @@ internal static partial class Module1
     [DllImport("OgreMain.dll", EntryPoint = "ConfigFileLoad", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void ConfigFileLoad([In] [Out] Ogre.ConfigFile* param0, [In] std.basic_string* param1, [In] std.basic_string* param2, [MarshalAs(UnmanagedType.U1)] bool param3);
+    internal static extern unsafe void ConfigFileLoad([In] [Out] Ogre.ConfigFile* configFile, [In] std.basic_string* filename, [In] std.basic_string* separators, [MarshalAs(UnmanagedType.U1)] bool trimWhitespace);
 
     [DllImport("OgreMain.dll", EntryPoint = "ConfigFileDestruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void ConfigFileDestruct([In] Ogre.ConfigFile* param0);
+    internal static extern unsafe void ConfigFileDestruct([In] Ogre.ConfigFile* configFile);
 
     [DllImport("OgreMain.dll", EntryPoint = "ConfigFileConstruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe Ogre.ConfigFile* ConfigFileConstruct([Out] Ogre.ConfigFile* param0);
+    internal static extern unsafe Ogre.ConfigFile* ConfigFileConstruct([Out] Ogre.ConfigFile* configFile);
 
     /// <summary>
     /// Root is a singleton; constructing a second one while the first exists throws.
@@ -1009,12 +1010,12 @@ internal static partial class Module1
     [DllImport("OgreMain.dll", EntryPoint = "RootConstruct", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe Ogre.Root* RootConstruct([Out] Ogre.Root* param0, [In] std.basic_string* param1, [In] std.basic_string* param2, [In] std.basic_string* param3);
+    internal static extern unsafe Ogre.Root* RootConstruct([Out] Ogre.Root* root, [In] std.basic_string* pluginFileName, [In] std.basic_string* configFileName, [In] std.basic_string* logFileName);
 
     [DllImport("OgreMain.dll", EntryPoint = "DeallocateNative", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void DeallocateNative([In] void* param0);
+    internal static extern unsafe void DeallocateNative([In] void* ptr);
 
     /// <summary>
     /// Each successful Enter or TryEnter needs one matching Leave on the same thread. The section
@@ -1023,17 +1024,17 @@ internal static partial class Module1
     [DllImport("KERNEL32.dll", EntryPoint = "LeaveCriticalSection", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void LeaveCriticalSection([In, Out] _RTL_CRITICAL_SECTION* param0);
+    internal static extern unsafe void LeaveCriticalSection([In, Out] _RTL_CRITICAL_SECTION* lpCriticalSection);
 
     [DllImport("KERNEL32.dll", EntryPoint = "EnterCriticalSection", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void EnterCriticalSection([In, Out] _RTL_CRITICAL_SECTION* param0);
+    internal static extern unsafe void EnterCriticalSection([In, Out] _RTL_CRITICAL_SECTION* lpCriticalSection);
 
     [DllImport("MSVCR100.dll", EntryPoint = "strcpy_s", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int strcpy_s([Out] sbyte* param0, uint param1, [In] sbyte* param2);
+    internal static extern unsafe int strcpy_s([Out] sbyte* dest, uint destSize, [In] sbyte* src);
 
     /// <summary>
     /// Returns the standard streams in the order stdin, stdout, stderr, so stderr is at index 2.
@@ -1049,7 +1050,7 @@ internal static partial class Module1
     [DllImport("KERNEL32.dll", EntryPoint = "LoadLibraryW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe HINSTANCE__* LoadLibraryW([In] char* param0);
+    internal static extern unsafe HINSTANCE__* LoadLibraryW([In] char* lpLibFileName);
 
     /// <summary>
     /// Runs atexit handlers and flushes streams, then ends the process; it does not return.
@@ -1057,7 +1058,7 @@ internal static partial class Module1
     [DllImport("MSVCR100.dll", EntryPoint = "exit", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern void exit(int param0);
+    internal static extern void exit(int status);
 
     /// <summary>
     /// Returns 0 on success. tm_year counts from 1900 and tm_mon from 0, so the third month is
@@ -1066,7 +1067,7 @@ internal static partial class Module1
     [DllImport("MSVCR100.dll", EntryPoint = "_localtime64_s", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int _localtime64_s([Out] tm* param0, [In] long* param1);
+    internal static extern unsafe int _localtime64_s([Out] tm* tmDest, [In] long* sourceTime);
 
     /// <summary>
     /// Returns 0 on failure.
@@ -1074,7 +1075,7 @@ internal static partial class Module1
     [DllImport("USER32.dll", EntryPoint = "GetSystemMetrics", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern int GetSystemMetrics(int param0);
+    internal static extern int GetSystemMetrics(int nIndex);
 
     /// <summary>
     /// Body vectors read and written here use at least 3 floats.
@@ -1082,12 +1083,12 @@ internal static partial class Module1
     [DllImport("newton.dll", EntryPoint = "NewtonBodyGetOmega", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonBodyGetOmega([In] NewtonBody* param0, [Out] float* param1);
+    internal static extern unsafe void NewtonBodyGetOmega([In] NewtonBody* body, [Out] float* omega);
 
     [DllImport("newton.dll", EntryPoint = "NewtonBodyGetVelocity", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonBodyGetVelocity([In] NewtonBody* param0, [Out] float* param1);
+    internal static extern unsafe void NewtonBodyGetVelocity([In] NewtonBody* body, [Out] float* velocity);
 
     /// <summary>
     /// Body matrices are 16 floats, with the position in elements 12 to 14.
@@ -1095,22 +1096,22 @@ internal static partial class Module1
     [DllImport("newton.dll", EntryPoint = "NewtonBodyGetMatrix", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonBodyGetMatrix([In] NewtonBody* param0, [Out] float* param1);
+    internal static extern unsafe void NewtonBodyGetMatrix([In] NewtonBody* body, [Out] float* matrix);
 
     [DllImport("newton.dll", EntryPoint = "NewtonBodySetOmega", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonBodySetOmega([In] NewtonBody* param0, [In] float* param1);
+    internal static extern unsafe void NewtonBodySetOmega([In] NewtonBody* body, [In] float* omega);
 
     [DllImport("newton.dll", EntryPoint = "NewtonBodySetVelocity", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonBodySetVelocity([In] NewtonBody* param0, [In] float* param1);
+    internal static extern unsafe void NewtonBodySetVelocity([In] NewtonBody* body, [In] float* velocity);
 
     [DllImport("newton.dll", EntryPoint = "NewtonBodySetMatrix", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonBodySetMatrix([In] NewtonBody* param0, [In] float* param1);
+    internal static extern unsafe void NewtonBodySetMatrix([In] NewtonBody* body, [In] float* matrix);
 
     /// <summary>
     /// After this the body pointer dangles, and Newton does not free the user data attached to the
@@ -1119,22 +1120,22 @@ internal static partial class Module1
     [DllImport("newton.dll", EntryPoint = "NewtonDestroyBody", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonDestroyBody([In] NewtonWorld* param0, [In] NewtonBody* param1);
+    internal static extern unsafe void NewtonDestroyBody([In] NewtonWorld* world, [In] NewtonBody* body);
 
     [DllImport("newton.dll", EntryPoint = "NewtonBodySetLinearDamping", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonBodySetLinearDamping([In] NewtonBody* param0, float param1);
+    internal static extern unsafe void NewtonBodySetLinearDamping([In] NewtonBody* body, float linearDamp);
 
     [DllImport("newton.dll", EntryPoint = "NewtonBodySetMaterialGroupID", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonBodySetMaterialGroupID([In] NewtonBody* param0, int param1);
+    internal static extern unsafe void NewtonBodySetMaterialGroupID([In] NewtonBody* body, int id);
 
     [DllImport("newton.dll", EntryPoint = "NewtonBodySetUserData", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonBodySetUserData([In] NewtonBody* param0, [In] void* param1);
+    internal static extern unsafe void NewtonBodySetUserData([In] NewtonBody* body, [In] void* userData);
 
     /// <summary>
     /// A mass of 0 makes the body static. The three values are principal moments of inertia.
@@ -1144,20 +1145,20 @@ internal static partial class Module1
     [DllImport("newton.dll", EntryPoint = "NewtonBodySetMassMatrix", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonBodySetMassMatrix([In] NewtonBody* param0, float param1, float param2, float param3, float param4);
+    internal static extern unsafe void NewtonBodySetMassMatrix([In] NewtonBody* body, float mass, float ixx, float iyy, float izz);
 
     /// <summary>
-    /// param2 is the starting 16-float matrix.
+    /// matrix is the starting 16-float matrix.
     /// </summary>
     [DllImport("newton.dll", EntryPoint = "NewtonCreateBody", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe NewtonBody* NewtonCreateBody([In] NewtonWorld* param0, [In] NewtonCollision* param1, [In] float* param2);
+    internal static extern unsafe NewtonBody* NewtonCreateBody([In] NewtonWorld* world, [In] NewtonCollision* collision, [In] float* matrix);
 
     [DllImport("newton.dll", EntryPoint = "NewtonBodyAddForce", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonBodyAddForce([In] NewtonBody* param0, [In] float* param1);
+    internal static extern unsafe void NewtonBodyAddForce([In] NewtonBody* body, [In] float* force);
 
     /// <summary>
     /// Returns whatever NewtonBodySetUserData stored, or null if nothing was stored.
@@ -1165,17 +1166,17 @@ internal static partial class Module1
     [DllImport("newton.dll", EntryPoint = "NewtonBodyGetUserData", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void* NewtonBodyGetUserData([In] NewtonBody* param0);
+    internal static extern unsafe void* NewtonBodyGetUserData([In] NewtonBody* body);
 
     [DllImport("newton.dll", EntryPoint = "NewtonDestroyJoint", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonDestroyJoint([In] NewtonWorld* param0, [In] NewtonJoint* param1);
+    internal static extern unsafe void NewtonDestroyJoint([In] NewtonWorld* world, [In] NewtonJoint* joint);
 
     [DllImport("newton.dll", EntryPoint = "NewtonCollisionUpdate", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonCollisionUpdate([In] NewtonWorld* param0);
+    internal static extern unsafe void NewtonCollisionUpdate([In] NewtonWorld* world);
 
     /// <summary>
     /// A nonzero value makes the shape report contacts without pushing bodies apart.
@@ -1183,15 +1184,15 @@ internal static partial class Module1
     [DllImport("newton.dll", EntryPoint = "NewtonCollisionSetAsTriggerVolume", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonCollisionSetAsTriggerVolume([In] NewtonCollision* param0, int param1);
+    internal static extern unsafe void NewtonCollisionSetAsTriggerVolume([In] NewtonCollision* convexCollision, int trigger);
 
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-    internal static extern unsafe void CustomPlayerControllerSetMaxSlope([In] NewtonUserJoint* param0, float param1);
+    internal static extern unsafe void CustomPlayerControllerSetMaxSlope([In] NewtonUserJoint* playerController, float maxSlopeAngle);
 
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-    internal static extern unsafe NewtonUserJoint* CreateCustomPlayerController([In] float* param0, [In] NewtonBody* param1, float param2, float param3);
+    internal static extern unsafe NewtonUserJoint* CreateCustomPlayerController([In] float* pins, [In] NewtonBody* player, float maxStairStepFactor, float cushion);
 
     /// <summary>
     /// 0 keeps the body awake on every update, so forces applied to it always take effect.
@@ -1199,12 +1200,12 @@ internal static partial class Module1
     [DllImport("newton.dll", EntryPoint = "NewtonBodySetAutoSleep", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonBodySetAutoSleep([In] NewtonBody* param0, int param1);
+    internal static extern unsafe void NewtonBodySetAutoSleep([In] NewtonBody* body, int state);
 
     [DllImport("newton.dll", EntryPoint = "NewtonBodySetCentreOfMass", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonBodySetCentreOfMass([In] NewtonBody* param0, [In] float* param1);
+    internal static extern unsafe void NewtonBodySetCentreOfMass([In] NewtonBody* body, [In] float* centreOfMass);
 
     /// <summary>
     /// Writes three floats into each buffer: inertia per unit mass first, then the centre of mass.
@@ -1212,21 +1213,21 @@ internal static partial class Module1
     [DllImport("newton.dll", EntryPoint = "NewtonConvexCollisionCalculateInertialMatrix", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonConvexCollisionCalculateInertialMatrix([In] NewtonCollision* param0, [Out] float* param1, [Out] float* param2);
+    internal static extern unsafe void NewtonConvexCollisionCalculateInertialMatrix([In] NewtonCollision* convexCollision, [Out] float* inertia, [Out] float* origin);
 
     [DllImport("newton.dll", EntryPoint = "NewtonCreateCylinder", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe NewtonCollision* NewtonCreateCylinder([In] NewtonWorld* param0, float param1, float param2, int param3, [In] float* param4);
+    internal static extern unsafe NewtonCollision* NewtonCreateCylinder([In] NewtonWorld* world, float radius, float height, int shapeID, [In] float* offsetMatrix);
 
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-    internal static extern unsafe void CustomPlayerControllerSetVelocity([In] NewtonUserJoint* param0, float param1, float param2, float param3);
+    internal static extern unsafe void CustomPlayerControllerSetVelocity([In] NewtonUserJoint* playerController, float forwardSpeed, float sideSpeed, float heading);
 
     [DllImport("OgreMain.dll", EntryPoint = "RayGetDirection", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe Ogre.Vector3* RayGetDirection([Out] Ogre.Ray* param0);
+    internal static extern unsafe Ogre.Vector3* RayGetDirection([Out] Ogre.Ray* ray);
 
     [DllImport("USER32.dll", EntryPoint = "GetFocus", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
@@ -1240,12 +1241,12 @@ internal static partial class Module1
     [DllImport("MSVCR100.dll", EntryPoint = "ldiv", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern _ldiv_t ldiv(int param0, int param1);
+    internal static extern _ldiv_t ldiv(int numer, int denom);
 
     [DllImport("USER32.dll", EntryPoint = "SetWindowPos", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int SetWindowPos([In] HWND__* param0, [In] HWND__* param1, int param2, int param3, int param4, int param5, uint param6);
+    internal static extern unsafe int SetWindowPos([In] HWND__* hWnd, [In] HWND__* hWndInsertAfter, int x, int y, int cx, int cy, uint uFlags);
 
     /// <summary>
     /// Null for either argument matches any class or any title. A null result means no window
@@ -1254,7 +1255,7 @@ internal static partial class Module1
     [DllImport("USER32.dll", EntryPoint = "FindWindowW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe HWND__* FindWindowW([In] char* param0, [In] char* param1);
+    internal static extern unsafe HWND__* FindWindowW([In] char* lpClassName, [In] char* lpWindowName);
 
     /// <summary>
     /// Destroys every body, joint and shape in the world, so all pointers to them dangle
@@ -1263,7 +1264,7 @@ internal static partial class Module1
     [DllImport("newton.dll", EntryPoint = "NewtonDestroy", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonDestroy([In] NewtonWorld* param0);
+    internal static extern unsafe void NewtonDestroy([In] NewtonWorld* world);
 
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -1275,12 +1276,12 @@ internal static partial class Module1
     [DllImport("MSVCR100.dll", EntryPoint = "fflush", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int fflush([In] _iobuf* param0);
+    internal static extern unsafe int fflush([In] _iobuf* stream);
 
     [DllImport("USER32.dll", EntryPoint = "DispatchMessageW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int DispatchMessageW([In] tagMSG* param0);
+    internal static extern unsafe int DispatchMessageW([In] tagMSG* lpMsg);
 
     /// <summary>
     /// Runs before DispatchMessageW for each message, so key presses also produce character
@@ -1289,17 +1290,17 @@ internal static partial class Module1
     [DllImport("USER32.dll", EntryPoint = "TranslateMessage", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int TranslateMessage([In] tagMSG* param0);
+    internal static extern unsafe int TranslateMessage([In] tagMSG* lpMsg);
 
     /// <summary>
-    /// A param4 of 1 removes the message from the queue; 0 leaves it there, and the same message
-    /// comes back next time. A null window takes messages for every window of the thread. A nonzero
-    /// result means a message was returned.
+    /// A wRemoveMsg of 1 removes the message from the queue; 0 leaves it there, and the same
+    /// message comes back next time. A null window takes messages for every window of the thread. A
+    /// nonzero result means a message was returned.
     /// </summary>
     [DllImport("USER32.dll", EntryPoint = "PeekMessageW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int PeekMessageW([Out] tagMSG* param0, [In] HWND__* param1, uint param2, uint param3, uint param4);
+    internal static extern unsafe int PeekMessageW([Out] tagMSG* lpMsg, [In] HWND__* hWnd, uint wMsgFilterMin, uint wMsgFilterMax, uint wRemoveMsg);
 
     /// <summary>
     /// The frequency is fixed at boot, so one query serves the whole run.
@@ -1307,11 +1308,11 @@ internal static partial class Module1
     [DllImport("KERNEL32.dll", EntryPoint = "QueryPerformanceFrequency", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int QueryPerformanceFrequency([Out] _LARGE_INTEGER* param0);
+    internal static extern unsafe int QueryPerformanceFrequency([Out] _LARGE_INTEGER* lpFrequency);
 
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-    internal static extern unsafe void MLogInitDo([MarshalAs(UnmanagedType.U1)] bool param0, [MarshalAs(UnmanagedType.U1)] bool param1, [In] char* param2);
+    internal static extern unsafe void MLogInitDo([MarshalAs(UnmanagedType.U1)] bool flag1, [MarshalAs(UnmanagedType.U1)] bool flag2, [In] char* name);
 
     [DllImport("newton.dll", EntryPoint = "NewtonCreate", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
@@ -1321,7 +1322,7 @@ internal static partial class Module1
     [DllImport("newton.dll", EntryPoint = "NewtonSetThreadsCount", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonSetThreadsCount([In] [Out] NewtonWorld* param0, int param1);
+    internal static extern unsafe void NewtonSetThreadsCount([In] [Out] NewtonWorld* world, int threads);
 
     /// <summary>
     /// 0 selects the most compatible floating-point mode.
@@ -1329,12 +1330,12 @@ internal static partial class Module1
     [DllImport("newton.dll", EntryPoint = "NewtonSetPlatformArchitecture", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonSetPlatformArchitecture([In] [Out] NewtonWorld* param0, int param1);
+    internal static extern unsafe void NewtonSetPlatformArchitecture([In] [Out] NewtonWorld* world, int mode);
 
     [DllImport("newton.dll", EntryPoint = "NewtonSetMultiThreadSolverOnSingleIsland", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonSetMultiThreadSolverOnSingleIsland([In] [Out] NewtonWorld* param0, int param1);
+    internal static extern unsafe void NewtonSetMultiThreadSolverOnSingleIsland([In] [Out] NewtonWorld* world, int mode);
 
     /// <summary>
     /// 0 selects the exact solver. Higher values choose a linear solver with that many passes,
@@ -1343,7 +1344,7 @@ internal static partial class Module1
     [DllImport("newton.dll", EntryPoint = "NewtonSetSolverModel", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonSetSolverModel([In] [Out] NewtonWorld* param0, int param1);
+    internal static extern unsafe void NewtonSetSolverModel([In] [Out] NewtonWorld* world, int model);
 
     /// <summary>
     /// 0 selects exact friction and 1 selects adaptive friction.
@@ -1351,18 +1352,18 @@ internal static partial class Module1
     [DllImport("newton.dll", EntryPoint = "NewtonSetFrictionModel", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonSetFrictionModel([In] [Out] NewtonWorld* param0, int param1);
+    internal static extern unsafe void NewtonSetFrictionModel([In] [Out] NewtonWorld* world, int model);
 
     /// <summary>
-    /// param2 is the buffer size in characters. On success this returns the length without the
+    /// nSize is the buffer size in characters. On success this returns the length without the
     /// terminator. If the buffer is too small it returns the needed size including the terminator,
-    /// so a result of param2 or more means retry with a bigger buffer. A result of 0 means the
+    /// so a result of nSize or more means retry with a bigger buffer. A result of 0 means the
     /// variable is absent.
     /// </summary>
     [DllImport("KERNEL32.dll", EntryPoint = "GetEnvironmentVariableW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe uint GetEnvironmentVariableW([In] char* param0, [Out] char* param1, uint param2);
+    internal static extern unsafe uint GetEnvironmentVariableW([In] char* lpName, [Out] char* lpBuffer, uint nSize);
 
     /// <summary>
     /// A null value deletes the variable. The change affects only this process and children started
@@ -1371,27 +1372,27 @@ internal static partial class Module1
     [DllImport("KERNEL32.dll", EntryPoint = "SetEnvironmentVariableW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int SetEnvironmentVariableW([In] char* param0, [In] char* param1);
+    internal static extern unsafe int SetEnvironmentVariableW([In] char* lpName, [In] char* lpValue);
 
     [DllImport("newton.dll", EntryPoint = "NewtonBodyGetMaterialGroupID", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int NewtonBodyGetMaterialGroupID([In] NewtonBody* param0);
+    internal static extern unsafe int NewtonBodyGetMaterialGroupID([In] NewtonBody* body);
 
     [DllImport("newton.dll", EntryPoint = "NewtonBodyGetWorld", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe NewtonWorld* NewtonBodyGetWorld([In] NewtonBody* param0);
+    internal static extern unsafe NewtonWorld* NewtonBodyGetWorld([In] NewtonBody* body);
 
     [DllImport("newton.dll", EntryPoint = "NewtonWorldGetUserData", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void* NewtonWorldGetUserData([In] NewtonWorld* param0);
+    internal static extern unsafe void* NewtonWorldGetUserData([In] NewtonWorld* world);
 
     [DllImport("newton.dll", EntryPoint = "NewtonWorldSetUserData", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonWorldSetUserData([In] NewtonWorld* param0, [In] void* param1);
+    internal static extern unsafe void NewtonWorldSetUserData([In] NewtonWorld* world, [In] void* userData);
 
     /// <summary>
     /// Clears cached contacts and solver state, so bodies moved abruptly with NewtonBodySetMatrix,
@@ -1400,7 +1401,7 @@ internal static partial class Module1
     [DllImport("newton.dll", EntryPoint = "NewtonInvalidateCache", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonInvalidateCache([In] NewtonWorld* param0);
+    internal static extern unsafe void NewtonInvalidateCache([In] NewtonWorld* world);
 
     /// <summary>
     /// Only windows attached to the calling thread's queue can take focus. Returns the window that
@@ -1409,7 +1410,7 @@ internal static partial class Module1
     [DllImport("USER32.dll", EntryPoint = "SetFocus", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe HWND__* SetFocus([In] HWND__* param0);
+    internal static extern unsafe HWND__* SetFocus([In] HWND__* hWnd);
 
     /// <summary>
     /// Coordinates are in screen space and include the border and title bar.
@@ -1417,7 +1418,7 @@ internal static partial class Module1
     [DllImport("USER32.dll", EntryPoint = "GetWindowRect", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int GetWindowRect([In] HWND__* param0, [Out] tagRECT* param1);
+    internal static extern unsafe int GetWindowRect([In] HWND__* hWnd, [Out] tagRECT* lpRect);
 
     /// <summary>
     /// Null releases the confinement. The clip is system-wide and lasts until released, so every
@@ -1426,7 +1427,7 @@ internal static partial class Module1
     [DllImport("USER32.dll", EntryPoint = "ClipCursor", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int ClipCursor([In] tagRECT* param0);
+    internal static extern unsafe int ClipCursor([In] tagRECT* lpRect);
 
     /// <summary>
     /// Adjusts a display counter rather than setting visibility: the cursor shows while the counter
@@ -1435,20 +1436,20 @@ internal static partial class Module1
     [DllImport("USER32.dll", EntryPoint = "ShowCursor", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern int ShowCursor(int param0);
+    internal static extern int ShowCursor(int bShow);
 
     /// <summary>
-    /// param1 is the step in seconds; 1/60 is about 0.0167.
+    /// timestep is the step in seconds; 1/60 is about 0.0167.
     /// </summary>
     [DllImport("newton.dll", EntryPoint = "NewtonUpdate", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonUpdate([In] NewtonWorld* param0, float param1);
+    internal static extern unsafe void NewtonUpdate([In] NewtonWorld* world, float timestep);
 
     [DllImport("OgreMain.dll", EntryPoint = "CameraSetPolygonMode", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void CameraSetPolygonMode([In] [Out] Ogre.Camera* param0, Ogre.PolygonMode param1);
+    internal static extern unsafe void CameraSetPolygonMode([In] [Out] Ogre.Camera* camera, Ogre.PolygonMode mode);
 
     /// <summary>
     /// Returns nonzero when ownership was taken, and never blocks. A zero result must not be
@@ -1457,24 +1458,25 @@ internal static partial class Module1
     [DllImport("KERNEL32.dll", EntryPoint = "TryEnterCriticalSection", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int TryEnterCriticalSection([In, Out] _RTL_CRITICAL_SECTION* param0);
+    internal static extern unsafe int TryEnterCriticalSection([In, Out] _RTL_CRITICAL_SECTION* lpCriticalSection);
 
     /// <summary>
-    /// Material defaults apply to a pair of group IDs. param3 is elasticity, usually from 0 to 1.
+    /// Material defaults apply to a pair of group IDs. elasticCoef is elasticity, usually from
+    /// 0 to 1.
     /// </summary>
     [DllImport("newton.dll", EntryPoint = "NewtonMaterialSetDefaultElasticity", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonMaterialSetDefaultElasticity([In] [Out] NewtonWorld* param0, int param1, int param2, float param3);
+    internal static extern unsafe void NewtonMaterialSetDefaultElasticity([In] [Out] NewtonWorld* world, int id0, int id1, float elasticCoef);
 
     /// <summary>
-    /// param3 is the static friction coefficient and param4 the kinetic one. Static is normally at
-    /// least as large as kinetic.
+    /// staticFriction is the static friction coefficient and kineticFriction the kinetic one.
+    /// Static is normally at least as large as kinetic.
     /// </summary>
     [DllImport("newton.dll", EntryPoint = "NewtonMaterialSetDefaultFriction", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonMaterialSetDefaultFriction([In] [Out] NewtonWorld* param0, int param1, int param2, float param3, float param4);
+    internal static extern unsafe void NewtonMaterialSetDefaultFriction([In] [Out] NewtonWorld* world, int id0, int id1, float staticFriction, float kineticFriction);
 
     /// <summary>
     /// 0 lets bodies of these two groups pass through each other.
@@ -1482,7 +1484,7 @@ internal static partial class Module1
     [DllImport("newton.dll", EntryPoint = "NewtonMaterialSetDefaultCollidable", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonMaterialSetDefaultCollidable([In] [Out] NewtonWorld* param0, int param1, int param2, int param3);
+    internal static extern unsafe void NewtonMaterialSetDefaultCollidable([In] [Out] NewtonWorld* world, int id0, int id1, int state);
 
     /// <summary>
     /// Each call creates another group ID, so a group is created once and its ID reused.
@@ -1490,7 +1492,7 @@ internal static partial class Module1
     [DllImport("newton.dll", EntryPoint = "NewtonMaterialCreateGroupID", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int NewtonMaterialCreateGroupID([In] [Out] NewtonWorld* param0);
+    internal static extern unsafe int NewtonMaterialCreateGroupID([In] [Out] NewtonWorld* world);
 
     /// <summary>
     /// Takes two 3-float corners, minimum then maximum, that bound where bodies are simulated.
@@ -1498,7 +1500,7 @@ internal static partial class Module1
     [DllImport("newton.dll", EntryPoint = "NewtonSetWorldSize", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonSetWorldSize([In] NewtonWorld* param0, [In] float* param1, [In] float* param2);
+    internal static extern unsafe void NewtonSetWorldSize([In] NewtonWorld* world, [In] float* minPoint, [In] float* maxPoint);
 
     /// <summary>
     /// Directional lights ignore position.
@@ -1506,12 +1508,12 @@ internal static partial class Module1
     [DllImport("OgreMain.dll", EntryPoint = "LightSetPosition", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void LightSetPosition([In] Ogre.Light* param0, float param1, float param2, float param3);
+    internal static extern unsafe void LightSetPosition([In] Ogre.Light* light, float x, float y, float z);
 
     [DllImport("OgreMain.dll", EntryPoint = "ViewportSetBackgroundColour", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void ViewportSetBackgroundColour([In] Ogre.Viewport* param0, [In] Ogre.ColourValue* param1);
+    internal static extern unsafe void ViewportSetBackgroundColour([In] Ogre.Viewport* viewport, [In] Ogre.ColourValue* colour);
 
     /// <summary>
     /// Density only affects the exponential modes, and start and end only affect linear fog. With
@@ -1520,7 +1522,7 @@ internal static partial class Module1
     [DllImport("OgreMain.dll", EntryPoint = "SceneManagerSetFog", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void SceneManagerSetFog([In] [Out] Ogre.SceneManager* param0, Ogre.FogMode param1, [In] Ogre.ColourValue* param2, float param3, float param4, float param5);
+    internal static extern unsafe void SceneManagerSetFog([In] [Out] Ogre.SceneManager* sceneManager, Ogre.FogMode mode, [In] Ogre.ColourValue* colour, float expDensity, float linearStart, float linearEnd);
 
     /// <summary>
     /// Returns null when no overlay has that name.
@@ -1528,12 +1530,12 @@ internal static partial class Module1
     [DllImport("OgreMain.dll", EntryPoint = "OverlayManagerGetByName", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.ThisCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe Ogre.Overlay* OverlayManagerGetByName([In] Ogre.OverlayManager* param0, [In] std.basic_string* param1);
+    internal static extern unsafe Ogre.Overlay* OverlayManagerGetByName([In] Ogre.OverlayManager* overlayManager, [In] std.basic_string* name);
 
     [DllImport("USER32.dll", EntryPoint = "ShowWindow", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int ShowWindow([In] HWND__* param0, int param1);
+    internal static extern unsafe int ShowWindow([In] HWND__* hWnd, int nCmdShow);
 
     /// <summary>
     /// Writes the contact point and the normal into the two buffers, at least 3 floats each.
@@ -1541,12 +1543,12 @@ internal static partial class Module1
     [DllImport("newton.dll", EntryPoint = "NewtonMaterialGetContactPositionAndNormal", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void NewtonMaterialGetContactPositionAndNormal([In] NewtonMaterial* param0, [In] float* param1, [In] float* param2);
+    internal static extern unsafe void NewtonMaterialGetContactPositionAndNormal([In] NewtonMaterial* material, [In] float* position, [In] float* normal);
 
     [DllImport("newton.dll", EntryPoint = "NewtonContactGetMaterial", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe NewtonMaterial* NewtonContactGetMaterial([In] void* param0);
+    internal static extern unsafe NewtonMaterial* NewtonContactGetMaterial([In] void* contact);
 
     /// <summary>
     /// Contacts are walked from the first one until this returns null.
@@ -1554,22 +1556,22 @@ internal static partial class Module1
     [DllImport("newton.dll", EntryPoint = "NewtonContactJointGetNextContact", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void* NewtonContactJointGetNextContact([In] NewtonJoint* param0, [In] void* param1);
+    internal static extern unsafe void* NewtonContactJointGetNextContact([In] NewtonJoint* contactJoint, [In] void* contact);
 
     [DllImport("newton.dll", EntryPoint = "NewtonContactJointGetFirstContact", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void* NewtonContactJointGetFirstContact([In] NewtonJoint* param0);
+    internal static extern unsafe void* NewtonContactJointGetFirstContact([In] NewtonJoint* contactJoint);
 
     [DllImport("newton.dll", EntryPoint = "NewtonJointGetBody1", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe NewtonBody* NewtonJointGetBody1([In] NewtonJoint* param0);
+    internal static extern unsafe NewtonBody* NewtonJointGetBody1([In] NewtonJoint* joint);
 
     [DllImport("newton.dll", EntryPoint = "NewtonJointGetBody0", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe NewtonBody* NewtonJointGetBody0([In] NewtonJoint* param0);
+    internal static extern unsafe NewtonBody* NewtonJointGetBody0([In] NewtonJoint* joint);
 
     /// <summary>
     /// Returns the ID of the pressed button, or 0 on failure. It blocks until the box closes.
@@ -1577,7 +1579,7 @@ internal static partial class Module1
     [DllImport("USER32.dll", EntryPoint = "MessageBoxW", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int MessageBoxW([In] HWND__* param0, [In] char* param1, [In] char* param2, uint param3);
+    internal static extern unsafe int MessageBoxW([In] HWND__* hWnd, [In] char* lpText, [In] char* lpCaption, uint uType);
 
     /// <summary>
     /// Stock objects belong to the system and are never deleted.
@@ -1585,7 +1587,7 @@ internal static partial class Module1
     [DllImport("GDI32.dll", EntryPoint = "GetStockObject", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.StdCall)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe void* GetStockObject(int param0);
+    internal static extern unsafe void* GetStockObject(int i);
 
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -1594,7 +1596,7 @@ internal static partial class Module1
     [DllImport("MSVCR100.dll", EntryPoint = "_amsg_exit", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern void _amsg_exit(int param0);
+    internal static extern void _amsg_exit(int rterrnum);
 
     /// <summary>
     /// Must run before any function guarded by the stack cookie returns, since changing the cookie
@@ -1615,7 +1617,7 @@ internal static partial class Module1
     [DllImport("MSVCR100.dll", EntryPoint = "__FrameUnwindFilter", CharSet = CharSet.Unicode, SetLastError = true, ExactSpelling = true, CallingConvention = CallingConvention.Cdecl)]
     [SuppressUnmanagedCodeSecurity]
     [MethodImplAttribute(MethodImplOptions.Unmanaged)]
-    internal static extern unsafe int __FrameUnwindFilter([In] _EXCEPTION_POINTERS* param0);
+    internal static extern unsafe int __FrameUnwindFilter([In] _EXCEPTION_POINTERS* pExPtrs);
 
     /// <summary>
     /// Ends the process without unwinding, so no destructors or cleanup handlers run.

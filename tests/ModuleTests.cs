@@ -5,8 +5,9 @@ using Xunit;
 public unsafe class ModuleTests : IDisposable
 {
     // The tests change the module's process-wide statics; Dispose puts them back.
-    readonly int count = Module1.moduleInitialized, total = Module1.moduleUninitialized, domains = Module1.domainCount;
-    readonly bool defaultDomainInitialized = Module1.defaultDomainInitialized, nativeInitialized = Module1.nativeInitialized, defaultDomainNeedsUninitialize = Module1.defaultDomainNeedsUninitialize, cRuntimeStarted = Module1.cRuntimeStarted, flag = Module1.isDefaultDomain;
+    readonly int initialized = Module1.moduleInitialized, uninitialized = Module1.moduleUninitialized, domains = Module1.domainCount;
+    readonly bool defaultDomainInitialized = Module1.defaultDomainInitialized, nativeInitialized = Module1.nativeInitialized,
+        defaultDomainNeedsUninitialize = Module1.defaultDomainNeedsUninitialize, cRuntimeStarted = Module1.cRuntimeStarted, isDefaultDomain = Module1.isDefaultDomain;
     readonly CrtImplementationDetails.Progress.State state = Module1.firstProgressState;
     readonly __enative_startup_state startup = Module1.__native_startup_state;
     readonly uint dllmain = Module1.__native_dllmain_reason, size = Module1.__exit_list_size_app_domain;
@@ -16,8 +17,9 @@ public unsafe class ModuleTests : IDisposable
 
     public void Dispose()
     {
-        Module1.moduleInitialized = count; Module1.moduleUninitialized = total; Module1.domainCount = domains;
-        Module1.defaultDomainInitialized = defaultDomainInitialized; Module1.nativeInitialized = nativeInitialized; Module1.defaultDomainNeedsUninitialize = defaultDomainNeedsUninitialize; Module1.cRuntimeStarted = cRuntimeStarted; Module1.isDefaultDomain = flag;
+        Module1.moduleInitialized = initialized; Module1.moduleUninitialized = uninitialized; Module1.domainCount = domains;
+        Module1.defaultDomainInitialized = defaultDomainInitialized; Module1.nativeInitialized = nativeInitialized;
+        Module1.defaultDomainNeedsUninitialize = defaultDomainNeedsUninitialize; Module1.cRuntimeStarted = cRuntimeStarted; Module1.isDefaultDomain = isDefaultDomain;
         Module1.firstProgressState = state;
         Module1.__native_startup_state = startup;
         Module1.__native_dllmain_reason = dllmain;

@@ -523,7 +523,7 @@ internal partial class Module1{
         MSFMLAudioManagerJukebox *allocation = (MSFMLAudioManagerJukebox*)Module1.@new(80);
         try{
             if (allocation != null){
-                jukebox = (MSFMLAudioManagerJukebox*)Module1.ConstructJukebox(allocation);
+                jukebox = Module1.ConstructJukebox(allocation);
             }else{
                 jukebox = (MSFMLAudioManagerJukebox*)0;
             }
